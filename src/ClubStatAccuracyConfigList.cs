@@ -1,0 +1,6 @@
+/// <summary>
+/// Concrete asset type for accuracy variants.
+/// </summary>
+public class ClubStatAccuracyConfigList : ClubStatConfigList<ClubStatAccuracyConfig>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Concrete asset type for control variants.
+/// </summary>
+public class ClubStatControlConfigList : ClubStatConfigList<ClubStatControlConfig>
+{
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Concrete asset type for guideline variants.
+/// </summary>
+public class ClubStatGuideLineConfigList : ClubStatConfigList<ClubStatGuideLineConfig>
+{ }

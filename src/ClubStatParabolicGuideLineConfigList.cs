@@ -1,0 +1,7 @@
+/// <summary>
+/// Concrete asset type for parabolic guideline.
+/// </summary>
+public class ClubStatParabolicGuideLineConfigList : ClubStatConfigList<ClubStatParabolicGuideLineConfig>
+{
+
+}
