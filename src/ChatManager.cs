@@ -225,7 +225,7 @@ public class ChatManager : Manager<ChatManager>
 
         // Classic matches drop rush phrases and rush matches drop classic ones; emoticons pass in
         // both modes.
-        if ((int)GameManager.Instance.SelectedGameplayType == (int)GameManager.GameplayTypes.classic && chatData.message_category == (int)ChatCategories.chat_rush)
+        if ((int)GameManager.Instance.SelectedGameplayType == (int)GameManager.GameplayTypes.standard && chatData.message_category == (int)ChatCategories.chat_rush)
             return;
 
         if (GameManager.Instance.SelectedGameplayType == GameManager.GameplayTypes.rush && chatData.message_category == (int)ChatCategories.chat_classic)

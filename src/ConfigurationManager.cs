@@ -265,7 +265,7 @@ public class ConfigurationManager : MonoBehaviour
             int latest = DEFAULT_LATEST;
 
             int usedConfigurationVersion = PlayerPrefs.GetInt(latestVersionId, DEFAULT_LATEST);
-            if (GolfNetworkManager.Instance.CurrentServerData.Category == MobileNetworking.ServerInfo.ServerCategory.LOCAL)
+            if (GolfNetworkManager.Instance.CurrentServerData.Category == MobileNetworking.ServerInfo.ServerCategory.Local)
             {
                 latest = DEFAULT_LATEST_LOCAL;
                 usedConfigurationVersion = DEFAULT_LATEST_LOCAL;
@@ -692,7 +692,7 @@ public class ConfigurationManager : MonoBehaviour
         Debug.Log("**** CONFIGURATION MANAGER DATA PARSED v." + latestConfigVersion);
 
         // A LOCAL server stores 0, so every later start sees the stored version as behind.
-        if (GolfNetworkManager.Instance.CurrentServerData.Category == MobileNetworking.ServerInfo.ServerCategory.LOCAL)
+        if (GolfNetworkManager.Instance.CurrentServerData.Category == MobileNetworking.ServerInfo.ServerCategory.Local)
         {
             PlayerPrefs.SetInt(latestVersionId, 0);
         }

@@ -55,7 +55,7 @@ public class FacebookInviteLogin : Manager<FacebookInviteLogin>
   public void OnMatchWon( int level )
   {
     bool isAnonymous = LoginManager.Instance.PlayerLoginData.realm == golf.create_session.realm_enum.cc_anonymous;
-    bool isFbTokenblank = LoginDataPersistence.GetSavedToken( golf.create_session.realm_enum.cc_facebook ) == string.Empty;
+    bool isFbTokenblank = LoginDataPersistence.GetSavedToken( golf.create_session.realm_enum.FACEBOOK ) == string.Empty;
 
     if( isAnonymous && isFbTokenblank )
     {

@@ -816,6 +816,7 @@ public class GameManager : MonoBehaviour
 
     void udpLoop()
     {
+        otherPlayers.ForEach(p => OnMove.EvaluatePacket(p.ID, Time.time));
     }
 
     void stopUdpLoop()

@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using golf.ownership_info;
+using static golf.ownership_info;
 
 
 /// <summary>

@@ -201,7 +201,7 @@ public class InputBall : MonoBehaviour, IInputReceiver
 		if (distance < currentTouchBallAreaRadius)
 		{//touched inside circle
 			// A touch near the ball can stop it even when a shot is not yet allowed.
-			if (thePlayer.SpeedCheckForStopForSergio())
+			if (thePlayer.SpeedCheckForStopForGartenor())
 				thePlayer.StopMoving(false);
 		}
 

@@ -10,4 +10,5 @@ public enum TerrainType
 	Sand,
 	Ice,
 	HighGrass,
+	None,
 }

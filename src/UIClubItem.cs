@@ -762,7 +762,7 @@ public class UIClubItem : MonoBehaviour
 
         if (!PlayerData.Instance.CurrenciesData.CanAfford(ClubObj.CostType, ClubObj.Config.UpgradeCosts[ClubObj.Level - 1]))
         {
-            if (ClubObj.CostType == CustomizationCostType.SoftCurrency)
+            if (ClubObj.CostType == CostData.CurrencyTypes.SoftCurrency)
             {
                 UIManager.Instance.Get<UIHeader>().GoToShopSection("SoftCurrency");
             }

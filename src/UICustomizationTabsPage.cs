@@ -531,7 +531,7 @@ public class UICustomizationTabsPage : UIPage
             UIManager.Instance.Show<UIFooter>();
         }
 
-        footer.SelectButton(FooterButtonIds.Customize);
+        footer.SelectButton(FooterButtonIds.CUSTOMIZE);
 
         for (int i = 0; i < EquippedClubs.Count; i++)
         {

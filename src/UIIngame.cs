@@ -219,7 +219,7 @@ public class UIIngame : UIPage
 			{
 				Manager<UIFlyersRequestsManager>.Instance.RequestInGameFlyerShow<UIFlyerSuddenDeath>();
 			}
-			Manager<InputsManager>.Instance.SetInputEnabled(value: false);
+			Manager<InputsManager>.Instance.SetInputEnabled(enable: false);
 			GameManager.Instance.SuddenDeathTimerEnded = true;
 			ResetSuddenDeathTimer();
 		}

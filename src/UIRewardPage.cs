@@ -530,7 +530,7 @@ public class UIRewardPage : UIPage, IChatPage
 
     public ChatManager.ChatCategories GetDefaultChatCategory()
     {
-        return GameManager.Instance.SelectedGameplayType == GameManager.GameplayTypes.standard ? ChatManager.ChatCategories.CommonMessagesStandard : ChatManager.ChatCategories.CommonMessagesRush;
+        return GameManager.Instance.SelectedGameplayType == GameManager.GameplayTypes.standard ? ChatManager.ChatCategories.chat_classic : ChatManager.ChatCategories.chat_rush;
     }
 
     private void OnChatMessageReceived(ChatManager.ChatMessageInfo messageInfo)

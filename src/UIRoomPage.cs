@@ -383,11 +383,11 @@ public class UIRoomPage : UIPage, IChatPage
                 return -1;
             }
             // agregar este dos if para que nos queden a la derecha de los que si estan todavía en la sala
-            if (x.CurrentState == Seat.State.Empty && y.CurrentState != Seat.State.Empty)
+            if (x.CurrentState == Seat.State.Reserved && y.CurrentState != Seat.State.Reserved)
             {
                 return 1;
             }
-            if (x.CurrentState != Seat.State.Empty && y.CurrentState == Seat.State.Empty)
+            if (x.CurrentState != Seat.State.Reserved && y.CurrentState == Seat.State.Reserved)
             {
                 return -1;
             }
@@ -421,11 +421,11 @@ public class UIRoomPage : UIPage, IChatPage
     {
         switch (status)
         {
-            case room_status_changed.status_enum.Playing:
+            case room_status_changed.status_enum.PLAYING:
                 btPlayNow.gameObject.SetActive(false);
                 matchInProgressGo.SetActive(true);
                 break;
-            case room_status_changed.status_enum.WaitingForMatch:
+            case room_status_changed.status_enum.WAITING_FOR_MATCH:
                 btPlayNow.gameObject.SetActive(false);
                 matchInProgressGo.SetActive(false);
                 break;

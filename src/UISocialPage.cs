@@ -188,7 +188,7 @@ public class UISocialPage : UIPage
         }
         this.backGround.SkipAnimation = true;
         this.uiManager.Show<UISharedBackground>();
-        this.footer.SelectButton(FooterButtonIds.Friends);
+        this.footer.SelectButton(FooterButtonIds.SOCIAL);
         this.header.SetupLayout(UIHeader.Layout.ShowPageName);
         this.header.SetPageDescriptionText(LocalizationManager.Instance.GetLocaleString("menu_friends"));
         this.TfSearch.text = LocalizationManager.Instance.GetLocaleString("friends_search");

@@ -154,7 +154,7 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
         // On-demand environments must have both environment and monkey database bundles before
         // play; StartDownloadAssetBundles is called on each tap, and the progress view is shown
         // while either is missing.
-        if (envConfig.DownloadRule != Config.HolesConfigs.DownloadRuleType.AtStart)
+        if (envConfig.DownloadRule != AssetBundles.BundleDownloadRule.Local)
         {
             EnvAndHolesDownloadsManager.Get().StartDownloadAssetBundles(InternalTierConfig.Environment); // Starts download of assetbundles
             MonkeyDatabasesDownloadManager.Get().StartDownloadAssetBundles(InternalTierConfig.Environment); // Starts download of assetbundles
@@ -212,7 +212,7 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
         bundleName = string.Empty;
         var envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(InternalTierConfig.Environment);
         // Environments downloaded at start need no progress or retry view on the card.
-        if (envConfig.DownloadRule != Config.HolesConfigs.DownloadRuleType.AtStart)
+        if (envConfig.DownloadRule != AssetBundles.BundleDownloadRule.Local)
         {
             // A download started earlier, from this or another card, is shown again when the card
             // is set up.
@@ -422,7 +422,7 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
         {
             modeIcon.sprite = DatabaseHandler.GetDatabaseOfType<SpriteDatabase>().Get<Sprite>("sp_ModeRush");
         }
-        else if (gameplayType == GameManager.GameplayTypes.classic)
+        else if (gameplayType == GameManager.GameplayTypes.standard)
         {
             modeIcon.sprite = DatabaseHandler.GetDatabaseOfType<SpriteDatabase>().Get<Sprite>("sp_ModeClassic");
         }

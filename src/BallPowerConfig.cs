@@ -1,0 +1,5 @@
+public class BallPowerConfig
+{
+    public int ID;
+    public string DisplayName;
+}

@@ -1,0 +1,11 @@
+public enum BoxCategory
+{
+    common,
+    gold,
+    premium,
+    vip,
+    timedCommon,
+    timedPremium,
+    timedVip,
+    tutorial
+}

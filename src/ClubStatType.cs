@@ -1,0 +1,6 @@
+public enum ClubStatType
+{
+    Accuracy,
+    Power,
+    Guideline
+}

@@ -1,0 +1,7 @@
+public enum CustomizationItemRarity
+{
+    none,
+    common,
+    premium,
+    vip
+}

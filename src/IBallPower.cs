@@ -1,0 +1,7 @@
+/// <summary>
+/// A ball power while it is equipped: Execute runs every frame.
+/// </summary>
+public interface IBallPower
+{
+    void Execute();
+}

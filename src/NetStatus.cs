@@ -1,0 +1,6 @@
+public enum NetStatus
+{
+    NotConnected,
+    Connecting,
+    Connected
+}

@@ -1,0 +1,60 @@
+/// <summary>
+/// The main menu: header, footer on Home, the game modes and the player's profile. Popups that
+/// waited for the menu open when it shows.
+/// </summary>
+public class UIMain : UIPage
+{
+    protected override void InvokeShowStart()
+    {
+        base.InvokeShowStart();
+        UIManager uiManager = UIManager.Instance;
+        UIHeader header = uiManager.Get<UIHeader>();
+        if (!header.gameObject.activeInHierarchy)
+        {
+            uiManager.Show<UIHeader>();
+        }
+        header.SetupLayout(UIHeader.Layout.AllButtons);
+        UIFooter footer = uiManager.Get<UIFooter>();
+        if (!footer.gameObject.activeInHierarchy)
+        {
+            uiManager.Show<UIFooter>();
+        }
+        footer.SelectButton(FooterButtonIds.HOME);
+        uiManager.Get<UISharedBackground>().SkipAnimation = true;
+        uiManager.Show<UISharedBackground>();
+        uiManager.UIPopupPriorityManager.ShowPendingPopups();
+    }
+
+    protected override void InvokeHideEnd()
+    {
+        UIManager.Instance.Hide<UISharedBackground>();
+        base.InvokeHideEnd();
+    }
+
+    /// <summary>
+    /// Back on the main menu asks whether to quit the app.
+    /// </summary>
+    public override void OnBackButton()
+    {
+        GolfBackButton.Instance.QuitGame();
+    }
+
+    /// <summary>
+    /// Picks the game mode ("standard" or "rush") and opens its tiers.
+    /// </summary>
+    public void Signal_OnBtModeRelease(string mode)
+    {
+        GameManager.GameplayTypes gameplayType;
+        if (!System.Enum.TryParse(mode, out gameplayType) || (gameplayType != GameManager.GameplayTypes.standard && gameplayType != GameManager.GameplayTypes.rush))
+        {
+            return;
+        }
+        GameManager.Instance.SelectedGameplayType = gameplayType;
+        UIManager.Instance.Show<UITiersPage>();
+    }
+
+    public void Signal_OnBtProfileRelease()
+    {
+        UIManager.Instance.Show<UIUserProfilePage>();
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tells the player the connection failed (mex is the message) and offers to retry; a banned
+/// player gets the ban message and no retry.
+/// </summary>
+public class UINetworkPopup : UIPopup
+{
+    public static string mex = string.Empty;
+
+    public Text tfMessage;
+    public GameObject BtRetry;
+
+    protected override void InvokeShowStart()
+    {
+        base.InvokeShowStart();
+        tfMessage.text = mex;
+        BtRetry.SetActive(true);
+    }
+
+    public void SetupForBanned()
+    {
+        tfMessage.text = LocalizationManager.Instance.GetLocaleString("feedback_banned");
+        BtRetry.SetActive(false);
+    }
+
+    public void Signal_OnRetryRelease()
+    {
+        if (!BtRetry.activeSelf)
+        {
+            return;
+        }
+        UIManager.Instance.Hide(this);
+        GolfNetworkManager.Instance.TryToLoginToServer(true);
+    }
+}

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A vertical scroller made of named areas, one per ScrollableAreaConfiguration, laid out in
+/// sibling order under MyScrollerContent.
+/// </summary>
+public class UIRoyaleScroller : MonoBehaviour
+{
+    public RectTransform MyScrollerContent;
+
+    private readonly List<GameObject> areas = new List<GameObject>();
+
+    public void Configure(List<ScrollableAreaConfiguration> configurations)
+    {
+        foreach (GameObject area in areas)
+        {
+            Destroy(area);
+        }
+        areas.Clear();
+        foreach (ScrollableAreaConfiguration configuration in configurations)
+        {
+            GameObject area = Instantiate(configuration.Prefab, MyScrollerContent);
+            area.SetActive(true);
+            areas.Add(area);
+        }
+        RefreshData(configurations);
+    }
+
+    /// <summary>
+    /// Areas keep their objects and take the new names, in configuration order.
+    /// </summary>
+    public void RefreshData(List<ScrollableAreaConfiguration> configurations)
+    {
+        for (int i = 0; i < areas.Count && i < configurations.Count; i++)
+        {
+            areas[i].name = configurations[i].Name;
+        }
+    }
+
+    public void SetAsFirstSibling(string areaName)
+    {
+        GameObject area = areas.Find(a => a.name == areaName);
+        if (area != null)
+        {
+            area.transform.SetAsFirstSibling();
+        }
+    }
+
+    public void SetAsFirstSibling(int index)
+    {
+        if (index >= 0 && index < areas.Count)
+        {
+            areas[index].transform.SetAsFirstSibling();
+        }
+    }
+
+    /// <summary>
+    /// Scrolls so the named area is the one on top.
+    /// </summary>
+    public void ForceOnScrollOnArea(string areaName)
+    {
+        SetAsFirstSibling(areaName);
+        MyScrollerContent.anchoredPosition = Vector2.zero;
+    }
+}

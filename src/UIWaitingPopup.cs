@@ -1,0 +1,6 @@
+/// <summary>
+/// Blocks the screen while a video ad request is answered.
+/// </summary>
+public class UIWaitingPopup : UIPopup
+{
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class consume_perk_request
+    {
+        [ProtoMember(1)] public uint perk_id { get; set; }
+    }
+}

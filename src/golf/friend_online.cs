@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class friend_online
+    {
+        [ProtoMember(1)] public string user_id { get; set; }
+        [ProtoMember(2)] public string display_name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class game_started
+    {
+        [ProtoMember(1)] public float countdown { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class open_timed_bag_for_slot_request
+    {
+        [ProtoMember(1)] public int slot { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class quit_game
+    {
+        [ProtoMember(1)] public uint match_id { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace golf
+{
+    [ProtoContract]
+    public class room_create
+    {
+    }
+}

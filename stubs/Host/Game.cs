@@ -1,0 +1,170 @@
+// Stand-in for the Unity player: the preload and "main" scenes and the blank hole scenes, built in code with the settings the game cannot start without.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using UnityEngine;
+
+namespace GolfHost
+{
+    public static class Game
+    {
+        // Scene components the game reaches through Instance; created by name, in this order.
+        static readonly string[] PreloadComponents =
+        {
+            "UIManager", "ConfigurationManager", "GolfNetworkManager", "LocalizationManager", "GolfFacebook", "GolfBackButton",
+            "GolfGDPR", "FacebookInviteLogin", "EnvAndHolesDownloadsManager", "TierImagesDownloadsManager",
+            "MonkeyDatabasesDownloadManager", "CustomizationDownloadsManager", "Preloader",
+        };
+        static readonly string[] MainComponents =
+        {
+            "StageManager", "GameManager", "LoginManager", "CameraManager", "EffectsManager", "FriendsManager", "GolfInApps",
+            "GolfVideoAds", "GolfRateIt", "GolfNewsfeed", "GolfPromotions", "BoxesManager", "DealsManager", "ClubsManager",
+            "BallPowerManager", "CustomizationDataHolder", "FreeCoinsDataHandler", "ChatManager", "GolfABTests", "GolfAdjust",
+            "GameAudioManager", "MovingOBJManager", "AudioRequestsManager", "WorldAmbientRandomSoundsManager", "InputsManager",
+        };
+
+        static readonly Assembly GameAssembly = typeof(GameManager).Assembly;
+        static string configFolder;
+
+        public static void Start(string host, int tcp, int udp, int http, string data, string facebookUser)
+        {
+            Directory.CreateDirectory(data);
+            EngineLoop.SetDataFolder(data);
+            Mit_Facebook.FacebookManager.StandInUserId = facebookUser;
+            BuildConfigurationHandling.ServerData = new BuildConfigurationHandling.Setting("Development", host);
+            BuildConfigurationHandling.ConfigurationData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http);
+            BuildConfigurationHandling.AssetBundlePathData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http + "/bundles");
+            configFolder = Path.Combine(AppContext.BaseDirectory, "config");
+            RegisterHoleScenes();
+            EngineLoop.RegisterScene(StageManager.MAIN_SCENE_NAME, BuildMain);
+            BuildPreload(host, tcp, udp);
+            Run(EngineLoop.FrameTime);
+        }
+
+        // Runs frames for that much game time, no faster than real time (the server answers in real time).
+        public static void Run(float seconds)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            double elapsed = 0;
+            while (elapsed < seconds - 1e-6)
+            {
+                EngineLoop.Step();
+                elapsed += EngineLoop.FrameTime;
+                double ahead = elapsed - clock.Elapsed.TotalSeconds;
+                if (ahead > 0)
+                {
+                    System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                }
+            }
+        }
+
+        static void BuildPreload(string host, int tcp, int udp)
+        {
+            GameObject root = new GameObject("Preload");
+            root.SetActive(false);
+            foreach (string name in PreloadComponents)
+            {
+                Component c = Add(root, name);
+                if (c is ConfigurationManager)
+                {
+                    ConfigurationManager config = (ConfigurationManager)c;
+                    config.TestConfigurationFile = Text("GameConfiguration.json");
+                    config.TestValueMapFile = Text("ValueMap.json");
+                    config.TestLocalizationFile = Text("translations.xml");
+                    config.TestTreatABTestConfigFile = Text("TreatABTestConfiguration.xml");
+                    Set(config, "PromoSystems", new ConfigurationManager.PromoSystemData[0]);
+                }
+                else if (c is GolfNetworkManager)
+                {
+                    // The fixed order the code indexes: Staging, Jaldetec, Development, Local, Renvedex, Gentile, Live, Lorledor.
+                    ((GolfNetworkManager)c).serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
+                        .Select(category => new ServerData { Category = category, DisplayName = category.ToString(), Url = host, ServerPort = tcp }).ToList();
+                }
+            }
+            // GolfAnalytics and GolfGoliath share one object, as GolfAnalytics.Awake expects.
+            GameObject analytics = new GameObject("Analytics");
+            analytics.transform.SetParent(root.transform, false);
+            Add(analytics, "GolfGoliath");
+            Add(analytics, "GolfAnalytics");
+            root.SetActive(true);
+        }
+
+        static void BuildMain()
+        {
+            GameObject root = new GameObject("Main");
+            root.SetActive(false);
+            foreach (string name in MainComponents)
+            {
+                Add(new GameObject(name), name).transform.SetParent(root.transform, false);
+            }
+            GameManager game = root.GetComponentInChildren<GameManager>(true);
+            GameObject player = Player.Build("ThePlayer");
+            player.transform.SetParent(root.transform, false);
+            game.ThePlayer = player.GetComponent<GolfPlayer>();
+            Set(game, "GolfPlayerPrefab", EngineLoop.BuildPrefab(() => Player.Build("Opponent")));
+            root.SetActive(true);
+        }
+
+        // One blank scene per environment and per hole of the shipped configuration.
+        static void RegisterHoleScenes()
+        {
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(configFolder, ConfigVersion(), "GameConfiguration.json"))))
+            {
+                JsonElement sheets = doc.RootElement.GetProperty("gameConfig");
+                foreach (string env in Names(sheets, "environments", "id"))
+                {
+                    EngineLoop.RegisterScene(env, () => Holes.BuildEnvironment(env));
+                }
+                foreach (string hole in Names(sheets, "holes", "prefab"))
+                {
+                    EngineLoop.RegisterScene(hole, () => Holes.BuildHole(hole));
+                }
+            }
+        }
+
+        static IEnumerable<string> Names(JsonElement sheets, string sheet, string column)
+        {
+            JsonElement rows;
+            if (!sheets.TryGetProperty(sheet, out rows))
+            {
+                yield break;
+            }
+            foreach (JsonElement row in rows.EnumerateArray())
+            {
+                JsonElement value;
+                if (row.TryGetProperty(column, out value))
+                {
+                    yield return value.ToString();
+                }
+            }
+        }
+
+        static string ConfigVersion()
+        {
+            return File.ReadAllText(Path.Combine(configFolder, "latest.txt")).Trim();
+        }
+
+        static TextAsset Text(string file)
+        {
+            TextAsset asset = new TextAsset(File.ReadAllText(Path.Combine(configFolder, ConfigVersion(), file)));
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            return asset;
+        }
+
+        static Component Add(GameObject go, string typeName)
+        {
+            Type type = GameAssembly.GetType(typeName) ?? GameAssembly.GetTypes().First(t => t.Name == typeName);
+            return go.AddComponent(type);
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            FieldInfo f = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            f.SetValue(target, value);
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for SBS.JSON.Json (studio library): reads JSON into plain objects via System.Text.Json.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace SBS.JSON
+{
+    public static class Json
+    {
+        // Objects become Dictionary<string, object>, arrays List<object>, integers long, other
+        // numbers double; strings, bools and null as they are. Malformed text gives null.
+        public static object Deserialize(string json)
+        {
+            if (json == null)
+            {
+                return null;
+            }
+            try
+            {
+                using (JsonDocument document = JsonDocument.Parse(json))
+                {
+                    return ToObject(document.RootElement);
+                }
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        public static string Serialize(object value)
+        {
+            return JsonSerializer.Serialize(value);
+        }
+
+        private static object ToObject(JsonElement element)
+        {
+            switch (element.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    Dictionary<string, object> dict = new Dictionary<string, object>();
+                    foreach (JsonProperty property in element.EnumerateObject())
+                    {
+                        dict[property.Name] = ToObject(property.Value);
+                    }
+                    return dict;
+                case JsonValueKind.Array:
+                    List<object> list = new List<object>();
+                    foreach (JsonElement item in element.EnumerateArray())
+                    {
+                        list.Add(ToObject(item));
+                    }
+                    return list;
+                case JsonValueKind.String:
+                    return element.GetString();
+                case JsonValueKind.Number:
+                    long integer;
+                    if (element.TryGetInt64(out integer))
+                    {
+                        return integer;
+                    }
+                    return element.GetDouble();
+                case JsonValueKind.True:
+                    return true;
+                case JsonValueKind.False:
+                    return false;
+                default:
+                    return null;
+            }
+        }
+    }
+}

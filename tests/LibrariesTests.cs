@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using DALTETEC.Math;
+using Xunit;
+
+// ConfigurationParser is static: run with the other tests that use it, not beside them.
+[Collection("Engine")]
+public class LibrariesTests
+{
+    [Fact]
+    public void ConfigSheetsReadThroughTheJsonShapes()
+    {
+        string text = "{\"sheet\":[{\"id\":7,\"speed\":2.5,\"name\":\"driver\",\"on\":true,\"none\":null},5]}";
+        Dictionary<string, object> config = SBS.JSON.Json.Deserialize(text) as Dictionary<string, object>;
+        List<object> sheet = config["sheet"] as List<object>;
+        Dictionary<string, object> row = sheet[0] as Dictionary<string, object>;
+        Assert.IsType<long>(row["id"]);
+        Assert.IsType<double>(row["speed"]);
+        Assert.Null(row["none"]);
+
+        ConfigurationParser.Initialize(config);
+        List<ConfigurationRow> rows = ConfigurationParser.GetList("sheet");
+        Assert.Equal(2, rows.Count);
+        Assert.Equal(7, rows[0].GetInt("id", 0));
+        Assert.Equal(2.5f, rows[0].GetFloat("speed", 0f));
+        Assert.Equal("driver", rows[0].GetString("name"));
+        Assert.True(rows[0].GetBool("on"));
+        Assert.Equal(string.Empty, rows[1].GetString("id"));
+        Assert.Empty(ConfigurationParser.GetList("missing"));
+    }
+
+    [Fact]
+    public void EasingsRunFromStartToStartPlusChange()
+    {
+        Assert.Equal(3f, DALTETECEasing.EaseInQuad(0f, 3f, 4f, 2f), 4);
+        Assert.Equal(7f, DALTETECEasing.EaseInQuad(2f, 3f, 4f, 2f), 4);
+        Assert.Equal(4f, DALTETECEasing.EaseInQuad(1f, 3f, 4f, 2f), 4);
+        Assert.Equal(3f, DALTETECEasing.EaseOutCubic(0f, 3f, 4f, 2f), 4);
+        Assert.Equal(7f, DALTETECEasing.EaseOutCubic(2f, 3f, 4f, 2f), 4);
+        Assert.Equal(3f, DALTETECEasing.EaseInOutCirc(0f, 3f, 4f, 2f), 4);
+        Assert.Equal(5f, DALTETECEasing.EaseInOutCirc(1f, 3f, 4f, 2f), 4);
+        Assert.Equal(7f, DALTETECEasing.EaseInOutCirc(2f, 3f, 4f, 2f), 4);
+        Assert.Equal(3f, DALTETECEasing.EaseInBounce(0f, 3f, 4f, 2f), 4);
+        Assert.Equal(7f, DALTETECEasing.EaseInBounce(2f, 3f, 4f, 2f), 4);
+    }
+}
