@@ -7,7 +7,7 @@ using UnityEngine;
 /// download while the managers are not paused (a match pauses them); a package requested while
 /// paused waits for ResumeAssetBundles. Mandatory packages hold the game's start (Preloader).
 /// </summary>
-public class AssetBundleDownloadsManager
+public class AssetBundleDownloadsManager : MonoBehaviour
 {
     public enum DownloadManagerState
     {
@@ -48,9 +48,14 @@ public class AssetBundleDownloadsManager
     private int errorPoints;
     private int maxErrorPoints = DEFAULT_MAX_ERROR_POINTS;
 
-    protected AssetBundleDownloadsManager()
+    protected virtual void Awake()
     {
         managers.Add(this);
+    }
+
+    void OnDestroy()
+    {
+        managers.Remove(this);
     }
 
     public static void PauseAssetBundles()
@@ -61,7 +66,7 @@ public class AssetBundleDownloadsManager
     public static void ResumeAssetBundles()
     {
         paused = false;
-        foreach (AssetBundleDownloadsManager manager in managers)
+        foreach (AssetBundleDownloadsManager manager in managers.ToArray())
         {
             manager.DownloadQueued();
         }

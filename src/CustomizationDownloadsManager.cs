@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Downloads the customization packs (balls, clubs, effects) the configuration names. They are
@@ -12,9 +13,16 @@ public class CustomizationDownloadsManager : AssetBundleDownloadsManager
     {
         if (instance == null)
         {
-            instance = new CustomizationDownloadsManager();
+            instance = new GameObject("CustomizationDownloadsManager").AddComponent<CustomizationDownloadsManager>();
+            DontDestroyOnLoad(instance.gameObject);
         }
         return instance;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
     }
 
     public void LoadRequest(List<string> customizationAssetBundlePackNames)

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using AssetBundles;
 
 /// <summary>
@@ -13,9 +14,16 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
     {
         if (instance == null)
         {
-            instance = new EnvAndHolesDownloadsManager();
+            instance = new GameObject("EnvAndHolesDownloadsManager").AddComponent<EnvAndHolesDownloadsManager>();
+            DontDestroyOnLoad(instance.gameObject);
         }
         return instance;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ public class GameConstants : MonoBehaviour
     public class GameConstantsSettings
     {
         [Header("Ball")]
-        public float BallBaseDrag = 0.2f;
+        public float BallBaseDrag = 1.5f;
         public float GrassDragCoeff = 1f;
         public float IceDragCoeff = 0.3f;
         public float SandDragCoeff = 4f;

@@ -51,20 +51,22 @@ public class MonkeyAgent : MonoBehaviour
 
     /// <summary>
     /// Shoots at the next point of the hole's path (the cup when there is no path graph) with the
-    /// power that carries the ball there, spoiled by the level's power and aim errors.
+    /// power that carries the ball there. The level's shot error (a fraction) spoils the length by
+    /// that much and the aim by ten times as many degrees; an easy, normal or hard shot, picked by
+    /// the level's chances, caps the power.
     /// </summary>
     private void Shoot(BotConfig config)
     {
         Vector3 ballPos = player.BallRigidbody.transform.position;
-        Vector3 target = GetTarget(ballPos);
-        Vector3 toTarget = target - ballPos;
+        Vector3 toTarget = GetTarget(ballPos) - ballPos;
         toTarget.y = 0;
 
-        float errorAngle = Random.Range(config.ShotErrorMin, config.ShotErrorMax) * (Random.Range(0, 2) == 0 ? -1 : 1);
-        Vector3 direction = Quaternion.AngleAxis(errorAngle, Vector3.up) * toTarget.normalized;
+        float error = Random.Range(config.ShotErrorMin, config.ShotErrorMax);
+        float side = Random.Range(0, 2) == 0 ? -1f : 1f;
+        Vector3 direction = Quaternion.AngleAxis(error * 10f * side, Vector3.up) * toTarget.normalized;
 
-        float power = GetPowerForDistance(toTarget.magnitude, direction) * GetPowerFactor(config);
-        player.OnShoot(Mathf.Clamp(power, 0.01f, 1f), direction);
+        float power = GetPowerForDistance(toTarget.magnitude, direction) * (1f + error * side);
+        player.OnShoot(Mathf.Clamp(power, 0.01f, GetMaxPower(config)), direction);
     }
 
     private Vector3 GetTarget(Vector3 ballPos)
@@ -110,26 +112,18 @@ public class MonkeyAgent : MonoBehaviour
         return high;
     }
 
-    /// <summary>
-    /// Picks an easy, normal or hard shot by the level's chances; its power range scales the exact
-    /// power (1 = exact). An empty range means an exact shot.
-    /// </summary>
-    private float GetPowerFactor(BotConfig config)
+    private float GetMaxPower(BotConfig config)
     {
         float roll = Random.Range(0f, config.EasyShotChance + config.NormalShotChance + config.HardShotChance);
-        float min = config.ShotPowerMinHard;
-        float max = config.ShotPowerMaxHard;
         if (roll < config.EasyShotChance)
         {
-            min = config.ShotPowerMinEasy;
-            max = config.ShotPowerMaxEasy;
+            return config.ShotPowerMaxEasy;
         }
-        else if (roll < config.EasyShotChance + config.NormalShotChance)
+        if (roll < config.EasyShotChance + config.NormalShotChance)
         {
-            min = config.ShotPowerMinNormal;
-            max = config.ShotPowerMaxNormal;
+            return config.ShotPowerMaxNormal;
         }
-        return max > 0f ? Random.Range(min, max) : 1f;
+        return config.ShotPowerMaxHard;
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 using AssetBundles;
 
 /// <summary>
@@ -13,9 +14,16 @@ public class MonkeyDatabasesDownloadManager : AssetBundleDownloadsManager
     {
         if (instance == null)
         {
-            instance = new MonkeyDatabasesDownloadManager();
+            instance = new GameObject("MonkeyDatabasesDownloadManager").AddComponent<MonkeyDatabasesDownloadManager>();
+            DontDestroyOnLoad(instance.gameObject);
         }
         return instance;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
     }
 
     public bool HasBundles(int envId, List<int> holesList)

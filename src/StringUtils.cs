@@ -6,8 +6,8 @@ using System.Globalization;
 /// </summary>
 public static class StringUtils
 {
-    // Thousands are grouped with a dot, e.g. 1234567 gives "1.234.567".
-    private static readonly NumberFormatInfo groupFormat = new NumberFormatInfo { NumberGroupSeparator = ".", NumberDecimalSeparator = "," };
+    // Thousands are grouped with a comma, e.g. 1234567 gives "1,234,567".
+    private static readonly NumberFormatInfo groupFormat = NumberFormatInfo.InvariantInfo;
 
     public static string FormatGroupSeparator(this int value)
     {
@@ -20,7 +20,7 @@ public static class StringUtils
     }
 
     /// <summary>
-    /// Short form with an M or K suffix, e.g. 12345678 with "F3" gives "12,346M".
+    /// Short form with an M or K suffix, e.g. 12345678 with "F3" gives "12.346M".
     /// </summary>
     public static string FormatGroupSeparatorMK(ulong value, string format)
     {

@@ -13,9 +13,16 @@ public class TierImagesDownloadsManager : AssetBundleDownloadsManager
     {
         if (instance == null)
         {
-            instance = new TierImagesDownloadsManager();
+            instance = new GameObject("TierImagesDownloadsManager").AddComponent<TierImagesDownloadsManager>();
+            DontDestroyOnLoad(instance.gameObject);
         }
         return instance;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
     }
 
     /// <summary>

@@ -18,6 +18,8 @@ public class UITiersScroller : MonoBehaviour
 
     private void Awake()
     {
+        // The card template stays hidden; InitScroller shows its copies.
+        TierItemPrefab.gameObject.SetActive(false);
         btScrollLeft.onClick.AddListener(() => ScrollBy(-1));
         btScrollRight.onClick.AddListener(() => ScrollBy(1));
     }

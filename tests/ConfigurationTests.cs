@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -271,11 +272,9 @@ public class ConfigurationTests : IDisposable
         return config;
     }
 
-    static string FindRoot()
+    // The checkout this file was compiled from, whatever the build output folder.
+    static string FindRoot([CallerFilePath] string thisFile = "")
     {
-        string dir = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(dir, "data", "config")))
-            dir = Path.GetDirectoryName(dir);
-        return dir;
+        return Path.GetDirectoryName(Path.GetDirectoryName(thisFile));
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DALTETEC.Math;
+using UnityEngine;
 using Xunit;
 
 // ConfigurationParser is static: run with the other tests that use it, not beside them.
@@ -41,5 +42,25 @@ public class LibrariesTests
         Assert.Equal(7f, DALTETECEasing.EaseInOutCirc(2f, 3f, 4f, 2f), 4);
         Assert.Equal(3f, DALTETECEasing.EaseInBounce(0f, 3f, 4f, 2f), 4);
         Assert.Equal(7f, DALTETECEasing.EaseInBounce(2f, 3f, 4f, 2f), 4);
+    }
+
+    [Fact]
+    public void TheBackKeyReachesTheTopPopup()
+    {
+        EngineLoop.Reset();
+        UIManager.InputsEnabled = true;
+        UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
+        new GameObject("GolfBackButton").AddComponent<GolfBackButton>();
+        ui.Show<UIConnectingPage>();
+        UIWaitingPopup popup = ui.Show<UIWaitingPopup>();
+        EngineLoop.Step();
+
+        EngineLoop.SetKey(KeyCode.Escape, true);
+        EngineLoop.RunFor(1f);
+        EngineLoop.SetKey(KeyCode.Escape, false);
+
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.True(ui.IsActiveInScene<UIConnectingPage>());
+        EngineLoop.Reset();
     }
 }

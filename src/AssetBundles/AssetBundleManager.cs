@@ -14,7 +14,7 @@ namespace AssetBundles
         /// Given a manifest and a bundle name, returns the bundle's URL, or null to keep the
         /// default one.
         /// </summary>
-        public static event Func<string, string, string> overrideDownloadingURL;
+        public static Func<string, string, string> overrideDownloadingURL;
 
         /// <summary>
         /// The bundles of this build's platform live in a folder named after it under the URL.

@@ -15,17 +15,21 @@ namespace GolfHost
         // Scene components the game reaches through Instance; created by name, in this order.
         static readonly string[] PreloadComponents =
         {
-            "UIManager", "ConfigurationManager", "GolfNetworkManager", "LocalizationManager", "GolfFacebook", "GolfBackButton",
+            "UIManager", "GameAudioManager", "SpriteCacheManager", "UIParticlesManager", "UICamera3DManager", "ConfigurationManager", "GolfNetworkManager", "GolfFacebook", "GolfBackButton",
             "GolfGDPR", "FacebookInviteLogin", "EnvAndHolesDownloadsManager", "TierImagesDownloadsManager",
             "MonkeyDatabasesDownloadManager", "CustomizationDownloadsManager", "Preloader",
         };
         static readonly string[] MainComponents =
         {
-            "StageManager", "GameManager", "LoginManager", "CameraManager", "EffectsManager", "FriendsManager", "GolfInApps",
+            "StageManager", "GameConstants", "LoginManager", "CameraManager", "EffectsManager", "FriendsManager", "GolfInApps",
             "GolfVideoAds", "GolfRateIt", "GolfNewsfeed", "GolfPromotions", "BoxesManager", "DealsManager", "ClubsManager",
-            "BallPowerManager", "CustomizationDataHolder", "FreeCoinsDataHandler", "ChatManager", "GolfABTests", "GolfAdjust",
-            "GameAudioManager", "MovingOBJManager", "AudioRequestsManager", "WorldAmbientRandomSoundsManager", "InputsManager",
+            "BallPowerManager", "ChatManager", "GolfABTests", "GolfAdjust", "SoftPurchasesManager", "GolfTierPromotions", "GolfPom",
+            "GolfPromoBadgeManager", "GolfOpponentsCustomizationManager", "UIFlyersRequestsManager", "MovingOBJManager", "AudioRequestsManager", "WorldAmbientRandomSoundsManager", "InputsManager",
+            // Last, so that the player and the inputs have started when GameManager.Start turns them off for the menu.
+            "GameManager",
         };
+
+        static readonly string[] Wired = { "GameManager.ThePlayer", "GameManager.GolfPlayerPrefab", "GolfPlayer.ballRigidbody", "GolfPlayer.ballContainer", "GolfPlayer.shotCursorContainer" };
 
         static readonly Assembly GameAssembly = typeof(GameManager).Assembly;
         static string configFolder;
@@ -39,6 +43,11 @@ namespace GolfHost
             BuildConfigurationHandling.ConfigurationData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http);
             BuildConfigurationHandling.AssetBundlePathData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http + "/bundles");
             configFolder = Path.Combine(AppContext.BaseDirectory, "config");
+            // Prefab content the code indexes by fixed ids.
+            Placeholders.ArrayLength = (owner, field) => owner is UIFooter && field.Name == "footerButtons" ? Enum.GetValues(typeof(FooterButtonIds)).Length
+                : owner is UIParticlesManager && field.Name == "Particles" ? 1 : 0;
+            // Fields the host wires itself get no placeholder.
+            Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None : PlaceholderKind.Child;
             RegisterHoleScenes();
             EngineLoop.RegisterScene(StageManager.MAIN_SCENE_NAME, BuildMain);
             BuildPreload(host, tcp, udp);
@@ -95,17 +104,20 @@ namespace GolfHost
 
         static void BuildMain()
         {
+            // The main scene's objects live on while environments load in Single mode.
             GameObject root = new GameObject("Main");
+            UnityEngine.Object.DontDestroyOnLoad(root);
             root.SetActive(false);
+            GameObject players = new GameObject("Players");
+            players.transform.SetParent(root.transform, false);
+            GolfPlayer player = Player.Build("ThePlayer", players.transform).GetComponent<GolfPlayer>();
             foreach (string name in MainComponents)
             {
                 Add(new GameObject(name), name).transform.SetParent(root.transform, false);
             }
             GameManager game = root.GetComponentInChildren<GameManager>(true);
-            GameObject player = Player.Build("ThePlayer");
-            player.transform.SetParent(root.transform, false);
-            game.ThePlayer = player.GetComponent<GolfPlayer>();
-            Set(game, "GolfPlayerPrefab", EngineLoop.BuildPrefab(() => Player.Build("Opponent")));
+            game.ThePlayer = player;
+            Set(game, "GolfPlayerPrefab", EngineLoop.BuildPrefab(() => Player.Build("Opponent", null)));
             root.SetActive(true);
         }
 
@@ -115,11 +127,11 @@ namespace GolfHost
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(configFolder, ConfigVersion(), "GameConfiguration.json"))))
             {
                 JsonElement sheets = doc.RootElement.GetProperty("gameConfig");
-                foreach (string env in Names(sheets, "environments", "id"))
+                foreach (string env in Names(sheets, "environmentsList", "sceneName"))
                 {
                     EngineLoop.RegisterScene(env, () => Holes.BuildEnvironment(env));
                 }
-                foreach (string hole in Names(sheets, "holes", "prefab"))
+                foreach (string hole in Names(sheets, "holesList", "holePrefabName"))
                 {
                     EngineLoop.RegisterScene(hole, () => Holes.BuildHole(hole));
                 }

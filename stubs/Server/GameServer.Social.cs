@@ -16,6 +16,8 @@ namespace GolfServer
     {
         // The match this client last entered, kept after it ends for the reward page's chat.
         public GameServer.Match ChatMatch;
+        // Friends in the last list sent to this client.
+        public HashSet<string> KnownFriends = new HashSet<string>();
     }
 
     public partial class GameServer
@@ -33,9 +35,8 @@ namespace GolfServer
             public List<string> Joined = new List<string>();
             public List<string> Invited = new List<string>();
             public List<string> Playing = new List<string>();
-            // Answers to the running match start, and each member's customization for the match.
+            // Answers to the running match start.
             public Dictionary<string, bool> StartAnswers = new Dictionary<string, bool>();
-            public Dictionary<string, golf_player> Customizations = new Dictionary<string, golf_player>();
             public int StartRound;
         }
 
@@ -106,9 +107,17 @@ namespace GolfServer
 
         void OnGetFriends(ClientConnection client, req message)
         {
+            SendFriendsList(client);
+        }
+
+        // Remembers whom the client knows as friends, so a newcomer's arrival resends the list.
+        void SendFriendsList(ClientConnection client)
+        {
             req reply = new req { type = req.type_enum.GET_FRIENDS_RESPONSE };
+            client.KnownFriends.Clear();
             foreach (Account friend in FriendsOf(client.Account))
             {
+                client.KnownFriends.Add(friend.Id);
                 reply.get_friend_response_data.Add(new friend_info
                 {
                     user_id = friend.Id,
@@ -136,7 +145,11 @@ namespace GolfServer
                 {
                     activity.friend_online_activity_data.Add(new friend_online { user_id = friend.Id, display_name = friend.Name });
                 }
-                if (friendClient != null && !Setting(account, setting.setting_enum.DO_NOT_DISTURB) && !Setting(friend, setting.setting_enum.TURN_OFF_INCOMING_EVENTS))
+                if (friendClient != null && !friendClient.KnownFriends.Contains(account.Id))
+                {
+                    SendFriendsList(friendClient);
+                }
+                else if (friendClient != null && !Setting(account, setting.setting_enum.DO_NOT_DISTURB) && !Setting(friend, setting.setting_enum.TURN_OFF_INCOMING_EVENTS))
                 {
                     Send(friendClient, new req { type = req.type_enum.FRIEND_ONLINE, friend_online_data = new friend_online { user_id = account.Id, display_name = account.Name } });
                 }
@@ -297,8 +310,6 @@ namespace GolfServer
             }
             room.Status = room_status_changed.status_enum.WAITING_FOR_MATCH;
             room.StartAnswers.Clear();
-            room.Customizations.Clear();
-            room.Customizations[client.Account.Id] = request.player_customization;
             int round = ++room.StartRound;
             foreach (string member in room.Joined.Where(m => m != room.HostId))
             {
@@ -325,12 +336,7 @@ namespace GolfServer
             {
                 return;
             }
-            room_start_match_response answer = message.room_start_match_response_data;
-            room.StartAnswers[client.Account.Id] = answer.accept;
-            if (answer.player_customization != null)
-            {
-                room.Customizations[client.Account.Id] = answer.player_customization;
-            }
+            room.StartAnswers[client.Account.Id] = message.room_start_match_response_data.accept;
             ResolveMatchStartIfAnswered(room);
         }
 

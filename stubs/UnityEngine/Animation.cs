@@ -40,9 +40,10 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         AnimationClip m_Clip;
 
+        // A blank component stands for one whose prefab gave it a clip: a default clip named after the object.
         public AnimationClip clip
         {
-            get { return m_Clip; }
+            get { return m_Clip ?? (m_Clip = new AnimationClip { name = gameObject != null ? gameObject.name : "clip" }); }
             set { m_Clip = value; if (value != null) State(value.name); }
         }
 
@@ -53,7 +54,7 @@ namespace UnityEngine
         {
             if (!states.TryGetValue(name ?? "", out AnimationState s))
             {
-                AnimationClip c = m_Clip != null && m_Clip.name == name ? m_Clip : new AnimationClip { name = name ?? "" };
+                AnimationClip c = clip.name == name ? clip : new AnimationClip { name = name ?? "" };
                 s = new AnimationState { name = name, clip = c };
                 states[name ?? ""] = s;
             }
@@ -74,7 +75,7 @@ namespace UnityEngine
 
         public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && s.Running; }
 
-        public bool Play() { return m_Clip != null && Play(m_Clip.name); }
+        public bool Play() { return Play(clip.name); }
 
         public bool Play(string animation)
         {
@@ -220,7 +221,7 @@ namespace UnityEngine
         public float maxDistance { get; set; } = 500f;
         public float time { get { return playing ? Time.time - startTime : 0f; } }
 
-        public bool isPlaying { get { return playing && isActiveAndEnabled && (loop || clip == null || Time.time - startTime < clip.length); } }
+        public bool isPlaying { get { return playing && clip != null && isActiveAndEnabled && (loop || Time.time - startTime < clip.length); } }
 
         public void Play()
         {

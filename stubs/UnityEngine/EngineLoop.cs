@@ -11,6 +11,7 @@
 //   EngineLoop.SetKey(key, down)           keyboard state (read at the next Step)
 //   EngineLoop.AddTextAsset(path, text)    Resources.Load<TextAsset>(path) answers this text
 //   EngineLoop.ShowLogs                    false hides Debug.Log lines (warnings and errors still show)
+//   EngineLoop.BuildPrefab(build)          objects `build` creates are a prefab asset (in no scene, never run; clones run)
 //   Placeholders.*                         hooks deciding serialized-field placeholders (see Placeholders.cs)
 //   Physics.gravity                        as in Unity
 using System;
@@ -99,6 +100,19 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
         public static void AddTextAsset(string path, string text) { Resources.AddText(path, text); }
+
+        public static GameObject BuildPrefab(Func<GameObject> build)
+        {
+            Lifecycle.creatingAssets++;
+            try
+            {
+                return build();
+            }
+            finally
+            {
+                Lifecycle.creatingAssets--;
+            }
+        }
 
         // Sends OnApplicationPause/OnApplicationQuit to every active script, as the player does.
         public static void SendApplicationMessage(string message, object arg = null) { Lifecycle.Broadcast(message, arg, false); }

@@ -89,9 +89,14 @@ namespace UnityEngine
             }
         }
 
+        // Messages reach the scripts of active objects only, disabled scripts included (as in Unity).
         internal static bool SendMessage(GameObject go, string name, object arg)
         {
             bool found = false;
+            if (!go.activeInHierarchy)
+            {
+                return false;
+            }
             foreach (Component c in go.components.ToArray())
             {
                 if (c is MonoBehaviour && !c.m_Destroyed && FindMethod(c.GetType(), name) != null)

@@ -169,7 +169,7 @@ namespace UnityEngine
                 Type e = t.GetGenericArguments()[0];
                 for (int i = 0; i < count; i++)
                 {
-                    list.Add(MakeValue(owner, f, e, name + "[" + i + "]", parent, level, 0));
+                    list.Add(MakeValue(owner, f, e, name + "[" + i + "]", parent, level, 0) ?? (e.IsValueType ? Activator.CreateInstance(e) : null));
                 }
                 return list;
             }

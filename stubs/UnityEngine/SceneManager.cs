@@ -130,6 +130,11 @@ namespace UnityEngine.SceneManagement
             {
                 return null;
             }
+            if (scenes.Count(s => s.loaded) == 1)
+            {
+                Debug.LogError("Unloading the last loaded scene " + scene.name + " is not supported.");
+                return null;
+            }
             var op = new AsyncOperation();
             pending.Add(new KeyValuePair<AsyncOperation, Action>(op, () => Unload(scene.data)));
             return op;

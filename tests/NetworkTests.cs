@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using golf;
+using UnityEngine;
+using Xunit;
+
+// The TCP framing and the reconnect rules, through GolfNetworkManager and NetworkManager against
+// sockets on loopback.
+[Collection("Engine")]
+public class NetworkTests : IDisposable
+{
+    public NetworkTests()
+    {
+        EngineLoop.Reset();
+        EngineLoop.SetDataFolder(Path.Combine(Path.GetTempPath(), "golf-net-" + Guid.NewGuid().ToString("N")));
+    }
+
+    public void Dispose()
+    {
+        if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
+        {
+            GolfNetworkManager.Instance.NetworkManager.CloseConnections();
+        }
+        EngineLoop.Reset();
+    }
+
+    // GolfNetworkManager and LoginManager as the scenes hold them, with every server entry on port.
+    internal static GolfNetworkManager StartClient(int port)
+    {
+        new GameObject("UIManager").AddComponent<UIManager>();
+        GameObject root = new GameObject("Network");
+        UnityEngine.Object.DontDestroyOnLoad(root);
+        root.SetActive(false);
+        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
+        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
+            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = port }).ToList();
+        root.AddComponent<LoginManager>();
+        root.SetActive(true);
+        return net;
+    }
+
+    // Runs frames until done (the server answers in real time).
+    internal static bool RunUntil(Func<bool> done, float seconds = 5f)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done() && DateTime.UtcNow < end)
+        {
+            EngineLoop.Step();
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    // A port nobody listens on.
+    static int ClosedPort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    // The scene objects TryToLoginToServer and its give-up path reach.
+    static GolfNetworkManager StartGame(int port)
+    {
+        foreach (Type type in new[] { typeof(StageManager), typeof(EffectsManager), typeof(GameManager) })
+        {
+            new GameObject(type.Name).AddComponent(type);
+        }
+        GolfNetworkManager net = StartClient(port);
+        EngineLoop.Step();
+        return net;
+    }
+
+    [Fact]
+    public void ConnectingGivesUpAfterFiveAttemptsWithThePopup()
+    {
+        GolfNetworkManager net = StartGame(ClosedPort());
+        int attempts = 0;
+        net.NetworkManager.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => attempts++);
+        UINetworkPopup popup = UIManager.Instance.Get<UINetworkPopup>();
+
+        net.TryToLoginToServer(true);
+        Assert.True(RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+        Assert.Equal(5, attempts);
+        Assert.Equal(LocalizationManager.Instance.GetLocaleString("feedback_connection_unabletoconnect"), UINetworkPopup.mex);
+    }
+
+    [Fact]
+    public void BannedPlayerGetsTheBanPopupAndNoConnection()
+    {
+        GolfNetworkManager net = StartGame(ClosedPort());
+        LoginManager.Instance.PlayerLoginData.banned = true;
+
+        net.TryToLoginToServer(true);
+        EngineLoop.RunFor(3f);
+        Assert.True(UIManager.Instance.Get<UINetworkPopup>().gameObject.activeInHierarchy);
+        Assert.Equal(LoginManager.State.Disconnected, LoginManager.Instance.GetState());
+    }
+
+    [Fact]
+    public void FramesGluedOrSplitDecodeInOrderAndABadLengthDropsTheLink()
+    {
+        TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+        peer.Start();
+        NetworkManager client = new NetworkManager();
+        List<req.type_enum> received = new List<req.type_enum>();
+        List<NetworkManager.EventType> events = new List<NetworkManager.EventType>();
+        client.RegisterToEvent(NetworkManager.EventType.Message, (s, e) => received.Add(e.response.type));
+        client.RegisterToEvent(NetworkManager.EventType.ConnectionLost, (s, e) => events.Add(NetworkManager.EventType.ConnectionLost));
+        client.InitializeConnection(NetworkManager.ConnectionType.Tcp, ((IPEndPoint)peer.LocalEndpoint).Port, "127.0.0.1", true);
+        using (TcpClient link = peer.AcceptTcpClient())
+        {
+            NetworkStream stream = link.GetStream();
+            byte[] glued = NetworkManager.Frame(new req { type = req.type_enum.SESSION_STATE, session_state_data = new session_state { user_id = "7" } })
+                .Concat(NetworkManager.Frame(new req { type = req.type_enum.PANG })).ToArray();
+            stream.Write(glued, 0, glued.Length);
+            foreach (byte b in NetworkManager.Frame(new req { type = req.type_enum.USER_INFO_RESULT }))
+            {
+                stream.WriteByte(b);
+                stream.Flush();
+                Thread.Sleep(1);
+            }
+            Assert.True(RunUntil(() => received.Count == 3));
+            Assert.Equal(new[] { req.type_enum.SESSION_STATE, req.type_enum.PANG, req.type_enum.USER_INFO_RESULT }, received);
+
+            stream.Write(BitConverter.GetBytes(64 << 20), 0, 4);
+            Assert.True(RunUntil(() => events.Count == 1));
+            Assert.Equal(NetStatus.NotConnected, client.GetConnectionStatus(NetworkManager.ConnectionType.Tcp));
+        }
+        peer.Stop();
+    }
+}
