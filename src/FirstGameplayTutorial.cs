@@ -55,14 +55,14 @@ public class FirstGameplayTutorial
 
         UIManager.Instance.Hide<UILoadingScreen>();
         UIManager.Instance.Hide<UIConnectingPage>();
+        // Leaving the menu state hides every page, so the tutorial page comes after.
+        gameManager.StartGameTutorial();
         UITutorialIngamePage page = UIManager.Instance.Show<UITutorialIngamePage>();
         page.DisplayHandAnim();
         System.Action onShot = () => page.HideHandAnim();
         System.Action onStopped = () => GolfAnalytics.Instance.OnTutorialFirstGamePlayShot(player.IsInHole);
         player.Shot += onShot;
         player.Stopped += onStopped;
-
-        gameManager.StartGameTutorial();
 
         for (int i = 0; i < holes.Length; i++)
         {

@@ -11,8 +11,8 @@ public class GameCamera : MonoBehaviour
     /// </summary>
     public class PositionFollower : MonoBehaviour
     {
-        public Transform Target;
-        public bool SnapInstantly;
+        public Transform Target { get; set; }
+        public bool SnapInstantly { get; set; }
     }
 
     /// <summary>
@@ -23,7 +23,10 @@ public class GameCamera : MonoBehaviour
     {
     }
 
-    public GameObject TargetPlayer;
+    /// <summary>
+    /// The local player's ball, set for each hole; what input measures drags from.
+    /// </summary>
+    public GameObject TargetPlayer { get; set; }
     public PositionFollower CameraPosition;
     public Rotator CameraRotator;
 

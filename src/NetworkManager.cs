@@ -251,11 +251,25 @@ public class NetworkManager
 
     void Lost(ConnectionType type, Link link, int generation, string reason)
     {
-        if (generation == link.generation)
+        lock (link.sendLock)
         {
+            if (generation != link.generation)
+            {
+                return;
+            }
+            if (link.tcp != null)
+            {
+                link.tcp.Close();
+                link.tcp = null;
+            }
+            if (link.udp != null)
+            {
+                link.udp.Close();
+                link.udp = null;
+            }
             link.status = NetStatus.NotConnected;
-            Enqueue(EventType.ConnectionLost, type, generation, reason, null, null);
         }
+        Enqueue(EventType.ConnectionLost, type, generation, reason, null, null);
     }
 
     Link Close(ConnectionType type)

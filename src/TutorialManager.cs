@@ -27,6 +27,7 @@ public class TutorialManager
 
     private int index = States.Length;
     private List<int> completedStates = new List<int>();
+    private Coroutine firstGameplay;
 
     /// <summary>
     /// From the session state: a new account starts at index 0. The first gameplay starts by
@@ -37,9 +38,15 @@ public class TutorialManager
         this.index = index;
         completedStates = new List<int>(completed_states);
 
+        // A new session (a reconnection) restarts the round from the beginning.
+        if (firstGameplay != null)
+        {
+            GameManager.Instance.StopCoroutine(firstGameplay);
+            firstGameplay = null;
+        }
         if (IsInState(typeof(FirstGameplayTutorial)))
         {
-            GameManager.Instance.StartCoroutine(FirstGameplayTutorial.Play());
+            firstGameplay = GameManager.Instance.StartCoroutine(FirstGameplayTutorial.Play());
         }
     }
 

@@ -11,12 +11,12 @@ public class UIClubsTerrainDatabase : ScriptableObject
     /// <summary>
     /// An entry the asset lacks is added blank, so it shows the default look.
     /// </summary>
-    public T Get<T>(string name) where T : ScriptableObject, new()
+    public T Get<T>(string name) where T : ScriptableObject
     {
         T found = Items.Find(item => item != null && item.name == name) as T;
         if (found == null)
         {
-            found = new T();
+            found = CreateInstance<T>();
             found.name = name;
             Items.Add(found as UIClubsTerrainData);
         }

@@ -6,14 +6,17 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using golf;
+using GolfServer;
 using UnityEngine;
 using Xunit;
 
-// The TCP framing and the reconnect rules, through GolfNetworkManager and NetworkManager against
-// sockets on loopback.
+// The login exchange, the TCP framing and the reconnect rules, through GolfNetworkManager and
+// NetworkManager against the server stand-in (in-process) and sockets on loopback.
 [Collection("Engine")]
 public class NetworkTests : IDisposable
 {
+    GameServer server;
+
     public NetworkTests()
     {
         EngineLoop.Reset();
@@ -27,10 +30,14 @@ public class NetworkTests : IDisposable
             GolfNetworkManager.Instance.NetworkManager.CloseConnections();
         }
         EngineLoop.Reset();
+        if (server != null)
+        {
+            server.Stop();
+        }
     }
 
     // GolfNetworkManager and LoginManager as the scenes hold them, with every server entry on port.
-    internal static GolfNetworkManager StartClient(int port)
+    static GolfNetworkManager StartClient(int port)
     {
         new GameObject("UIManager").AddComponent<UIManager>();
         GameObject root = new GameObject("Network");
@@ -45,7 +52,7 @@ public class NetworkTests : IDisposable
     }
 
     // Runs frames until done (the server answers in real time).
-    internal static bool RunUntil(Func<bool> done, float seconds = 5f)
+    static bool RunUntil(Func<bool> done, float seconds = 5f)
     {
         DateTime end = DateTime.UtcNow.AddSeconds(seconds);
         while (!done() && DateTime.UtcNow < end)
@@ -76,6 +83,28 @@ public class NetworkTests : IDisposable
         GolfNetworkManager net = StartClient(port);
         EngineLoop.Step();
         return net;
+    }
+
+    [Fact]
+    public void GuestSessionReachesSessionStateAndUserInfo()
+    {
+        server = new GameServer();
+        server.Start(0, 0, 0);
+        GolfNetworkManager net = StartClient(server.TcpPort);
+        session_state session = null;
+        user_info_result info = null;
+        net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => session = e.response.session_state_data);
+        net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.USER_INFO_RESULT, (s, e) => info = e.response.user_info_response_data);
+
+        net.LoginToServer();
+        Assert.True(RunUntil(() => session != null));
+        Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
+        Assert.Equal(session.authentication_token, LoginManager.Instance.PlayerLoginData.authentication_token);
+
+        OnGetUserInfo.SendUserInfoRequest(session.user_id, null);
+        Assert.True(RunUntil(() => info != null));
+        Assert.Equal(user_info_result.result_enum.SUCCESS, info.result);
+        Assert.Equal(session.user_id, info.user_data.user_id);
     }
 
     [Fact]
@@ -111,9 +140,9 @@ public class NetworkTests : IDisposable
         peer.Start();
         NetworkManager client = new NetworkManager();
         List<req.type_enum> received = new List<req.type_enum>();
-        List<NetworkManager.EventType> events = new List<NetworkManager.EventType>();
+        int lost = 0;
         client.RegisterToEvent(NetworkManager.EventType.Message, (s, e) => received.Add(e.response.type));
-        client.RegisterToEvent(NetworkManager.EventType.ConnectionLost, (s, e) => events.Add(NetworkManager.EventType.ConnectionLost));
+        client.RegisterToEvent(NetworkManager.EventType.ConnectionLost, (s, e) => lost++);
         client.InitializeConnection(NetworkManager.ConnectionType.Tcp, ((IPEndPoint)peer.LocalEndpoint).Port, "127.0.0.1", true);
         using (TcpClient link = peer.AcceptTcpClient())
         {
@@ -131,7 +160,7 @@ public class NetworkTests : IDisposable
             Assert.Equal(new[] { req.type_enum.SESSION_STATE, req.type_enum.PANG, req.type_enum.USER_INFO_RESULT }, received);
 
             stream.Write(BitConverter.GetBytes(64 << 20), 0, 4);
-            Assert.True(RunUntil(() => events.Count == 1));
+            Assert.True(RunUntil(() => lost == 1));
             Assert.Equal(NetStatus.NotConnected, client.GetConnectionStatus(NetworkManager.ConnectionType.Tcp));
         }
         peer.Stop();

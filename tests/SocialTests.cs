@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Mit_VideoAds;
 using Mit_VideoAds.Utils;
 using UnityEngine;
@@ -19,6 +20,14 @@ public class SocialTests : IDisposable
     {
         VideoAdsManager.StandInAdsAvailable = false;
         EngineLoop.Reset();
+    }
+
+    // The toasts and the GDPR wrapper report to analytics, which posts through Goliath.
+    static void AddAnalytics()
+    {
+        GameObject analytics = new GameObject("Analytics");
+        analytics.AddComponent<GolfGoliath>();
+        analytics.AddComponent<GolfAnalytics>();
     }
 
     static golf.room_chat_message RoomChat(string userId, int messageId)
@@ -67,12 +76,34 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
+    public void AnInvitePutOffDuringAMatchComesBackWhenItEnds()
+    {
+        UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
+        AddAnalytics();
+        // Not started (no login); its state is set to a match without entering one.
+        GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
+        game.enabled = false;
+        typeof(GameStateHandler).GetField("currentGameStateType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.State, GameState.GameStateTypes.Playing);
+        GolfNotification.NotificationsManager toasts = ui.Show<GolfNotification.NotificationsManager>();
+
+        FriendsManager.Instance.OnRoomInviteReceived(new RoomInviteData("room1", "5", "5"));
+        EngineLoop.RunFor(0.1f);
+        Assert.True(toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange));
+
+        toasts.Signal_OnLaterRelease();
+        EngineLoop.RunFor(0.1f);
+        Assert.False(toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange));
+
+        FriendsManager.Instance.OnMatchFinished();
+        EngineLoop.RunFor(0.1f);
+        Assert.True(toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange));
+    }
+
+    [Fact]
     public void DeniedAdConsentRefusesTheNextRewardedVideo()
     {
         UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
-        GameObject analytics = new GameObject("Analytics");
-        analytics.AddComponent<GolfGoliath>();
-        analytics.AddComponent<GolfAnalytics>();
+        AddAnalytics();
         GolfGDPR gdpr = new GameObject("GolfGDPR").AddComponent<GolfGDPR>();
         gdpr.SetConfigurationParameters(new PrivacyPolicyParameters(), new AdConsentParameters { repetitionsRequestsInterval = 2 });
         GolfVideoAds.Instance.OnDataFromSessionStateReceived(new golf.video_ads_data { video_progressive_reward_data = new golf.video_progressive_reward_data() });

@@ -24,8 +24,9 @@ namespace GolfHost
                 child.transform.SetParent(player.transform, false);
                 child.AddComponent(part);
             }
-            GameObject cursor = new GameObject("ShotCursor");
+            GameObject cursor = new GameObject("ShotCursorArrow");
             cursor.transform.SetParent(player.transform, false);
+            cursor.AddComponent<ShotCursor>();
             GolfPlayer golfPlayer = player.AddComponent<GolfPlayer>();
             player.AddComponent<MonkeyAgent>();
             Game.Set(golfPlayer, "ballRigidbody", body);

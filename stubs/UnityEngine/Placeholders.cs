@@ -120,6 +120,17 @@ namespace UnityEngine
                     {
                         FillFields(owner, value, Container(parent, f.Name), level + 1);
                     }
+                    else if (value is IList items && !(value is Object) && level < 5)
+                    {
+                        // Elements a constructor put in a serialized list are deserialized like the field itself.
+                        foreach (object item in items)
+                        {
+                            if (item != null && item.GetType().IsClass && IsSerializableClass(item.GetType()))
+                            {
+                                FillFields(owner, item, Container(parent, f.Name), level + 1);
+                            }
+                        }
+                    }
                     continue;
                 }
                 Object supplied = level == 0 ? Create(owner, f) : null;

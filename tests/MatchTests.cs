@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using golf;
+using UnityEngine;
+using Xunit;
+
+// Rules the match jobs rest on, through the first commit's GameManager and InputBall, and the
+// tutorial's start from the session state.
+[Collection("Engine")]
+public class MatchTests : IDisposable
+{
+    readonly GameManager gm;
+
+    public MatchTests()
+    {
+        EngineLoop.Reset();
+        EngineLoop.ShowLogs = false;
+        gm = new GameObject("GameManager").AddComponent<GameManager>();
+        gm.ThePlayer = NewPlayer(1);
+    }
+
+    public void Dispose()
+    {
+        EngineLoop.Reset();
+    }
+
+    static GolfPlayer NewPlayer(uint id)
+    {
+        GolfPlayer player = new GameObject("player" + id).AddComponent<GolfPlayer>();
+        player.ID = id;
+        return player;
+    }
+
+    List<PlayerInRankData> GetRankPlayerList(List<rank_data> rank, out int playerRank)
+    {
+        object[] args = { rank, 0 };
+        object ranks = typeof(GameManager).GetMethod("GetRankPlayerList", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gm, args);
+        playerRank = (int)args[1];
+        return (List<PlayerInRankData>)ranks;
+    }
+
+    static rank_data Rank(uint id, int points, int position, float time)
+    {
+        return new rank_data { match_id = id, points = points, position = position, time = time };
+    }
+
+    [Fact]
+    public void RanksSortByFewestPointsInStandardAndMostInRushTiesByTime()
+    {
+        List<GolfPlayer> others = (List<GolfPlayer>)typeof(GameManager).GetField("otherPlayers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm);
+        others.Add(NewPlayer(2));
+        others.Add(NewPlayer(3));
+        List<rank_data> rank = new List<rank_data> { Rank(1, 5, 3, 10f), Rank(2, 3, 1, 20f), Rank(3, 5, 2, 5f), Rank(9, 1, 1, 1f) };
+
+        gm.SelectedGameplayType = GameManager.GameplayTypes.standard;
+        int playerRank;
+        List<PlayerInRankData> standard = GetRankPlayerList(rank, out playerRank);
+        // Unknown players are left out; the local rank is the server's position.
+        Assert.Equal(new uint[] { 2, 3, 1 }, standard.ConvertAll(r => r.Player.ID).ToArray());
+        Assert.Equal(3, playerRank);
+
+        gm.SelectedGameplayType = GameManager.GameplayTypes.rush;
+        List<PlayerInRankData> rush = GetRankPlayerList(rank, out playerRank);
+        Assert.Equal(new uint[] { 3, 1, 2 }, rush.ConvertAll(r => r.Player.ID).ToArray());
+    }
+
+    [Fact]
+    public void MatchResultsGivePrizeByRankAndLevelUp()
+    {
+        GameObject configGo = new GameObject("config");
+        configGo.SetActive(false);
+        ConfigurationManager config = configGo.AddComponent<ConfigurationManager>();
+        ConfigurationManager.Instance = config;
+        string json = File.ReadAllText(Path.Combine(FindRoot(), "data", "config", "2", "GameConfiguration.json"));
+        ConfigurationParser.Initialize((Dictionary<string, object>)((Dictionary<string, object>)SBS.JSON.Json.Deserialize(json))["gameConfig"]);
+        config.TiersConfigs = new TiersConfigurationHandler();
+        new GameObject("audio").AddComponent<GameAudioManager>();
+        gm.CurrentSelectedTierId = 1;
+        gm.SelectedGameplayType = GameManager.GameplayTypes.standard;
+        List<user_info_update> progression = new List<user_info_update>
+        {
+            new user_info_update { type = user_info_update.type_enum.xp, delta_amount = 5, final_amount = 25 },
+            new user_info_update { type = user_info_update.type_enum.level, delta_amount = 1, final_amount = 2 },
+        };
+        MethodInfo update = typeof(GameManager).GetMethod("UpdateLastMatchResults", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        update.Invoke(gm, new object[] { new List<rank_data> { Rank(1, 4, 2, 0f) }, 5001, progression });
+        MatchResultsData results = gm.LastMatchResults;
+        Assert.Equal(2, results.PlayerRank);
+        Assert.Equal(config.TiersConfigs.TiersConfigByID[1].Prizes[1], results.Winnings);
+        Assert.Equal(5, results.XpEarned);
+        Assert.True(results.IsLevellingUp);
+        Assert.Equal(1, results.PrevLevel);
+        Assert.Equal(2, results.NewLevel);
+        Assert.True(results.WonGame);
+        Assert.Equal(5001, results.BoxEarned);
+
+        // A rank past the prize list wins nothing.
+        update.Invoke(gm, new object[] { new List<rank_data> { Rank(1, 9, 4, 0f) }, -1, new List<user_info_update>() });
+        Assert.Equal(0, gm.LastMatchResults.Winnings);
+        Assert.False(gm.LastMatchResults.WonGame);
+    }
+
+    [Fact]
+    public void ADragShorterThanTheThresholdFiresNoShot()
+    {
+        new GameObject("constants").AddComponent<GameConstants>();
+        GolfPlayer player = gm.ThePlayer;
+        Rigidbody ball = player.BallRigidbody;
+        ball.gameObject.AddComponent<BallPhysics>();
+        typeof(GolfPlayer).GetField("ballCollision", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, ball.gameObject.AddComponent<BallCollision>());
+        ball.isKinematic = true;
+        new GameObject("ShotCursorArrow").AddComponent<ShotCursor>().transform.parent = player.transform;
+        InputsManager inputs = new GameObject("inputs").AddComponent<InputsManager>();
+        CameraManager cameras = new GameObject("cameras").AddComponent<CameraManager>();
+        cameras.Initialize();
+        // No menu: GameManager.Start would turn the inputs off.
+        gm.enabled = false;
+        EngineLoop.Step();
+        inputs.SetInputEnabled(true);
+        gm.IsInCountDown = false;
+
+        Vector2 ballOnScreen = cameras.MainCamera.WorldToScreenPoint(ball.transform.position);
+        InputBall input = inputs.InputBall;
+        // Power is (drag / 300 px)²: 60 px gives 0.04, under the 0.06 threshold; 200 px gives 0.44.
+        Drag(ballOnScreen, ballOnScreen + new Vector2(0, -60));
+        Assert.False(input.IsShooting);
+        Drag(ballOnScreen, ballOnScreen + new Vector2(0, -200));
+        Assert.True(input.IsShooting);
+    }
+
+    static void Drag(Vector2 from, Vector2 to)
+    {
+        EngineLoop.SetPointer(from, true);
+        EngineLoop.Step();
+        EngineLoop.SetPointer(to, true);
+        EngineLoop.Step();
+        EngineLoop.SetPointer(to, false);
+        EngineLoop.Step();
+    }
+
+    [Fact]
+    public void AFirstSessionEntersTheTutorialAndACompletedOneDoesNotStartAgain()
+    {
+        TutorialManager.Instance.SessionStart(0, new List<int>());
+        Assert.True(TutorialManager.Instance.IsInState(typeof(FirstGameplayTutorial)));
+
+        TutorialManager.Instance.SessionStart(3, new List<int> { 0, 1, 2 });
+        Assert.Null(TutorialManager.Instance.GetTutorialStateType());
+        Assert.False(TutorialManager.Instance.IsInState(typeof(FirstGameplayTutorial)));
+    }
+
+    static string FindRoot([CallerFilePath] string testFile = "")
+    {
+        return Path.GetDirectoryName(Path.GetDirectoryName(testFile));
+    }
+}
