@@ -58,7 +58,6 @@ public class ClubsManager : Manager<ClubsManager>
 
     public Club GetEquippedClubForTerrainType(TerrainType terrain)
     {
-        System.Console.WriteLine("DBG terrain " + terrain + " equipped " + string.Join(",", EquippedClubs()) + " clubs " + clubs.Count + " holder " + Manager<CustomizationDataHolder>.Get().GetInstanceID());
         foreach (int id in EquippedClubs())
         {
             Club club = GetClub(id);

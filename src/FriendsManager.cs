@@ -182,12 +182,14 @@ public class FriendsManager : Manager<FriendsManager>, SettingsChangesListener
             NotificationsManager.Instance.EnqueueNotification(new FriendOnlineNotifData(userId, displayName));
     }
 
+    /// <summary>
+    /// Kept for any user: the activity can arrive before the friends list.
+    /// </summary>
     public void OnRecentlyOnlineFriendsReceived(List<CoreUserDetails> users)
     {
         foreach (CoreUserDetails user in users)
         {
-            if (UserFriends.IsFriend(user.Id))
-                OnlineTimeRecords.SetOnlineNow(user.Id);
+            OnlineTimeRecords.SetOnlineNow(user.Id);
         }
     }
 

@@ -1,33 +1,38 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using golf;
+using GolfServer;
 using UnityEngine;
 using Xunit;
 
-// The economy jobs through the game's own classes: the client sends its requests over loopback to
-// the test, which answers as the server would, and the game applies the answers.
+// The economy jobs through the game's own classes against the server stand-in on loopback: the
+// client's checks, the server's rules from the account's state, and the client applying the answer.
 [Collection("Engine")]
 public class EconomyTests : IDisposable
 {
-    readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+    readonly string configFolder = Path.Combine(Path.GetTempPath(), "golf-econ-" + Guid.NewGuid().ToString("N"));
+    readonly GameServer server = new GameServer();
     readonly UIManager ui;
-    NetworkStream server;
+    readonly Account account;
 
     public EconomyTests()
     {
         EngineLoop.Reset();
         EngineLoop.ShowLogs = false;
 
-        // The shipped tables, plus one shop row.
-        string file = Path.Combine(FindRoot(), "data", "config", "2", "GameConfiguration.json");
-        Dictionary<string, object> config = (Dictionary<string, object>)((Dictionary<string, object>)SBS.JSON.Json.Deserialize(File.ReadAllText(file)))["gameConfig"];
-        config["shopList"] = new List<object> { new Dictionary<string, object> { { "id", "cards_grass" }, { "productId", 501L }, { "quantity", 5L }, { "price", 300L }, { "priceType", "coins" } } };
-        ConfigurationParser.Initialize(config);
+        // The shipped tables plus one shop row, for the game and the server alike.
+        string shipped = Path.Combine(FindRoot(), "data", "config");
+        string text = File.ReadAllText(Path.Combine(shipped, "2", "GameConfiguration.json"));
+        text = text.Replace("\"gameConfig\": {", "\"gameConfig\": { \"shopList\": [ { \"id\": \"cards_grass\", \"productId\": 501, \"quantity\": 5, \"price\": 300, \"priceType\": \"coins\" } ],");
+        Directory.CreateDirectory(Path.Combine(configFolder, "2"));
+        File.WriteAllText(Path.Combine(configFolder, "latest.txt"), "2");
+        File.WriteAllText(Path.Combine(configFolder, "2", "GameConfiguration.json"), text);
+        typeof(GameServer).GetField("configFolder", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(server, configFolder);
+        ConfigurationParser.Initialize((Dictionary<string, object>)((Dictionary<string, object>)SBS.JSON.Json.Deserialize(text))["gameConfig"]);
         GameObject configGo = new GameObject("config");
         configGo.SetActive(false);
         ConfigurationManager.Instance = configGo.AddComponent<ConfigurationManager>();
@@ -37,183 +42,206 @@ public class EconomyTests : IDisposable
 
         ui = new GameObject("UIManager").AddComponent<UIManager>();
         new GameObject("audio").AddComponent<GameAudioManager>();
+        new GameObject("particles").AddComponent<UIParticlesManager>();
+        GameObject analytics = new GameObject("Analytics");
+        analytics.AddComponent<GolfGoliath>();
+        analytics.AddComponent<GolfAnalytics>();
         ui.Show<UIHeader>();
-        PlayerData.Instance = new PlayerData();
 
-        // The game's network client, connected to this test.
-        listener.Start();
+        // The game's network client, with the handlers of these jobs, logged in as a new guest.
+        server.Start(0, 0, 0);
         GameObject netGo = new GameObject("net");
         netGo.SetActive(false);
         GolfNetworkManager.Instance = netGo.AddComponent<GolfNetworkManager>();
         typeof(GolfNetworkManager).GetField("networkMng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GolfNetworkManager.Instance, new NetworkManager());
-        GolfNetworkManager.Instance.NetworkManager.InitializeConnection(NetworkManager.ConnectionType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port, "127.0.0.1", true);
-        server = listener.AcceptTcpClient().GetStream();
-        while (!GolfNetworkManager.Instance.IsConnected())
-        {
-            Thread.Sleep(1);
-        }
-        server.ReadTimeout = 10000;
+        GolfNetworkManager.Instance.NetworkManager.InitializeConnection(NetworkManager.ConnectionType.Tcp, server.TcpPort, "127.0.0.1", true);
+        Assert.True(RunUntil(() => GolfNetworkManager.Instance.IsConnected()));
         new OnUpgradeProduct();
         new OnTimedBagRequest();
         new OnPurchaseProduct();
+        new OnGetFreeCoins();
+        session_state session = null;
+        GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (sender, e) => session = e.response.session_state_data);
+        GolfNetworkManager.Instance.SendRequest(NetworkManager.ConnectionType.Tcp, new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session() });
+        Assert.True(RunUntil(() => session != null));
+        account = server.FindAccount(session.user_id);
+        PlayerData.Instance = new PlayerData();
+        Manager<ClubsManager>.Get().initialize();
+        PlayerData.Instance.Initialize(session);
     }
 
     public void Dispose()
     {
         GolfNetworkManager.Instance.NetworkManager.CloseConnections();
-        listener.Stop();
+        server.Stop();
         PlayerData.Instance = new PlayerData();
         EngineLoop.Reset();
+        Directory.Delete(configFolder, true);
     }
 
-    // Sends a server answer and runs frames until the game has handled it.
-    void Answer(req message, Func<bool> handled)
+    // Runs frames until done (the server answers in real time).
+    static bool RunUntil(Func<bool> done)
     {
-        byte[] frame = NetworkManager.Frame(message);
-        server.Write(frame, 0, frame.Length);
         DateTime deadline = DateTime.UtcNow.AddSeconds(10);
-        while (!handled() && DateTime.UtcNow < deadline)
+        while (!done() && DateTime.UtcNow < deadline)
         {
             EngineLoop.Step();
             Thread.Sleep(1);
         }
-        Assert.True(handled());
+        return done();
     }
 
-    static void Own(int productId, int quantity)
+    // The client learns the account as a user info reply gives it.
+    void SyncClient()
     {
-        PlayerData.Instance.UserProducts.SetProduct(productId, quantity, false);
+        PlayerData.Instance.OnUserInfoResponse(server.BuildUserData(account));
     }
 
     [Fact]
-    public void ClubUpgradeIsRefusedWithoutCoinsAndPaidWithThem()
+    public void ClubUpgradeNeedsCardsAndCoinsAndPaysItsPrice()
     {
-        Own(500, 1);
-        Own(501, 4);
-        Manager<ClubsManager>.Get().initialize();
+        // A new account's clubs are level 1 with 2 cards; level 2 needs 4 cards and 100 coins.
         Club club = Manager<ClubsManager>.Instance.GetClub(500);
+        Assert.Equal(1, club.Level);
+        Assert.False(club.CanLevelUp());
+        account.Products[501].quantity = 4;
+        account.SoftCurrency = 99;
+        SyncClient();
         Assert.True(club.CanLevelUp());
         UIClubItem item = new GameObject("club").AddComponent<UIClubItem>();
         item.ClubObj = club;
 
-        // 100 coins needed, 99 held: the shop opens on coins and nothing is sent.
-        PlayerData.Instance.CurrenciesData.SoftCurrency = 99;
+        // Without the coins the shop opens on its coins section and nothing is sent.
         item.Signal_OnClubUpgradeRelease();
         Assert.False(Manager<ClubsManager>.Instance.WaitingUpdateData);
         Assert.Equal("SoftCurrency", UIShopPopup.AreaToBeShownAtStartup);
         Assert.True(ui.IsActiveInScene<UIShopPopup>());
 
-        PlayerData.Instance.CurrenciesData.SoftCurrency = 150;
+        account.SoftCurrency = 150;
+        SyncClient();
         item.Signal_OnClubUpgradeRelease();
-        req sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.UPGRADE_PRODUCT, sent.type);
-        Assert.Equal(500, sent.upgrade_product_data.id);
-
-        Answer(new req { type = req.type_enum.UPGRADE_PRODUCT_RESULT, upgrade_product_result_data = new upgrade_product_result { result = upgrade_product_result.result_enum.OK, purchase_id = "500" } },
-            () => !Manager<ClubsManager>.Instance.WaitingUpdateData);
+        Assert.True(RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData));
         Assert.Equal(2, club.Level);
         Assert.Equal(50UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(50UL, account.SoftCurrency);
+        Assert.Equal(2, account.Products[500].quantity);
     }
 
     [Fact]
-    public void RefusedUpgradeLeavesLevelAndWallet()
+    public void ServerRefusesAnUpgradeTheWalletCannotPay()
     {
-        Own(500, 1);
-        Own(501, 4);
-        Manager<ClubsManager>.Get().initialize();
-        PlayerData.Instance.CurrenciesData.SoftCurrency = 150;
+        account.Products[501].quantity = 4;
+        account.SoftCurrency = 150;
+        SyncClient();
+        account.SoftCurrency = 99;
         Manager<ClubsManager>.Instance.SendUpgradeItem(Manager<ClubsManager>.Instance.GetClub(500));
-        NetworkManager.ReadFrame(server);
-
-        Answer(new req { type = req.type_enum.UPGRADE_PRODUCT_RESULT, upgrade_product_result_data = new upgrade_product_result { result = upgrade_product_result.result_enum.INSUFFICIENT_FUNDS, purchase_id = "500" } },
-            () => !Manager<ClubsManager>.Instance.WaitingUpdateData);
+        Assert.True(RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData));
         Assert.Equal(1, Manager<ClubsManager>.Instance.GetClub(500).Level);
         Assert.Equal(150UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.True(ui.IsActiveInScene<UIFeedbackPopup>());
+        Assert.Equal(1, account.Products[500].quantity);
+        Assert.Equal(99UL, account.SoftCurrency);
     }
 
     [Fact]
     public void TimedBoxOpensOnlyAfterItsTimerOrForItsPrice()
     {
+        account.TimedBags.Add(new TimedBag { Id = 5001, Slot = 0 });
+        account.TimedBags.Add(new TimedBag { Id = 5001, Slot = 1 });
         BoxesManager boxes = Manager<BoxesManager>.Get();
         boxes.InitTimedBoxes(new List<user_timed_bag> { new user_timed_bag { id = 5001, slot = 0 }, new user_timed_bag { id = 5001, slot = 1 } });
         TimedBox first = boxes.GetTimedBoxes()[0];
-        TimedBox second = boxes.GetTimedBoxes()[1];
 
-        // A locked bag does not open; starting its timer is the first request sent.
+        // A locked bag does not open; its timer starts on the server for the configured hour.
         boxes.currentSelectedTimedBox = first;
         boxes.OpenTimedBox();
         boxes.StartTimer(first);
-        req sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.START_TIMED_BAG_FOR_SLOT_REQUEST, sent.type);
-        Assert.Equal(0, sent.start_timed_bag_for_slot_request_field.slot);
-        Answer(new req { type = req.type_enum.START_TIMED_BAG_FOR_SLOT_RESPONSE, start_timed_bag_for_slot_response_field = new start_timed_bag_for_slot_response { bag = new user_timed_bag { id = 5001, slot = 0, timer_started = true, seconds_left = 3600 } } },
-            () => boxes.IsThereTimedBoxOpening());
-
-        // While it runs it does not open, no second timer starts, and buying it open costs one gem
-        // per started 600 s (6), which a wallet of 5 does not hold.
+        Assert.True(RunUntil(() => boxes.IsThereTimedBoxOpening()));
         first = boxes.getCurrentOpeningTimedBox();
-        Assert.Equal(TimedBox.TimedBoxState.waiting, first.state);
+        Assert.Equal(0, first.slot);
+        Assert.InRange(boxes.CurrentOpeningTimedBoxTimer(), 3590f, 3600f);
+
+        // Neither side opens it early or starts a second timer, and 5 gems do not buy it open at
+        // one gem per started 600 s left (6). The server answers in order, so once the refused
+        // purchase is back the requests before it were refused too.
         Assert.Equal(6, boxes.CurrentOpeningPrice());
-        boxes.currentSelectedTimedBox = first;
-        boxes.OpenTimedBox();
-        boxes.StartTimer(second);
-        PlayerData.Instance.CurrenciesData.HardCurrency = 5;
+        boxes.StartTimer(boxes.GetTimedBoxes().Find(b => b.slot == 1));
+        OnTimedBagRequest.SendOpenBag(0);
+        OnTimedBagRequest.SendStartTimer(1);
+        account.HardCurrency = 5;
+        OnTimedBagRequest.SendOpenBagForCash(0);
+        Assert.True(RunUntil(() => ui.IsActiveInScene<UIFeedbackPopup>()));
+        Assert.Equal(2, account.TimedBags.Count);
+        Assert.Null(account.TimedBags.Find(b => b.Slot == 1).ReadyAt);
+        Assert.Equal(5UL, account.HardCurrency);
+
+        SyncClient();
         boxes.OpenTimedBoxForCash(first);
         Assert.Equal("HardCurrency", UIShopPopup.AreaToBeShownAtStartup);
-
-        PlayerData.Instance.CurrenciesData.HardCurrency = 6;
+        account.HardCurrency = 6;
+        SyncClient();
         boxes.OpenTimedBoxForCash(first);
-        sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.OPEN_TIMED_BAG_FOR_PRODUCT_REQUEST, sent.type);
-        Assert.Equal(0, sent.open_timed_bag_for_product_request_field.slot);
+        // The server's state is checked without running frames: the opening page needs the box
+        // models of a real scene.
+        DateTime deadline = DateTime.UtcNow.AddSeconds(10);
+        while (account.TimedBags.Count != 1 && DateTime.UtcNow < deadline)
+        {
+            Thread.Sleep(1);
+        }
+        Assert.Equal(1, account.TimedBags.Single().Slot);
+        Assert.Equal(0UL, account.HardCurrency);
     }
 
     [Fact]
-    public void SoftPurchaseNeedsThePriceAndAppliesTheServersDebit()
+    public void SoftPurchaseNeedsThePriceAndDebitsIt()
     {
-        PlayerData.Instance.CurrenciesData.SoftCurrency = 299;
+        account.SoftCurrency = 299;
+        SyncClient();
         UIShopPopup.AreaToBeShownAtStartup = "Deals";
         UIShopPage shop = ui.Show<UIShopPage>();
         shop.Signal_OnBuyRelease("cards_grass");
         Assert.Equal("SoftCurrency", ui.Get<UIShopPopup>().CurrentSection);
 
-        PlayerData.Instance.CurrenciesData.SoftCurrency = 1000;
+        account.SoftCurrency = 1000;
+        SyncClient();
         shop.Signal_OnBuyRelease("cards_grass");
-        req sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.PURCHASE_PRODUCT_REQUEST, sent.type);
-        Assert.Equal("cards_grass", sent.purchase_product_request_data.purchase_id);
-        Assert.False(sent.purchase_product_request_data.use_cash_conversion);
-        Assert.False(sent.purchase_product_request_data.is_deal);
-
-        purchase_product_result result = new purchase_product_result { purchase_id = "cards_grass" };
-        result.product_updates.Add(new user_info_update { type = user_info_update.type_enum.soft_currency, delta_amount = -300, final_amount = 700 });
-        result.product_updates.Add(new user_info_update { type = user_info_update.type_enum.product, product_id = 501, delta_amount = 5, final_amount = 5 });
-        Answer(new req { type = req.type_enum.PURCHASE_PRODUCT_RESPONSE, purchase_product_response_data = result },
-            () => PlayerData.Instance.CurrenciesData.SoftCurrency == 700);
-        Assert.Equal(5, PlayerData.Instance.UserProducts.GetQuantity(501));
-        Assert.True(PlayerData.Instance.UserProducts.IsNewItem(501));
+        Assert.True(RunUntil(() => PlayerData.Instance.CurrenciesData.SoftCurrency == 700));
+        Assert.Equal(700UL, account.SoftCurrency);
+        Assert.Equal(7, PlayerData.Instance.UserProducts.GetQuantity(501));
+        Assert.Equal(7, account.Products[501].quantity);
     }
 
     [Fact]
     public void FreeCoinsAreCollectedOnlyOnceTheirTimerIsOver()
     {
-        GameObject analytics = new GameObject("Analytics");
-        analytics.AddComponent<GolfGoliath>();
-        analytics.AddComponent<GolfAnalytics>();
-        new GameObject("particles").AddComponent<UIParticlesManager>();
         UIFreeCoinsPopup popup = ui.Get<UIFreeCoinsPopup>();
         FreeCoinsDataHandler.Instance.UpdateData(new List<free_bonus> { new free_bonus { type = free_bonus.game_type_enum.FREE_COINS, amount = 100, seconds_left = 3600 } });
         popup.Signal_OnCollectCoinsRelease();
-        Assert.Equal(0UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(500UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
 
+        // A new account's bonus is ready: collecting pays 100 on both sides and restarts the timer.
         FreeCoinsDataHandler.Instance.UpdateData(new List<free_bonus> { new free_bonus { type = free_bonus.game_type_enum.FREE_COINS, amount = 100, seconds_left = 0 } });
         popup.Signal_OnCollectCoinsRelease();
-        req sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.COLLECT_FREE_BONUS_REQUEST, sent.type);
-        Assert.Equal(collect_free_bonus_request.game_type_enum.FREE_COINS, sent.collect_free_bonus_request_data.type);
-        Assert.Equal(100UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
-        Assert.False(FreeCoinsDataHandler.Instance.IsReady(free_bonus.game_type_enum.FREE_COINS));
+        Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.True(RunUntil(() => FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime >= 0f));
+        Assert.Equal(600UL, account.SoftCurrency);
+        Assert.InRange(FreeCoinsDataHandler.Instance.SecondsLeft(free_bonus.game_type_enum.FREE_COINS), 14390f, 14400f);
+    }
+
+    [Fact]
+    public void OnlyOwnedClubsAreEquippedOnePerTerrain()
+    {
+        account.Products[601].quantity = 0;
+        SyncClient();
+        List<int> equipped = Manager<CustomizationDataHolder>.Get().GetDataList(ClubsManager.CLUBS_SLOT);
+        equipped.Add(700);
+
+        // Club 600 has no cards, so it stays off; club 500 goes on and the server keeps the list.
+        Manager<ClubsManager>.Instance.EquipClub(600);
+        Manager<ClubsManager>.Instance.EquipClub(500);
+        Assert.True(RunUntil(() => account.EquippedClubs.Count == 2));
+        Assert.Equal(new[] { 700, 500 }, account.EquippedClubs);
+        Assert.Equal(500, Manager<ClubsManager>.Instance.GetEquippedClubForTerrainType(TerrainType.Grass).ID);
     }
 
     [Fact]
@@ -225,24 +253,6 @@ public class EconomyTests : IDisposable
         wallet.Add(CostData.CurrencyTypes.SoftCurrency, -150);
         Assert.Equal(0UL, wallet.SoftCurrency);
         Assert.Equal(2UL, wallet.HardCurrency);
-    }
-
-    [Fact]
-    public void OnlyOwnedClubsAreEquippedOnePerTerrain()
-    {
-        Own(500, 1);
-        Own(501, 2);
-        Manager<ClubsManager>.Get().initialize();
-        List<int> equipped = Manager<CustomizationDataHolder>.Get().GetDataList(ClubsManager.CLUBS_SLOT);
-        equipped.Add(700);
-
-        // Club 600 has no cards: not equipped, nothing sent; club 500 goes on and the list is sent.
-        Manager<ClubsManager>.Instance.EquipClub(600);
-        Manager<ClubsManager>.Instance.EquipClub(500);
-        req sent = NetworkManager.ReadFrame(server);
-        Assert.Equal(req.type_enum.UPDATE_EQUIPPED_ITEMS, sent.type);
-        Assert.Equal(new[] { 700, 500 }, sent.update_equipped_items_data.clubs);
-        Assert.Equal(500, Manager<ClubsManager>.Instance.GetEquippedClubForTerrainType(TerrainType.Grass).ID);
     }
 
     static string FindRoot([CallerFilePath] string testFile = "")

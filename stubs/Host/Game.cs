@@ -24,7 +24,8 @@ namespace GolfHost
             "StageManager", "GameConstants", "LoginManager", "CameraManager", "EffectsManager", "FriendsManager", "GolfInApps",
             "GolfVideoAds", "GolfRateIt", "GolfNewsfeed", "GolfPromotions", "BoxesManager", "DealsManager", "ClubsManager",
             "BallPowerManager", "ChatManager", "GolfABTests", "GolfAdjust", "SoftPurchasesManager", "GolfTierPromotions", "GolfPom",
-            "GolfPromoBadgeManager", "GolfOpponentsCustomizationManager", "UIFlyersRequestsManager", "MovingOBJManager", "AudioRequestsManager", "WorldAmbientRandomSoundsManager", "InputsManager",
+            "GolfPromoBadgeManager", "GolfOpponentsCustomizationManager", "UIFlyersRequestsManager", "MovingOBJManager",
+            "CustomizationDataHolder", "PlayerCustomizationDataManager", "CharacterCustomizationManager", "AudioRequestsManager", "WorldAmbientRandomSoundsManager", "InputsManager",
             // Last, so that the player and the inputs have started when GameManager.Start turns them off for the menu.
             "GameManager",
         };
@@ -45,7 +46,8 @@ namespace GolfHost
             configFolder = Path.Combine(AppContext.BaseDirectory, "config");
             // Prefab content the code indexes by fixed ids.
             Placeholders.ArrayLength = (owner, field) => owner is UIFooter && field.Name == "footerButtons" ? Enum.GetValues(typeof(FooterButtonIds)).Length
-                : owner is UIParticlesManager && field.Name == "Particles" ? 1 : 0;
+                : owner is UIParticlesManager && field.Name == "Particles" ? 1
+                : owner is UITierItem && field.Name == "starsImage" ? 3 : 0;
             // Fields the host wires itself get no placeholder.
             Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None : PlaceholderKind.Child;
             RegisterHoleScenes();
@@ -77,7 +79,9 @@ namespace GolfHost
             root.SetActive(false);
             foreach (string name in PreloadComponents)
             {
-                Component c = Add(root, name);
+                GameObject go = new GameObject(name);
+                go.transform.SetParent(root.transform, false);
+                Component c = Add(go, name);
                 if (c is ConfigurationManager)
                 {
                     ConfigurationManager config = (ConfigurationManager)c;
@@ -113,7 +117,9 @@ namespace GolfHost
             GolfPlayer player = Player.Build("ThePlayer", players.transform).GetComponent<GolfPlayer>();
             foreach (string name in MainComponents)
             {
-                Add(new GameObject(name), name).transform.SetParent(root.transform, false);
+                GameObject go = new GameObject(name);
+                go.transform.SetParent(root.transform, false);
+                Add(go, name);
             }
             GameManager game = root.GetComponentInChildren<GameManager>(true);
             game.ThePlayer = player;

@@ -38,6 +38,8 @@ namespace Mit_Facebook
         public static string StandInUserId;
         public static List<string> StandInInviteIds = new List<string>();
 
+        private const string k_savedUserId = "fb_standin_user";
+
         protected static FacebookManager instance;
 
         public static FacebookManager Instance
@@ -69,10 +71,17 @@ namespace Mit_Facebook
             UserDetails = new Details();
         }
 
+        // A sign-in kept from an earlier run comes back, as the SDK's token cache would, when the host
+        // was started with the same user.
         public void InitFacebook()
         {
             Debug.Log("Facebook: init");
             IsInitialized = true;
+            string savedUserId = PlayerPrefs.GetString(k_savedUserId, string.Empty);
+            if (savedUserId.Length > 0 && savedUserId == StandInUserId)
+            {
+                SetUser(savedUserId);
+            }
             OnInitializationResult(Utils.InitializationResult.Success);
         }
 
@@ -97,9 +106,9 @@ namespace Mit_Facebook
                 OnLoginResult(Utils.LoginResult.Cancelled, "cancelled");
                 yield break;
             }
-            IsLoggedIn = true;
-            UserId = StandInUserId;
-            TokenForBusiness = StandInUserId;
+            SetUser(StandInUserId);
+            PlayerPrefs.SetString(k_savedUserId, UserId);
+            PlayerPrefs.Save();
             Debug.Log("Facebook: logged in as " + UserId);
             OnLoginResult(Utils.LoginResult.Success, string.Empty);
             Game_OnInvitableFriendsParsingFinished();
@@ -111,7 +120,15 @@ namespace Mit_Facebook
             IsLoggedIn = false;
             UserId = string.Empty;
             TokenForBusiness = string.Empty;
-            UserDetails = new Details();
+            PlayerPrefs.SetString(k_savedUserId, string.Empty);
+            PlayerPrefs.Save();
+        }
+
+        private void SetUser(string userId)
+        {
+            IsLoggedIn = true;
+            UserId = userId;
+            TokenForBusiness = userId;
         }
 
         public void SetFeedOptions(string pageLink, string linkName, string pictureLink)
