@@ -30,10 +30,14 @@ public class CustomizationDataHolder : Manager<CustomizationDataHolder>
         return list;
     }
 
+    /// <summary>
+    /// The equipped items the server stored (UPDATE_EQUIPPED_ITEMS); an empty list keeps the defaults.
+    /// </summary>
     public void ReadPlayerDataFromServer(golf.session_state data)
     {
-        playerData[BALL_SLOT] = DEFAULT_BALL_ITEMS.ToList();
-        playerData[ClubsManager.CLUBS_SLOT] = DEFAULT_CLUBS.ToList();
+        golf.customization_info stored = data.customization_info;
+        playerData[BALL_SLOT] = stored != null && stored.ball_items.Count > 0 ? new List<int>(stored.ball_items) : DEFAULT_BALL_ITEMS.ToList();
+        playerData[ClubsManager.CLUBS_SLOT] = stored != null && stored.clubs.Count > 0 ? new List<int>(stored.clubs) : DEFAULT_CLUBS.ToList();
     }
 
     public List<int> GetOpponentDataList(int playerId, int slot)

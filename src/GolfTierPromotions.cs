@@ -9,12 +9,12 @@ public class GolfTierPromotions : Manager<GolfTierPromotions>
         get { return Get(); }
     }
 
-    public int LastWonTierId { get; private set; }
-
     public bool ShouldShowExtraBadgeForPendingRequest { get; private set; }
 
+    /// <summary>
+    /// A win would ask the promotions service for this tier's offer; there is none to ask here.
+    /// </summary>
     public void OnMatchWon(int tierId)
     {
-        LastWonTierId = tierId;
     }
 }

@@ -81,6 +81,8 @@ public class LoginManager : MonoBehaviour
         {
             if (!success)
             {
+                // A cancelled sign-in changes nothing; the wait the button opened ends.
+                UIManager.Instance.Hide<UIWaitConnectPopup>();
                 return;
             }
             if (state == State.SessionStarted)

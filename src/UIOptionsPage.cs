@@ -2,7 +2,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Settings: sharing and receiving friends' online status (saved on the server), camera control by
-/// slide or circle, shot power; opens the language panel and the credits.
+/// slide or circle, shot power; opens the language panel, the targeted ads question and the credits.
 /// </summary>
 public class UIOptionsPage : UIPage
 {
@@ -41,6 +41,11 @@ public class UIOptionsPage : UIPage
     public void Signal_OnCameraSlideChanged(bool slide)
     {
         Manager<InputsManager>.Instance.SetInputTipe(slide);
+        // Choosing a type turns input on; in the menu it stays off.
+        if (GameManager.Instance.IsOffgame)
+        {
+            Manager<InputsManager>.Instance.SetInputEnabled(false);
+        }
         CameraSlideToggle.isOn = slide;
     }
 
@@ -53,6 +58,14 @@ public class UIOptionsPage : UIPage
     public void Signal_OnLanguageRelease()
     {
         UIManager.Instance.Show<UILanguagePanel>();
+    }
+
+    /// <summary>
+    /// The targeted ads question, where consent is given or revoked.
+    /// </summary>
+    public void Signal_OnTargetedAdsRelease()
+    {
+        GolfGDPR.Instance.ShowTargetedAdsPopup(true);
     }
 
     public void Signal_OnCreditsRelease()

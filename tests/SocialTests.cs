@@ -1,6 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using golf;
+using GolfServer;
 using Mit_VideoAds;
 using Mit_VideoAds.Utils;
 using UnityEngine;
@@ -10,16 +16,192 @@ using Xunit;
 [Collection("Engine")]
 public class SocialTests : IDisposable
 {
+    readonly string dataFolder = Path.Combine(Path.GetTempPath(), "golf-social-" + Guid.NewGuid().ToString("N"));
+    GameServer server;
+
     public SocialTests()
     {
         EngineLoop.Reset();
+        EngineLoop.SetDataFolder(dataFolder);
         UIManager.InputsEnabled = true;
     }
 
     public void Dispose()
     {
         VideoAdsManager.StandInAdsAvailable = false;
+        if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
+            GolfNetworkManager.Instance.NetworkManager.CloseConnections();
         EngineLoop.Reset();
+        if (server != null)
+            server.Stop();
+        if (Directory.Exists(dataFolder))
+            Directory.Delete(dataFolder, true);
+    }
+
+    // The other player: a Facebook user speaking the protocol directly.
+    class Peer
+    {
+        readonly TcpClient tcp;
+        readonly List<req> received = new List<req>();
+        public string Id;
+
+        public Peer(int port, string facebookUser)
+        {
+            tcp = new TcpClient("127.0.0.1", port);
+            new Thread(() =>
+            {
+                try
+                {
+                    req message;
+                    while ((message = NetworkManager.ReadFrame(tcp.GetStream())) != null)
+                        lock (received) received.Add(message);
+                }
+                catch (IOException) { }
+                catch (ObjectDisposedException) { }
+            }) { IsBackground = true }.Start();
+            Send(new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session { realm = create_session.realm_enum.FACEBOOK, username = facebookUser, password = facebookUser } });
+            Id = WaitFor(req.type_enum.SESSION_STATE).session_state_data.user_id;
+        }
+
+        public void Send(req message)
+        {
+            byte[] frame = NetworkManager.Frame(message);
+            tcp.GetStream().Write(frame, 0, frame.Length);
+        }
+
+        public req WaitFor(req.type_enum type)
+        {
+            req found = null;
+            Assert.True(RunUntil(() => { lock (received) found = received.FirstOrDefault(r => r.type == type); return found != null; }));
+            lock (received) received.Remove(found);
+            return found;
+        }
+
+        public void Close()
+        {
+            tcp.Close();
+        }
+    }
+
+    // Frames run while the server answers in real time.
+    static bool RunUntil(Func<bool> done, float seconds = 5f)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done() && DateTime.UtcNow < end)
+        {
+            EngineLoop.Step();
+            Thread.Sleep(2);
+        }
+        return done();
+    }
+
+    // This game, signed in as a Facebook user, with the objects the room flow reaches.
+    void StartFacebookClient(string facebookUser)
+    {
+        server = new GameServer();
+        server.Start(0, 0, 0);
+        new GameObject("UIManager").AddComponent<UIManager>();
+        AddAnalytics();
+        new GameObject("ChatManager").AddComponent<ChatManager>();
+        new GameObject("SpriteCacheManager").AddComponent<SpriteCacheManager>();
+        new GameObject("GameManager").AddComponent<GameManager>().enabled = false;
+        GameObject root = new GameObject("Network");
+        root.SetActive(false);
+        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
+        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
+            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = server.TcpPort }).ToList();
+        root.AddComponent<LoginManager>();
+        root.SetActive(true);
+        // No tiers: a room falls back to the first standard tier.
+        GameObject config = new GameObject("config");
+        config.SetActive(false);
+        ConfigurationManager.Instance = config.AddComponent<ConfigurationManager>();
+        ConfigurationParser.Initialize(new Dictionary<string, object>());
+        ConfigurationManager.Instance.TiersConfigs = new TiersConfigurationHandler();
+        LoginManager.Instance.PlayerLoginData.realm = create_session.realm_enum.FACEBOOK;
+        LoginManager.Instance.PlayerLoginData.username = facebookUser;
+        LoginManager.Instance.PlayerLoginData.password = facebookUser;
+        session_state session = null;
+        net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => session = e.response.session_state_data);
+        net.LoginToServer();
+        Assert.True(RunUntil(() => session != null));
+        // The rest of the session setup needs the whole game; the room flow needs only who we are.
+        PlayerData.Instance.Id = session.user_id;
+        PlayerData.Instance.CoreDetails = new CoreUserDetails(session.user_id, session.user_display_name);
+    }
+
+    [Fact]
+    public void AnAcceptedInviteLetsBothChatAndPlayAFriendMatch()
+    {
+        // The room page prefab has one seat per room place.
+        Func<UnityEngine.Object, FieldInfo, int> arrayLength = Placeholders.ArrayLength;
+        Placeholders.ArrayLength = (owner, field) => owner is UIRoomPage && field.Name == "usersList" ? FriendsChallenges.NUM_SEATS_PER_ROOM : arrayLength(owner, field);
+        try
+        {
+            AcceptInviteChatAndPlay();
+        }
+        finally
+        {
+            Placeholders.ArrayLength = arrayLength;
+        }
+    }
+
+    void AcceptInviteChatAndPlay()
+    {
+        StartFacebookClient("alice");
+        Peer bob = new Peer(server.TcpPort, "bob");
+        bob.Send(new req { type = req.type_enum.ROOM_CREATE, room_create_data = new room_create() });
+        string roomId = bob.WaitFor(req.type_enum.ROOM_RESPONSE).room_response_data.room_pid;
+        bob.Send(new req { type = req.type_enum.ROOM_INVITE_REQUEST, room_invite_request_data = new room_invite_request { room_pid = roomId, host_id = bob.Id, friend_id = PlayerData.Instance.Id } });
+
+        // The tier scroller's prefab carries its scroll view.
+        UIManager.Instance.Get<UIRoomPage>().GetComponentInChildren<ScrollerController>(true).gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+        // The invite toast, accepted.
+        GolfNotification.NotificationsManager toasts = UIManager.Instance.Show<GolfNotification.NotificationsManager>();
+        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
+        toasts.Signal_OnAcceptRelease();
+        FriendsChallenges room = FriendsManager.Instance.Challenges;
+        Assert.True(RunUntil(() => room.HasRoom && room.RoomSeats.Count(o => o.CurrentState == Seat.State.Occupied) == 2));
+        Assert.Equal(bob.Id, room.RoomHostId);
+
+        Manager<ChatManager>.Instance.SendRoomChat(ChatManager.ChatIDs.chat_room_2, ChatManager.ChatCategories.chat_room);
+        Assert.Equal((int)ChatManager.ChatIDs.chat_room_2, bob.WaitFor(req.type_enum.ROOM_CHAT_MESSAGE).room_chat_message_data.message_type);
+        bob.Send(new req { type = req.type_enum.ROOM_CHAT_MESSAGE, room_chat_message_data = new room_chat_message { user_id = bob.Id, message_type = (int)ChatManager.ChatIDs.chat_host_room_1, message_category = (int)ChatManager.ChatCategories.chat_host_room } });
+        Assert.True(RunUntil(() => room.GetChatMessages().Any(m => m.userId == bob.Id && m.messageId == ChatManager.ChatIDs.chat_host_room_1)));
+
+        // The host picks tier 2 and starts; the match start toast, accepted, takes both into the
+        // room's match on that tier.
+        bob.Send(new req { type = req.type_enum.ROOM_STATUS_CHANGED, room_status_changed_data = new room_status_changed { room_pid = roomId, tier_id = 2 } });
+        Assert.True(RunUntil(() => room.GetCurrentTierId() == 2));
+        bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_REQUEST, room_start_match_request_data = new room_start_match_request { user_id = bob.Id, room_pid = roomId } });
+        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.ChallengeMatchStart)));
+        toasts.Signal_OnAcceptRelease();
+        bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_RESPONSE, room_start_match_response_data = new room_start_match_response { accept = true } });
+        game_starting starting = bob.WaitFor(req.type_enum.GAME_STARTING).game_starting_data;
+        Assert.Equal(roomId, starting.game_metadata.room_pid);
+        Assert.Equal(new[] { bob.Id, PlayerData.Instance.Id }.OrderBy(o => o), starting.players.Select(p => p.user_id).OrderBy(o => o));
+        Assert.Equal(2, starting.game_metadata.tier_id);
+        Assert.True(RunUntil(() => GameManager.Instance.CurrentSelectedTierId == 2));
+        bob.Close();
+    }
+
+    [Fact]
+    public void ADeclinedInviteLeavesNoRoom()
+    {
+        StartFacebookClient("alice");
+        Peer bob = new Peer(server.TcpPort, "bob");
+        bob.Send(new req { type = req.type_enum.ROOM_CREATE, room_create_data = new room_create() });
+        string roomId = bob.WaitFor(req.type_enum.ROOM_RESPONSE).room_response_data.room_pid;
+        bob.Send(new req { type = req.type_enum.ROOM_INVITE_REQUEST, room_invite_request_data = new room_invite_request { room_pid = roomId, host_id = bob.Id, friend_id = PlayerData.Instance.Id } });
+        bob.WaitFor(req.type_enum.ROOM_STATUS_CHANGED);
+
+        GolfNotification.NotificationsManager toasts = UIManager.Instance.Show<GolfNotification.NotificationsManager>();
+        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
+        toasts.Signal_OnDeclineRelease();
+        // The host sees the invited seat freed.
+        Assert.Empty(bob.WaitFor(req.type_enum.ROOM_STATUS_CHANGED).room_status_changed_data.invited_users);
+        Assert.False(FriendsManager.Instance.Challenges.HasRoom);
+        bob.Close();
     }
 
     // The toasts and the GDPR wrapper report to analytics, which posts through Goliath.

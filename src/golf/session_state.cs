@@ -24,5 +24,6 @@ namespace golf
         [ProtoMember(16)] public bool rate_it_enabled { get; set; }
         [ProtoMember(17)] public List<subsystem_auth_token> subsystem_auth_token_data { get; set; } = new List<subsystem_auth_token>();
         [ProtoMember(18)] public int udp_port { get; set; }
+        [ProtoMember(19)] public customization_info customization_info { get; set; }
     }
 }

@@ -22,9 +22,10 @@ namespace GolfHost
                 case "click": return Click(words[1], words[2]);
                 case "set": return Set(words[1], words[2], string.Join(" ", words.Skip(3)));
                 case "drag": return Drag(Num(words[1]), Num(words[2]), Num(words[3]), Num(words[4]), words.Length > 5 ? Num(words[5]) : 0.5f);
+                case "key": return Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 case "wait": Game.Run(Num(words[1])); return "ok";
                 case "log": EngineLoop.ShowLogs = words[1] == "on"; return "ok";
-                default: return "commands: screen | tap <UIClass> <Method> [args] | click <UIClass> <widget> | set <UIClass> <field> <text> | drag <x1> <y1> <x2> <y2> [seconds] | wait <seconds> | log on|off | quit";
+                default: return "commands: screen | tap <UIClass> <Method> [args] | click <UIClass> <widget> | set <UIClass> <field> <text> | drag <x1> <y1> <x2> <y2> [seconds] | key <KeyCode> | wait <seconds> | log on|off | quit";
             }
         }
 
@@ -77,9 +78,11 @@ namespace GolfHost
             return list;
         }
 
-        static UIObject Find(string uiClass)
+        // <UIClass>, or <Class>/<object> for a component inside an active UI object (e.g. a list row).
+        static Component Find(string uiClass)
         {
-            UIObject ui = ActiveUI().FirstOrDefault(o => o.GetType().Name == uiClass);
+            string[] parts = uiClass.Split('/');
+            Component ui = ActiveUI().SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(false)).FirstOrDefault(o => o.GetType().Name == parts[0] && (parts.Length == 1 || o.gameObject.name == parts[1]));
             if (ui == null)
             {
                 throw new Exception(uiClass + " is not on screen");
@@ -89,7 +92,7 @@ namespace GolfHost
 
         static string Tap(string uiClass, string method, string[] args)
         {
-            UIObject ui = Find(uiClass);
+            Component ui = Find(uiClass);
             MethodInfo m = ui.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null)
             {
@@ -132,6 +135,16 @@ namespace GolfHost
             }
             input.text = text;
             input.onEndEdit.Invoke(text);
+            Game.Run(0.1f);
+            return "ok";
+        }
+
+        // A key pressed for one frame, then released (e.g. Escape, the Android back key).
+        static string Key(KeyCode key)
+        {
+            EngineLoop.SetKey(key, true);
+            Game.Run(EngineLoop.FrameTime);
+            EngineLoop.SetKey(key, false);
             Game.Run(0.1f);
             return "ok";
         }

@@ -47,7 +47,11 @@ namespace GolfHost
             // Prefab content the code indexes by fixed ids.
             Placeholders.ArrayLength = (owner, field) => owner is UIFooter && field.Name == "footerButtons" ? Enum.GetValues(typeof(FooterButtonIds)).Length
                 : owner is UIParticlesManager && field.Name == "Particles" ? 1
-                : owner is UITierItem && field.Name == "starsImage" ? 3 : 0;
+                : owner is UITierItem && field.Name == "starsImage" ? 3
+                : owner is UIMain && field.Name == "boxSlots" ? 4
+                : owner is UIIngameRank && field.Name == "LeaderboardContainers" ? 6 : 0;
+            Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field)
+                ?? (owner is UIIngameRank && field.Name == "RankItemPrefab" ? EngineLoop.BuildPrefab(() => new GameObject("RankItem").AddComponent<UIIngameRankItem>().gameObject) : null);
             // Fields the host wires itself get no placeholder.
             Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None : PlaceholderKind.Child;
             RegisterHoleScenes();
@@ -125,6 +129,25 @@ namespace GolfHost
             game.ThePlayer = player;
             Set(game, "GolfPlayerPrefab", EngineLoop.BuildPrefab(() => Player.Build("Opponent", null)));
             root.SetActive(true);
+        }
+
+        // The language list's row prefab carries its row component, and the scroller's rows are the ones the panel adds.
+        static UnityEngine.Object LanguagePanelParts(UnityEngine.Object owner, FieldInfo field)
+        {
+            UILanguagePanel panel = owner as UILanguagePanel;
+            if (panel != null && field.Name == "LanguageItemPrefab")
+            {
+                return EngineLoop.BuildPrefab(() => new GameObject("LanguageItem").AddComponent<UILanguageItem>().gameObject);
+            }
+            if (panel != null && field.Name == "ScrollerController")
+            {
+                GameObject scroller = new GameObject("ScrollerController");
+                scroller.transform.SetParent(panel.transform, false);
+                ScrollerController controller = scroller.AddComponent<ScrollerController>();
+                controller.scrollerContent = panel.ScrollerContentRectTransform.gameObject;
+                return controller;
+            }
+            return null;
         }
 
         // One blank scene per environment and per hole of the shipped configuration.

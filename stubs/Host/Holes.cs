@@ -14,7 +14,7 @@ namespace GolfHost
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
-        // A hole: spawn points on one side, the cup 10 m away, and a respawn volume below the ground.
+        // A hole: spawn points in a row (seat 0 in the middle, facing the cup), the cup 10 m away, and a respawn volume below the ground.
         public static void BuildHole(string name)
         {
             GameObject hole = new GameObject(name);
@@ -23,7 +23,7 @@ namespace GolfHost
             {
                 GameObject spawn = new GameObject("spawn" + i);
                 spawn.transform.SetParent(hole.transform, false);
-                spawn.transform.localPosition = new Vector3(i * 0.5f - 1.25f, 0.1f, 0f);
+                spawn.transform.localPosition = new Vector3((i + 1) / 2 * (i % 2 == 0 ? -0.5f : 0.5f), 0.1f, 0f);
                 spawn.AddComponent<SpawnPoint>();
             }
             GameObject cup = new GameObject("cup");

@@ -90,6 +90,9 @@ namespace GolfServer
             state.shop_deal_status = new shop_cards();
             state.shop_deal_status.cards.AddRange(account.Deals);
             state.video_ads_status = new video_ads_data { video_progressive_reward_data = ProgressiveData(account) };
+            state.customization_info = new customization_info();
+            state.customization_info.ball_items.AddRange(account.EquippedBalls);
+            state.customization_info.clubs.AddRange(account.EquippedClubs);
         }
 
         #region Purchases and upgrades

@@ -114,7 +114,9 @@ namespace UnityEngine
                     f.SetValue(target, (LayerMask)(-1));
                     continue;
                 }
-                if (value is Object uo ? uo : value != null)
+                // An empty list from an initializer is deserialized too when the host gives it a length.
+                bool emptyList = level == 0 && value is IList list && !(value is Object) && list.Count == 0 && ArrayLength(owner, f) > 0;
+                if (value is Object uo ? uo : value != null && !emptyList)
                 {
                     if (IsSerializableClass(f.FieldType) && f.FieldType.IsClass && level < 5)
                     {
