@@ -74,11 +74,12 @@ public class FriendsManager : Manager<FriendsManager>, SettingsChangesListener
                 return string.Empty;
 
             TimeSpan ago = DateTime.UtcNow - time;
+            // The texts carry "$" for the number, as GameManager's time texts.
             if (ago.TotalMinutes < 60)
-                return Math.Max(1, (int)ago.TotalMinutes) + " " + LocalizationManager.Instance.GetLocaleString("time_minute_text");
+                return LocalizationManager.Instance.GetLocaleString("time_minute_text").Replace("$", Math.Max(1, (int)ago.TotalMinutes).ToString());
             if (ago.TotalHours < 24)
-                return (int)ago.TotalHours + " " + LocalizationManager.Instance.GetLocaleString("time_hour_text");
-            return (int)ago.TotalDays + " " + LocalizationManager.Instance.GetLocaleString("time_day_text");
+                return LocalizationManager.Instance.GetLocaleString("time_hour_text").Replace("$", ((int)ago.TotalHours).ToString());
+            return LocalizationManager.Instance.GetLocaleString("time_day_text").Replace("$", ((int)ago.TotalDays).ToString());
         }
 
         public void RemoveOlderThanRecent()

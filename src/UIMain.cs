@@ -94,6 +94,14 @@ public class UIMain : UIPage
         UIManager.Instance.Show<UITiersPage>();
     }
 
+    /// <summary>
+    /// The free coins, free chest and video prizes.
+    /// </summary>
+    public void Signal_OnBtFreeCoinsRelease()
+    {
+        UIManager.Instance.Show<UIFreeCoinsPopup>();
+    }
+
     public void Signal_OnBtProfileRelease()
     {
         UIManager.Instance.Show<UIUserProfilePage>();

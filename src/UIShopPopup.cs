@@ -1,4 +1,6 @@
+using System.Text;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The shop's content, sections SoftCurrency, HardCurrency, Deals, Pom and Promo. It opens on
@@ -10,6 +12,7 @@ public class UIShopPopup : UIPopup
     public static string SectionShownAtStartup;
 
     [SerializeField] private GameObject addedFooter;
+    [SerializeField] private Text tfProducts;
 
     public string CurrentSection { get; private set; }
 
@@ -18,6 +21,7 @@ public class UIShopPopup : UIPopup
         base.InvokeShowStart();
         SectionShownAtStartup = AreaToBeShownAtStartup;
         AnimateToSection(AreaToBeShownAtStartup);
+        ListProducts();
         GolfAnalytics.Instance.OnShopEnter();
     }
 
@@ -30,6 +34,25 @@ public class UIShopPopup : UIPopup
     public void AnimateToSection(string sectionName)
     {
         CurrentSection = sectionName;
+    }
+
+    /// <summary>
+    /// One line per product sold for soft currency: its purchase id, quantity and price.
+    /// </summary>
+    private void ListProducts()
+    {
+        StringBuilder text = new StringBuilder();
+        foreach (ConfigurationRow row in ConfigurationParser.GetList("shopList"))
+        {
+            string id = row.GetString("id");
+            int price = SoftPurchasesManager.GetSoftPrice(id, false);
+            if (price >= 0)
+            {
+                text.Append(id).Append(" x").Append(row.GetInt("quantity", 1)).Append(": ").Append(price).Append('\n');
+            }
+        }
+        Manager<DealsManager>.Get().Deals.ForEach(deal => text.Append(deal.product_id).Append(" x").Append(deal.quantity).Append(": ").Append(deal.price).Append('\n'));
+        tfProducts.text = text.ToString().TrimEnd();
     }
 
     public void ToggleAddedFooter(bool show)

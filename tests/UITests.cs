@@ -1,5 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using golf;
+using GolfServer;
+using Mit_VideoAds;
 using UnityEngine;
 using Xunit;
 
@@ -8,17 +14,29 @@ using Xunit;
 public class UITests : IDisposable
 {
     readonly UIManager ui;
+    GameServer server;
+    int sessions;
 
     public UITests()
     {
         EngineLoop.Reset();
+        EngineLoop.SetDataFolder(Path.Combine(Path.GetTempPath(), "golf-ui-" + Guid.NewGuid().ToString("N")));
         UIManager.InputsEnabled = true;
         ui = new GameObject("UIManager").AddComponent<UIManager>();
     }
 
     public void Dispose()
     {
+        Mit_Facebook.FacebookManager.StandInUserId = null;
+        if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
+        {
+            GolfNetworkManager.Instance.NetworkManager.CloseConnections();
+        }
         EngineLoop.Reset();
+        if (server != null)
+        {
+            server.Stop();
+        }
     }
 
     [Fact]
@@ -96,6 +114,171 @@ public class UITests : IDisposable
         // The connecting page cannot be left with the back key.
         ui.HandleBackButton();
         Assert.True(page.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LanguagePanelConfirmReloadsTheTextsInThePickedLanguage()
+    {
+        Directory.CreateDirectory(Application.persistentDataPath);
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "translations.xml"),
+            "<translations><language id=\"en\"><text key=\"menu_confirm\">Confirm</text></language>" +
+            "<language id=\"es\"><text key=\"menu_confirm\">Confirmar</text></language></translations>");
+        GameObject config = new GameObject("config");
+        config.SetActive(false);
+        ConfigurationManager.Instance = config.AddComponent<ConfigurationManager>();
+        ConfigurationParser.Initialize(new Dictionary<string, object>
+        {
+            { "languageList", new List<object> { Language("en", "English"), Language("es", "Español") } }
+        });
+        ConfigurationManager.Instance.LanguagesConfigHandler = new LanguagesConfigurationHandler();
+        new GameObject("GameAudioManager").AddComponent<GameAudioManager>();
+        LocalizationManager.Instance.ChangeLanguage("en");
+        LocalizationManager.Instance.ReloadTexts();
+        // The rows the prefab's scroller holds: system, en, es.
+        UILanguagePanel panel = ui.Get<UILanguagePanel>();
+        for (int i = 0; i < 3; i++)
+        {
+            new GameObject("row").AddComponent<UILanguageItem>().transform.SetParent(panel.ScrollerController.scrollerContent.transform, false);
+        }
+
+        ui.Show<UILanguagePanel>();
+        Assert.Equal("Confirm", panel.TfConfirm.text);
+        panel.LanguageItems[2].Signal_OnClick();
+        panel.Signal_OnConfirmRelease();
+
+        Assert.False(ui.IsActiveInScene<UILanguagePanel>());
+        Assert.Equal("es", LocalizationManager.Instance.SavedLangId);
+        Assert.Equal("Confirmar", ui.Show<UILanguagePanel>().TfConfirm.text);
+    }
+
+    [Fact]
+    public void OptionsStatusSwitchesAreSavedOnTheServer()
+    {
+        Account account = StartGuestSession();
+        UIOptionsPage options = ui.Get<UIOptionsPage>();
+
+        options.Signal_OnShareStatusChanged(false);
+        options.Signal_OnFriendsStatusChanged(false);
+
+        Assert.True(RunUntil(() => account.Settings.Count == 2 && account.Settings.Values.All(v => v)));
+        options.Signal_OnFriendsStatusChanged(true);
+        Assert.True(RunUntil(() => !account.Settings[setting.setting_enum.TURN_OFF_INCOMING_EVENTS]));
+        Assert.True(account.Settings[setting.setting_enum.DO_NOT_DISTURB]);
+    }
+
+    [Fact]
+    public void FacebookSignInUpgradesTheGuestUnlessCancelled()
+    {
+        Account account = StartGuestSession();
+        new GameObject("GolfFacebook").AddComponent<GolfFacebook>();
+        UIFacebookInviteLoginPopup invite = ui.Get<UIFacebookInviteLoginPopup>();
+
+        invite.Signal_OnLoginRelease();
+        Assert.True(ui.IsActiveInScene<UIWaitConnectPopup>());
+        EngineLoop.RunFor(0.5f);
+        Assert.False(ui.IsActiveInScene<UIWaitConnectPopup>());
+        Assert.Equal(create_session.realm_enum.cc_anonymous, account.Realm);
+
+        Mit_Facebook.FacebookManager.StandInUserId = "4242";
+        invite.Signal_OnLoginRelease();
+        // The session starts again in the Facebook realm, on the same account.
+        Assert.True(RunUntil(() => sessions == 2, 10f));
+        Assert.Equal(create_session.realm_enum.FACEBOOK, account.Realm);
+        Assert.Equal(create_session.realm_enum.FACEBOOK, LoginManager.Instance.PlayerLoginData.realm);
+    }
+
+    [Fact]
+    public void ALostServerGivesTheNetworkPopupAndRetryLogsInAgain()
+    {
+        StartGuestSession();
+        int port = server.TcpPort;
+        server.Stop();
+        UINetworkPopup popup = ui.Get<UINetworkPopup>();
+        Assert.True(RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+
+        server = new GameServer();
+        server.Start(port, 0, 0);
+        popup.Signal_OnRetryRelease();
+        Assert.True(RunUntil(() => sessions == 2, 10f));
+        Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
+    }
+
+    [Fact]
+    public void PrivacyPolicyShowsEverySecondSessionUntilAnsweredAndReportsTheConsent()
+    {
+        new GameObject("Analytics").AddComponent<GolfGoliath>().gameObject.AddComponent<GolfAnalytics>();
+        StartNetwork(1);
+        GolfGDPR gdpr = new GameObject("GolfGDPR").AddComponent<GolfGDPR>();
+        gdpr.SetConfigurationParameters(new PrivacyPolicyParameters { isEnabled = true, variationPolicyWithAdConsentIsEnabled = true, repetitionsMaxTimes = 5, repetitionsSessionsInterval = 2 }, new AdConsentParameters());
+        GolfVideoAds.Instance.OnDataFromSessionStateReceived(new video_ads_data { video_progressive_reward_data = new video_progressive_reward_data() });
+        List<bool> shown = new List<bool>();
+        for (int session = 1; session <= 4; session++)
+        {
+            gdpr.Initialize("1", "ES", "");
+            shown.Add(ui.IsActiveInScene<UIPrivacyPolicyPopup>());
+            if (session == 1)
+            {
+                ui.HandleBackButton();
+            }
+            else if (shown.Last())
+            {
+                ui.Get<UIPrivacyPolicyPopup>().Signal_OnDenyRelease();
+            }
+        }
+
+        Assert.Equal(new[] { true, false, true, false }, shown);
+        Assert.False(ui.IsActiveInScene<UIPrivacyPolicyPopup>());
+        Assert.False(VideoAdsManager.TargetedAdsConsentIsGiven);
+        Assert.True(gdpr.PrivacyPolicyIsAccepted);
+    }
+
+    static Dictionary<string, object> Language(string id, string name)
+    {
+        return new Dictionary<string, object> { { "id", id }, { "countryCode", "" }, { "languageName", name }, { "languageIcon", "" } };
+    }
+
+    // GolfNetworkManager and LoginManager as the scenes hold them, with every server entry on port.
+    static GolfNetworkManager StartNetwork(int port)
+    {
+        foreach (Type type in new[] { typeof(StageManager), typeof(EffectsManager), typeof(GameManager) })
+        {
+            new GameObject(type.Name).AddComponent(type);
+        }
+        GameObject root = new GameObject("Network");
+        UnityEngine.Object.DontDestroyOnLoad(root);
+        root.SetActive(false);
+        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
+        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
+            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = port }).ToList();
+        root.AddComponent<LoginManager>();
+        root.SetActive(true);
+        EngineLoop.Step();
+        return net;
+    }
+
+    // A guest signed in on the in-process server; the rest of the session setup needs the whole game.
+    Account StartGuestSession()
+    {
+        server = new GameServer();
+        server.Start(0, 0, 0);
+        GolfNetworkManager net = StartNetwork(server.TcpPort);
+        session_state session = null;
+        net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => { session = e.response.session_state_data; sessions++; });
+        net.LoginToServer();
+        Assert.True(RunUntil(() => session != null));
+        return server.FindAccount(session.user_id);
+    }
+
+    // Frames run while the server answers in real time.
+    static bool RunUntil(Func<bool> done, float seconds = 5f)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done() && DateTime.UtcNow < end)
+        {
+            EngineLoop.Step();
+            Thread.Sleep(2);
+        }
+        return done();
     }
 
     static int DrawOrder(Component obj)

@@ -43,15 +43,20 @@ namespace GolfHost
             BuildConfigurationHandling.ServerData = new BuildConfigurationHandling.Setting("Development", host);
             BuildConfigurationHandling.ConfigurationData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http);
             BuildConfigurationHandling.AssetBundlePathData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http + "/bundles");
+            UserAvatar.AvatarBaseUrl = "http://" + host + ":" + http + "/avatars/";
             configFolder = Path.Combine(AppContext.BaseDirectory, "config");
             // Prefab content the code indexes by fixed ids.
             Placeholders.ArrayLength = (owner, field) => owner is UIFooter && field.Name == "footerButtons" ? Enum.GetValues(typeof(FooterButtonIds)).Length
                 : owner is UIParticlesManager && field.Name == "Particles" ? 1
                 : owner is UITierItem && field.Name == "starsImage" ? 3
                 : owner is UIMain && field.Name == "boxSlots" ? 4
-                : owner is UIIngameRank && field.Name == "LeaderboardContainers" ? 6 : 0;
-            Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field)
-                ?? (owner is UIIngameRank && field.Name == "RankItemPrefab" ? EngineLoop.BuildPrefab(() => new GameObject("RankItem").AddComponent<UIIngameRankItem>().gameObject) : null);
+                : owner is UICustomizationTabsPage && field.Name == "sectionsData" ? 1
+                : owner is UICustomizationTabsPage && (field.Name == "EquippedClubs" || field.Name == "EquippedItems") ? 3
+                : owner is UIRoomPage && field.Name == "usersList" ? 6
+                : owner is UIChatPanel && field.Name == "tfPhrases" ? 11
+                : owner is UIIngameRank && field.Name == "LeaderboardContainers" ? 6
+                : owner is UIRewardPage && field.Name == "OthersRanks" ? 6 : 0;
+            Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field) ?? BoxParts(owner, field) ?? ClubItemParts(owner, field) ?? SocialParts(owner, field) ?? MatchParts(owner, field);
             // Fields the host wires itself get no placeholder.
             Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None : PlaceholderKind.Child;
             RegisterHoleScenes();
@@ -146,6 +151,125 @@ namespace GolfHost
                 ScrollerController controller = scroller.AddComponent<ScrollerController>();
                 controller.scrollerContent = panel.ScrollerContentRectTransform.gameObject;
                 return controller;
+            }
+            return null;
+        }
+
+        // The friends list's Scroller/ScrollerContent and row prefab, and the tier scroller's ScrollRect.
+        static UnityEngine.Object SocialParts(UnityEngine.Object owner, FieldInfo field)
+        {
+            if (owner is UISocialPage && field.Name == "FriendItemPrefab")
+            {
+                return EngineLoop.BuildPrefab(() =>
+                {
+                    UIFriendItem item = new GameObject("FriendItem").AddComponent<UIFriendItem>();
+                    item.giftButtonGo.AddComponent<UnityEngine.UI.Button>();
+                    return item.gameObject;
+                });
+            }
+            if (!(owner is UISocialPage && field.Name == "ScrollSection") && !(owner is UITiersScroller && field.Name == "scrollerController"))
+            {
+                return null;
+            }
+            GameObject go = new GameObject(field.Name);
+            go.transform.SetParent(((Component)owner).transform, false);
+            if (owner is UITiersScroller)
+            {
+                go.AddComponent<UnityEngine.UI.ScrollRect>();
+                return go.AddComponent<ScrollerController>();
+            }
+            GameObject scroller = new GameObject("Scroller");
+            scroller.transform.SetParent(go.transform, false);
+            GameObject content = new GameObject("ScrollerContent");
+            content.transform.SetParent(scroller.transform, false);
+            scroller.AddComponent<ScrollerController>().scrollerContent = content;
+            return go;
+        }
+
+        // The box model prefab carries its animator, and the box's tap prompt its tap handler.
+        static UnityEngine.Object BoxParts(UnityEngine.Object owner, FieldInfo field)
+        {
+            if (owner is BoxData && field.Name == "boxMdl")
+            {
+                return EngineLoop.BuildPrefab(() => new GameObject("boxMdl").AddComponent<Animator>().gameObject);
+            }
+            if (owner is BoxData && field.Name == "FxOpen")
+            {
+                return EngineLoop.BuildPrefab(() => new GameObject("FxOpen").AddComponent<ParticleSystem>().gameObject);
+            }
+            if (owner is Box3d && field.Name == "tapToOpen")
+            {
+                GameObject tap = new GameObject("tapToOpen");
+                tap.transform.SetParent(((Box3d)owner).transform, false);
+                tap.AddComponent<OnTapEvent>();
+                return tap;
+            }
+            return null;
+        }
+
+        // The club panel's inner parts the code finds by name or reaches through a parent: the stat rows
+        // (label and pins), outlined texts, the bar light under its mask, the upgrade arrow.
+        static UnityEngine.Object ClubItemParts(UnityEngine.Object owner, FieldInfo field)
+        {
+            UIClubItem item = owner as UIClubItem;
+            if (item == null)
+            {
+                return null;
+            }
+            if (field.FieldType == typeof(Transform) && field.Name.StartsWith("Stat"))
+            {
+                Transform stat = Child(Child(item.transform, "Stats").transform, field.Name).transform;
+                Child(stat, "tfStatLabel").AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
+                foreach (string row in new[] { "stat_tick_backgorund", "stat_tick_active", "stat_tick_upgrade" })
+                {
+                    GameObject ticks = Child(stat, row);
+                    ticks.AddComponent<Animation>();
+                    for (int i = 0; i < 5; i++)
+                    {
+                        Child(ticks.transform, "tick" + i).AddComponent<UnityEngine.UI.Image>();
+                    }
+                }
+                return stat;
+            }
+            if (field.FieldType == typeof(UnityEngine.UI.Text))
+            {
+                return Child(item.transform, field.Name).AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
+            }
+            if (field.Name == "BarLightFX")
+            {
+                GameObject mask = Child(item.transform, "BarMask");
+                mask.AddComponent<UnityEngine.UI.RectMask2D>();
+                return Child(mask.transform, field.Name).AddComponent<CanvasGroup>();
+            }
+            if (field.Name == "UpgradeBtnEnterAnim")
+            {
+                return Child(item.transform, field.Name).AddComponent<CanvasGroup>().gameObject.AddComponent<Animation>();
+            }
+            return null;
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            Transform found = parent.Find(name);
+            if (found != null)
+            {
+                return found.gameObject;
+            }
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        // Row and coin prefabs of the match pages carry their components.
+        static UnityEngine.Object MatchParts(UnityEngine.Object owner, FieldInfo field)
+        {
+            if (owner is UIIngameRank && field.Name == "RankItemPrefab")
+            {
+                return EngineLoop.BuildPrefab(() => new GameObject("RankItem").AddComponent<UIIngameRankItem>().gameObject);
+            }
+            if (owner is UICurrencyFeedback && (field.Name == "SoftCurrencyPrefab" || field.Name == "HardCurrencyPrefab"))
+            {
+                return EngineLoop.BuildPrefab(() => new GameObject(field.Name).AddComponent<UICurrency>().gameObject);
             }
             return null;
         }

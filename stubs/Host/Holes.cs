@@ -10,15 +10,19 @@ namespace GolfHost
         {
             GameObject ground = new GameObject(env + "_ground");
             BoxCollider box = ground.AddComponent<BoxCollider>();
-            box.size = new Vector3(400f, 1f, 400f);
+            box.size = new Vector3(1000f, 1f, 1000f);
             ground.transform.position = new Vector3(0f, -0.5f, 0f);
         }
 
         // A hole: spawn points in a row (seat 0 in the middle, facing the cup), the cup 10 m away, and a respawn volume below the ground.
+        // The holes of a match load together, so each stands on its own strip, 50 m apart by the number in its name.
         public static void BuildHole(string name)
         {
             GameObject hole = new GameObject(name);
             hole.SetActive(false);
+            int number;
+            int.TryParse(new string(System.Array.FindAll(name.ToCharArray(), char.IsDigit)), out number);
+            hole.transform.position = new Vector3(number * 50f, 0f, 0f);
             for (int i = 0; i < 6; i++)
             {
                 GameObject spawn = new GameObject("spawn" + i);
@@ -38,7 +42,7 @@ namespace GolfHost
             fall.transform.localPosition = new Vector3(0f, -10f, 0f);
             BoxCollider fallTrigger = fall.AddComponent<BoxCollider>();
             fallTrigger.isTrigger = true;
-            fallTrigger.size = new Vector3(1000f, 2f, 1000f);
+            fallTrigger.size = new Vector3(50f, 2f, 1000f);
             fall.AddComponent<RespawnTrigger>();
             hole.AddComponent<Hole>();
             hole.SetActive(true);

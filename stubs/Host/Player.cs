@@ -13,6 +13,9 @@ namespace GolfHost
             player.transform.SetParent(parent, false);
             GameObject ball = new GameObject("Ball");
             ball.transform.SetParent(player.transform, false);
+            // The players' balls pass through each other (the project's collision matrix).
+            ball.layer = LayerMask.NameToLayer("Ball");
+            Physics.IgnoreLayerCollision(ball.layer, ball.layer);
             Rigidbody body = ball.AddComponent<Rigidbody>();
             ball.AddComponent<SphereCollider>().radius = 0.1f;
             ball.AddComponent<BallCollision>();

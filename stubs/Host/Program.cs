@@ -37,7 +37,7 @@ namespace GolfHost
             int tcp;
             if (server == null)
             {
-                local = new GameServer { TutorialFolder = data };
+                local = new GameServer { DataFolder = data };
                 local.Start(0, 0, 0);
                 tcp = local.TcpPort;
                 udp = local.UdpPort;

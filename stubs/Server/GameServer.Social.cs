@@ -310,6 +310,8 @@ namespace GolfServer
             }
             room.Status = room_status_changed.status_enum.WAITING_FOR_MATCH;
             room.StartAnswers.Clear();
+            // The host's request is its own yes (the client sends no response for it).
+            room.StartAnswers[room.HostId] = true;
             int round = ++room.StartRound;
             foreach (string member in room.Joined.Where(m => m != room.HostId))
             {

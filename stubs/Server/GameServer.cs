@@ -13,6 +13,7 @@
 //   Send(client, req) / SendUdp(client, bytes) - to one client; Clients - the connected ones.
 //   Accounts (by id), FindAccount(id); Account and ClientConnection are partial: add your fields.
 //   After(seconds, action) - runs the action later on the server thread.
+//   DataFolder - where the accounts are kept between runs (accounts.json); null keeps them in memory only.
 // Every handler, timer and hook runs on the single server thread, so state needs no locks.
 using System;
 using System.Collections.Concurrent;
@@ -51,6 +52,10 @@ namespace GolfServer
         ulong nextSessionId = 1;
 
         public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
+        public string DataFolder;
+        static readonly System.Text.Json.JsonSerializerOptions AccountsJson = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+        bool accountsChanged;
+        Thread loop;
         public event Action<ClientConnection> ClientDisconnected;
         public int TcpPort { get; private set; }
         public int UdpPort { get; private set; }
@@ -150,6 +155,14 @@ namespace GolfServer
 
         public void Start(int tcpPort, int udpPort, int httpPort)
         {
+            if (DataFolder != null && File.Exists(AccountsFile))
+            {
+                foreach (Account account in System.Text.Json.JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(AccountsFile), AccountsJson))
+                {
+                    Accounts[account.Id] = account;
+                    nextAccountId = Math.Max(nextAccountId, int.Parse(account.Id));
+                }
+            }
             running = true;
             tcpListener = new TcpListener(IPAddress.Loopback, tcpPort);
             tcpListener.Start();
@@ -157,7 +170,7 @@ namespace GolfServer
             udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, udpPort));
             UdpPort = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
             HttpPort = StartHttp(httpPort);
-            StartThread(RunLoop, "server loop");
+            loop = StartThread(RunLoop, "server loop");
             StartThread(AcceptLoop, "server accept");
             StartThread(UdpLoop, "server udp");
             StartThread(HttpLoop, "server http");
@@ -175,13 +188,32 @@ namespace GolfServer
                 {
                     client.Tcp.Close();
                 }
+                SaveAccounts();
             });
             inbox.CompleteAdding();
+            loop.Join(2000);
         }
 
-        static void StartThread(ThreadStart body, string name)
+        string AccountsFile
         {
-            new Thread(body) { IsBackground = true, Name = name }.Start();
+            get { return Path.Combine(DataFolder, "accounts.json"); }
+        }
+
+        void SaveAccounts()
+        {
+            if (DataFolder != null && accountsChanged)
+            {
+                accountsChanged = false;
+                File.WriteAllText(AccountsFile + ".new", System.Text.Json.JsonSerializer.Serialize(Accounts.Values.ToList(), AccountsJson));
+                File.Move(AccountsFile + ".new", AccountsFile, true);
+            }
+        }
+
+        static Thread StartThread(ThreadStart body, string name)
+        {
+            Thread thread = new Thread(body) { IsBackground = true, Name = name };
+            thread.Start();
+            return thread;
         }
 
         // The single thread that runs every handler and timer.
@@ -194,6 +226,7 @@ namespace GolfServer
                 if (inbox.TryTake(out action, 20))
                 {
                     Run(action);
+                    accountsChanged = true;
                 }
                 DateTime now = DateTime.UtcNow;
                 foreach (KeyValuePair<DateTime, Action> due in timers.Where(t => t.Key <= now).ToList())
@@ -204,6 +237,7 @@ namespace GolfServer
                 if (now >= nextIdleCheck)
                 {
                     nextIdleCheck = now.AddSeconds(1);
+                    SaveAccounts();
                     foreach (ClientConnection client in clients.Where(c => c.TimeoutEnabled && (now - c.LastMessage).TotalSeconds > IdleTimeout).ToList())
                     {
                         Log(client + " timed out");
@@ -557,11 +591,13 @@ namespace GolfServer
                 }
                 string relative = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
                 string path = Path.GetFullPath(Path.Combine(configFolder, relative));
-                bool found = path.StartsWith(configFolder + Path.DirectorySeparatorChar) && File.Exists(path);
+                // Every player has an avatar picture (UserAvatar.AvatarBaseUrl): a blank one.
+                bool avatar = relative.StartsWith("avatars/");
+                bool found = avatar || path.StartsWith(configFolder + Path.DirectorySeparatorChar) && File.Exists(path);
                 context.Response.StatusCode = found ? 200 : 404;
                 if (found)
                 {
-                    byte[] body = File.ReadAllBytes(path);
+                    byte[] body = avatar ? new byte[0] : File.ReadAllBytes(path);
                     context.Response.ContentLength64 = body.Length;
                     context.Response.OutputStream.Write(body, 0, body.Length);
                 }

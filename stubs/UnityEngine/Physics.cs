@@ -34,6 +34,19 @@ namespace UnityEngine
         static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
         static Dictionary<(Collider, Collider), Collision> contactPairs = new Dictionary<(Collider, Collider), Collision>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+        // The project's layer collision matrix: pairs of layers whose colliders pass through each other.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = (Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2));
+            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return ignoredLayers.Contains((Mathf.Min(layer1, layer2), Mathf.Max(layer1, layer2)));
+        }
 
         internal static void Register(Component c)
         {
@@ -47,6 +60,7 @@ namespace UnityEngine
             bodies.Clear();
             triggerPairs.Clear();
             contactPairs.Clear();
+            ignoredLayers.Clear();
             gravity = new Vector3(0f, -9.81f, 0f);
         }
 

@@ -131,7 +131,7 @@ namespace UnityEngine
                 }
                 foreach (Collider other in live)
                 {
-                    if (other.isTrigger || other.attachedRigidbody == this)
+                    if (other.isTrigger || other.attachedRigidbody == this || Physics.GetIgnoreLayerCollision(own.gameObject.layer, other.gameObject.layer))
                     {
                         continue;
                     }

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using GolfHost;
+using GolfServer;
+using UnityEngine;
+using Xunit;
+
+// The start: the host's scenes in-process against the server stand-in, through the game's own
+// Preloader, GameManager and GolfNetworkManager.
+[Collection("Engine")]
+public class HostTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+    readonly string data = Path.Combine(Path.GetTempPath(), "golf-host-" + Guid.NewGuid().ToString("N"));
+
+    public HostTests()
+    {
+        EngineLoop.Reset();
+        EngineLoop.ShowLogs = false;
+        server.Start(0, 0, 0);
+    }
+
+    public void Dispose()
+    {
+        if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
+        {
+            GolfNetworkManager.Instance.NetworkManager.CloseConnections();
+        }
+        EngineLoop.Reset();
+        server.Stop();
+    }
+
+    static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.1f)
+        {
+            Game.Run(0.1f);
+        }
+        return done();
+    }
+
+    [Fact]
+    public void AGuestLogsInFromTheLoginPageAndANewAccountStartsTheTutorial()
+    {
+        Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, null);
+        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
+
+        Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
+        Assert.True(RunUntil(() => GameManager.Instance.SessionStateArrived && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.Equal("1001", PlayerData.Instance.Id);
+        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UITutorialIngamePage>(), 10f));
+    }
+}
