@@ -107,8 +107,13 @@ public class PlayerData
         ActivityDetails.Level = user_data.level;
         ActivityDetails.Xp = user_data.xp;
         ActivityDetails.CountryCode = user_data.country_code ?? string.Empty;
-        CurrenciesData.SoftCurrency = user_data.soft_currency;
-        CurrenciesData.HardCurrency = user_data.hard_currency;
+        // The wallet comes with the session; later rewards are credited by the pages that show them
+        // (UIRewardPage, UILevelUpPopup), so a user info reply leaves it alone.
+        if (!markNew)
+        {
+            CurrenciesData.SoftCurrency = user_data.soft_currency;
+            CurrenciesData.HardCurrency = user_data.hard_currency;
+        }
         foreach (golf.user_product product in user_data.products)
         {
             UserProducts.SetProduct(product.product_id, product.quantity, markNew);

@@ -8,6 +8,8 @@ using UnityEngine;
 public class UIRoyaleScroller : MonoBehaviour
 {
     public RectTransform MyScrollerContent;
+    // The row of one ball item in the skins, trail and hole-effect areas.
+    [SerializeField] private UICustomizationItem itemPrefab;
 
     private readonly List<GameObject> areas = new List<GameObject>();
 
@@ -23,8 +25,35 @@ public class UIRoyaleScroller : MonoBehaviour
             GameObject area = Instantiate(configuration.Prefab, MyScrollerContent);
             area.SetActive(true);
             areas.Add(area);
+            if (configuration.Data is CharacterCustomizationModelSO.EquipmentUIGroups)
+            {
+                AddItems(area.transform, (CharacterCustomizationModelSO.EquipmentUIGroups)configuration.Data);
+            }
         }
         RefreshData(configurations);
+    }
+
+    /// <summary>
+    /// One row per item of the group; a tap puts an owned item on (a locked one stays off) and the
+    /// equipped marks move.
+    /// </summary>
+    private void AddItems(Transform area, CharacterCustomizationModelSO.EquipmentUIGroups group)
+    {
+        foreach (CustomizationItemData data in Manager<CharacterCustomizationManager>.Get().GetFilteredItems(CharacterFilterFlag.Ball, group))
+        {
+            UICustomizationItem row = Instantiate(itemPrefab, area);
+            row.gameObject.SetActive(true);
+            row.gameObject.name = data.Tag;
+            row.Setup(data);
+            row.OnClick = item =>
+            {
+                Manager<PlayerCustomizationDataManager>.Get().EquipItem(item.ItemData);
+                foreach (UICustomizationItem other in MyScrollerContent.GetComponentsInChildren<UICustomizationItem>())
+                {
+                    other.SetupStatus();
+                }
+            };
+        }
     }
 
     /// <summary>

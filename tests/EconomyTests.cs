@@ -24,10 +24,9 @@ public class EconomyTests : IDisposable
         EngineLoop.Reset();
         EngineLoop.ShowLogs = false;
 
-        // The shipped tables plus one shop row, for the game and the server alike.
+        // The shipped tables, for the game and the server alike.
         string shipped = Path.Combine(FindRoot(), "data", "config");
         string text = File.ReadAllText(Path.Combine(shipped, "2", "GameConfiguration.json"));
-        text = text.Replace("\"gameConfig\": {", "\"gameConfig\": { \"shopList\": [ { \"id\": \"cards_grass\", \"productId\": 501, \"quantity\": 5, \"price\": 300, \"priceType\": \"coins\" } ],");
         Directory.CreateDirectory(Path.Combine(configFolder, "2"));
         File.WriteAllText(Path.Combine(configFolder, "latest.txt"), "2");
         File.WriteAllText(Path.Combine(configFolder, "2", "GameConfiguration.json"), text);
@@ -91,10 +90,12 @@ public class EconomyTests : IDisposable
         return done();
     }
 
-    // The client learns the account as a user info reply gives it.
+    // The client learns the account as a user info reply gives it, and the wallet as a session does.
     void SyncClient()
     {
         PlayerData.Instance.OnUserInfoResponse(server.BuildUserData(account));
+        PlayerData.Instance.CurrenciesData.SoftCurrency = account.SoftCurrency;
+        PlayerData.Instance.CurrenciesData.HardCurrency = account.HardCurrency;
     }
 
     [Fact]
@@ -242,6 +243,15 @@ public class EconomyTests : IDisposable
         Assert.True(RunUntil(() => account.EquippedClubs.Count == 2));
         Assert.Equal(new[] { 700, 500 }, account.EquippedClubs);
         Assert.Equal(500, Manager<ClubsManager>.Instance.GetEquippedClubForTerrainType(TerrainType.Grass).ID);
+
+        // The next session of the account brings the stored list back.
+        session_state next = null;
+        GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (sender, e) => next = e.response.session_state_data);
+        GolfNetworkManager.Instance.SendRequest(NetworkManager.ConnectionType.Tcp, new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session { authentication_token = account.Token } });
+        Assert.True(RunUntil(() => next != null));
+        equipped.Clear();
+        Manager<CustomizationDataHolder>.Get().ReadPlayerDataFromServer(next);
+        Assert.Equal(new[] { 700, 500 }, Manager<CustomizationDataHolder>.Get().GetDataList(ClubsManager.CLUBS_SLOT));
     }
 
     [Fact]

@@ -10,17 +10,29 @@ using Xunit;
 [Collection("Engine")]
 public class HostTests : IDisposable
 {
-    readonly GameServer server = new GameServer();
     readonly string data = Path.Combine(Path.GetTempPath(), "golf-host-" + Guid.NewGuid().ToString("N"));
+    GameServer server;
 
     public HostTests()
     {
         EngineLoop.Reset();
         EngineLoop.ShowLogs = false;
-        server.Start(0, 0, 0);
     }
 
     public void Dispose()
+    {
+        Stop();
+    }
+
+    // The host's start: its server keeps the accounts in the data folder, as Program does.
+    void Start()
+    {
+        server = new GameServer { DataFolder = data };
+        server.Start(0, 0, 0);
+        Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, null);
+    }
+
+    void Stop()
     {
         if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
         {
@@ -40,14 +52,19 @@ public class HostTests : IDisposable
     }
 
     [Fact]
-    public void AGuestLogsInFromTheLoginPageAndANewAccountStartsTheTutorial()
+    public void AGuestLogsInFromTheLoginPageAndTheNextStartIsTheSameAccount()
     {
-        Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, null);
+        Start();
         Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
-
         Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
         Assert.True(RunUntil(() => GameManager.Instance.SessionStateArrived && GameManager.Instance.UserInfoArrived, 10f));
-        Assert.Equal("1001", PlayerData.Instance.Id);
         Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UITutorialIngamePage>(), 10f));
+        string id = PlayerData.Instance.Id;
+        Stop();
+
+        Start();
+        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.False(UIManager.Instance.IsActiveInScene<UILoginPage>());
+        Assert.Equal(id, PlayerData.Instance.Id);
     }
 }

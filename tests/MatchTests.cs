@@ -158,3 +158,89 @@ public class MatchTests : IDisposable
         return Path.GetDirectoryName(Path.GetDirectoryName(testFile));
     }
 }
+
+// The match jobs from the started program: the host's scenes in-process against the server stand-in.
+[Collection("Engine")]
+public class MatchHostTests : IDisposable
+{
+    readonly GolfServer.GameServer server = new GolfServer.GameServer();
+    readonly string data = Path.Combine(Path.GetTempPath(), "golf-match-" + Guid.NewGuid().ToString("N"));
+
+    public MatchHostTests()
+    {
+        EngineLoop.Reset();
+        EngineLoop.ShowLogs = false;
+        // The server's configuration with one hole in the forest, so a match is one hole long.
+        string config = Path.Combine(data, "server-config");
+        string shipped = Path.Combine(AppContext.BaseDirectory, "config");
+        Directory.CreateDirectory(Path.Combine(config, "2"));
+        File.Copy(Path.Combine(shipped, "latest.txt"), Path.Combine(config, "latest.txt"));
+        System.Text.Json.Nodes.JsonNode doc = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(shipped, "2", "GameConfiguration.json")));
+        System.Text.Json.Nodes.JsonArray holes = doc["gameConfig"]["holesList"].AsArray();
+        while (holes.Count > 1)
+        {
+            holes.RemoveAt(1);
+        }
+        File.WriteAllText(Path.Combine(config, "2", "GameConfiguration.json"), doc.ToJsonString());
+        typeof(GolfServer.GameServer).GetField("configFolder", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(server, config);
+        server.Start(0, 0, 0);
+        GolfHost.Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, null);
+        RunUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f);
+        GolfHost.Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
+    }
+
+    public void Dispose()
+    {
+        if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
+        {
+            GolfNetworkManager.Instance.NetworkManager.CloseConnections();
+        }
+        EngineLoop.Reset();
+        server.Stop();
+    }
+
+    static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.1f)
+        {
+            GolfHost.Game.Run(0.1f);
+        }
+        return done();
+    }
+
+    // A drag from the ball toward the camera, two thirds of the longest drag: the ball goes straight at the cup.
+    static void Shoot()
+    {
+        Vector2 ball = CameraManager.Instance.MainCamera.WorldToScreenPoint(GameManager.Instance.ThePlayer.BallRigidbody.transform.position);
+        GolfHost.Commands.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {0} {2}", ball.x, ball.y, ball.y - 267));
+    }
+
+    [Fact]
+    public void AStandardMatchOfOneHoleIsPlayedFromTheTutorialToTheRewardPage()
+    {
+        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+
+        GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
+        GolfHost.Commands.Run("tap UITiersPage OnBtPlayRelease 1");
+        Assert.True(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
+        Assert.True(RunUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
+        Shoot();
+        // A bot that misses holds the hole until the 30 s sudden death runs out.
+        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIRewardPage>(), 45f));
+        Assert.Equal(1, GameManager.Instance.LastMatchResults.PlayerRank);
+        Assert.Equal(600UL, server.FindAccount("1001").SoftCurrency);
+    }
+
+    [Fact]
+    public void AQueueShortOfTheFeeIsRefused()
+    {
+        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
+        server.FindAccount("1001").SoftCurrency = 10;
+        OnEnterGameQueue.Send(2);
+        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIFeedbackPopup>(), 5f));
+        Assert.False(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
+        Assert.Equal(10UL, server.FindAccount("1001").SoftCurrency);
+    }
+}

@@ -176,6 +176,7 @@ public class SocialTests : IDisposable
         bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_REQUEST, room_start_match_request_data = new room_start_match_request { user_id = bob.Id, room_pid = roomId } });
         Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.ChallengeMatchStart)));
         toasts.Signal_OnAcceptRelease();
+        bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_RESPONSE, room_start_match_response_data = new room_start_match_response { accept = true } });
         game_starting starting = bob.WaitFor(req.type_enum.GAME_STARTING).game_starting_data;
         Assert.Equal(roomId, starting.game_metadata.room_pid);
         Assert.Equal(new[] { bob.Id, PlayerData.Instance.Id }.OrderBy(o => o), starting.players.Select(p => p.user_id).OrderBy(o => o));

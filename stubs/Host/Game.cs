@@ -50,7 +50,7 @@ namespace GolfHost
                 : owner is UIParticlesManager && field.Name == "Particles" ? 1
                 : owner is UITierItem && field.Name == "starsImage" ? 3
                 : owner is UIMain && field.Name == "boxSlots" ? 4
-                : owner is UICustomizationTabsPage && field.Name == "sectionsData" ? 1
+                : owner is UICustomizationTabsPage && field.Name == "sectionsData" ? 4
                 : owner is UICustomizationTabsPage && (field.Name == "EquippedClubs" || field.Name == "EquippedItems") ? 3
                 : owner is UIRoomPage && field.Name == "usersList" ? 6
                 : owner is UIChatPanel && field.Name == "tfPhrases" ? 11
@@ -58,7 +58,8 @@ namespace GolfHost
                 : owner is UIRewardPage && field.Name == "OthersRanks" ? 6 : 0;
             Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field) ?? BoxParts(owner, field) ?? ClubItemParts(owner, field) ?? SocialParts(owner, field) ?? MatchParts(owner, field);
             // Fields the host wires itself get no placeholder.
-            Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None : PlaceholderKind.Child;
+            Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None
+                : owner is UIRoyaleScroller && field.Name == "itemPrefab" ? PlaceholderKind.Prefab : PlaceholderKind.Child;
             RegisterHoleScenes();
             EngineLoop.RegisterScene(StageManager.MAIN_SCENE_NAME, BuildMain);
             BuildPreload(host, tcp, udp);
@@ -155,7 +156,16 @@ namespace GolfHost
             return null;
         }
 
-        // The friends list's Scroller/ScrollerContent and row prefab, and the tier scroller's ScrollRect.
+        // Parts that sit inside another part of their prefab (shown and hidden with it): "Class.field" -> the holder's field.
+        static readonly Dictionary<string, string> Nested = new Dictionary<string, string>
+        {
+            { "NotificationsManager.tfMessage", "toastGo" }, { "NotificationsManager.answersGo", "toastGo" }, { "NotificationsManager.laterGo", "toastGo" },
+            { "NotificationsManager.tfAccept", "answersGo" }, { "NotificationsManager.tfDecline", "answersGo" }, { "NotificationsManager.tfLater", "laterGo" },
+            { "UIChallengeUser.TfHost", "HostGo" }, { "UIChallengeUser.TfMatchInProgress", "MatchInProgressGo" }, { "UIChatPlayer.tfMessage", "bubbleGo" },
+            { "UIFriendItem.tfOnlineStatus", "onlineStatusObj" }, { "UIFriendItem.tfRecentlyOnlineStatus", "recentlyOnlineStatusObj" },
+        };
+
+        // The friends list's Scroller/ScrollerContent and row prefab, the tier scroller's ScrollRect, the nested parts.
         static UnityEngine.Object SocialParts(UnityEngine.Object owner, FieldInfo field)
         {
             if (owner is UISocialPage && field.Name == "FriendItemPrefab")
@@ -166,6 +176,17 @@ namespace GolfHost
                     item.giftButtonGo.AddComponent<UnityEngine.UI.Button>();
                     return item.gameObject;
                 });
+            }
+            string holder;
+            if (Nested.TryGetValue(owner.GetType().Name + "." + field.Name, out holder) || Nested.ContainsValue(field.Name) && Nested.Keys.Any(k => k.StartsWith(owner.GetType().Name + ".")))
+            {
+                // Holders are made once, by whichever of their parts or their own field comes first.
+                Transform part = NestedPart(owner, field.Name);
+                if (holder != null)
+                {
+                    part.SetParent(NestedPart(owner, holder), false);
+                }
+                return field.FieldType == typeof(GameObject) ? part.gameObject : part.GetComponent(field.FieldType) ?? part.gameObject.AddComponent(field.FieldType);
             }
             if (!(owner is UISocialPage && field.Name == "ScrollSection") && !(owner is UITiersScroller && field.Name == "scrollerController"))
             {
@@ -184,6 +205,18 @@ namespace GolfHost
             content.transform.SetParent(scroller.transform, false);
             scroller.AddComponent<ScrollerController>().scrollerContent = content;
             return go;
+        }
+
+        static Transform NestedPart(UnityEngine.Object owner, string name)
+        {
+            Transform root = ((Component)owner).transform;
+            Transform part = root.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name && t != root);
+            if (part == null)
+            {
+                part = new GameObject(name).transform;
+                part.SetParent(root, false);
+            }
+            return part;
         }
 
         // The box model prefab carries its animator, and the box's tap prompt its tap handler.
@@ -207,10 +240,21 @@ namespace GolfHost
             return null;
         }
 
-        // The club panel's inner parts the code finds by name or reaches through a parent: the stat rows
-        // (label and pins), outlined texts, the bar light under its mask, the upgrade arrow.
+        // The customization page's tab types; the club panel's inner parts the code finds by name or
+        // reaches through a parent: the stat rows (label and pins), outlined texts, the bar light under
+        // its mask, the upgrade arrow.
         static UnityEngine.Object ClubItemParts(UnityEngine.Object owner, FieldInfo field)
         {
+            // The page's tab sections (filled before this field), one per tab in the enum order.
+            if (owner is UICustomizationTabsPage && field.Name == "TabsSelectorTransform")
+            {
+                List<CustomizationSectionsData> sections = (List<CustomizationSectionsData>)typeof(UICustomizationTabsPage).GetField("sectionsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+                for (int i = 0; i < sections.Count; i++)
+                {
+                    sections[i].tabType = (CustomizationTabs)i;
+                }
+                return null;
+            }
             UIClubItem item = owner as UIClubItem;
             if (item == null)
             {

@@ -310,8 +310,6 @@ namespace GolfServer
             }
             room.Status = room_status_changed.status_enum.WAITING_FOR_MATCH;
             room.StartAnswers.Clear();
-            // The host's request is its own yes (the client sends no response for it).
-            room.StartAnswers[room.HostId] = true;
             int round = ++room.StartRound;
             foreach (string member in room.Joined.Where(m => m != room.HostId))
             {
@@ -449,8 +447,9 @@ namespace GolfServer
             {
                 account.Realm = create_session.realm_enum.FACEBOOK;
                 account.FacebookToken = facebookToken;
-                // The Facebook stand-in's token is its user id.
+                // The Facebook stand-in's token is its user id, which is also its profile name.
                 account.FacebookId = facebookToken;
+                account.Name = facebookToken;
                 result.result = upgrade_guest_result.result_enum.OK;
             }
             Send(client, new req { type = req.type_enum.UPGRADE_GUEST_RESPONSE, upgrade_guest_response_data = result });
