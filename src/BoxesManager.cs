@@ -127,6 +127,12 @@ public class BoxesManager : Manager<BoxesManager>
     {
         if (data.result == open_timed_bag_for_product_response.result_enum.OK)
         {
+            // The server took the price of the time left, as the slot showed it.
+            TimedBox box = timedBoxes.Find(b => b.slot == data.bag.slot);
+            if (box != null)
+            {
+                PlayerData.Instance.CurrenciesData.Add(box.PriceCurrency(), -box.PriceToOpen());
+            }
             OnTimedBagOpened(data.bag, data.items_won);
         }
         else if (data.result == open_timed_bag_for_product_response.result_enum.INSUFFICIENT_FUNDS)
@@ -168,10 +174,23 @@ public class BoxesManager : Manager<BoxesManager>
     }
 
     /// <summary>
-    /// The page shows the won items; the wallet and inventory come back from the server.
+    /// The page shows the won items; won coins and gems go to the wallet here, the cards come back
+    /// with the server's user info.
     /// </summary>
     private void ShowItems(List<item_won> items)
     {
+        foreach (item_won item in items)
+        {
+            if (item.items_id == ProductIdsMapper.SOFT_CURRENCY_ID)
+            {
+                PlayerData.Instance.CurrenciesData.AddSoftCurrency(item.quantity);
+            }
+            else if (item.items_id == ProductIdsMapper.HARD_CURRENCY_ID)
+            {
+                PlayerData.Instance.CurrenciesData.AddHardCurrency(item.quantity);
+            }
+        }
+        UIManager.Instance.Get<UIHeader>().UpdateCurrency();
         List<BoxItem> boxItems = items.ConvertAll(item => new BoxItem(item));
         UIManager.Instance.Get<UIOpenBoxPage>().SetItems(boxItems);
         OnGetUserInfo.SendPlayerInfoRequest();

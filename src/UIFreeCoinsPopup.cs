@@ -41,11 +41,12 @@ public class UIFreeCoinsPopup : UIPopup
     {
         if (FreeCoinsDataHandler.Instance.IsReady(free_bonus.game_type_enum.FREE_COINS))
         {
-            // The prize popup shows the coins without paying them, so they are credited here.
-            int amount = FreeCoinsDataHandler.Instance.FreeCoinsBonusAmount().Amount;
-            PlayerData.Instance.CurrenciesData.AddSoftCurrency(amount);
-            GolfAnalytics.Instance.OnFreeCoinsCollected(amount);
+            ProductData bonus = FreeCoinsDataHandler.Instance.FreeCoinsBonusAmount();
+            GolfAnalytics.Instance.OnFreeCoinsCollected(bonus.Amount);
             OnGetFreeCoins.Send(collect_free_bonus_request.game_type_enum.FREE_COINS);
+            // The prize popup Send opened shows the coins without paying them; it pays them on
+            // Continue, after its coin feedback starts from the old balance.
+            UIGenericPrizePopup.Setup(LocalizationManager.Instance.GetLocaleString("freecoins_reward_title"), LocalizationManager.Instance.GetLocaleString("freecoins_reward_descr"), bonus, true);
             UpdateInterface();
         }
     }

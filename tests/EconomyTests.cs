@@ -220,11 +220,14 @@ public class EconomyTests : IDisposable
         popup.Signal_OnCollectCoinsRelease();
         Assert.Equal(500UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
 
-        // A new account's bonus is ready: collecting pays 100 on both sides and restarts the timer.
+        // A new account's bonus is ready: collecting pays 100 on both sides (the prize popup's
+        // Continue on this one) and restarts the timer.
         FreeCoinsDataHandler.Instance.UpdateData(new List<free_bonus> { new free_bonus { type = free_bonus.game_type_enum.FREE_COINS, amount = 100, seconds_left = 0 } });
         popup.Signal_OnCollectCoinsRelease();
-        Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.True(RunUntil(() => FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime >= 0f));
+        ui.Get<UIGenericPrizePopup>().Signal_OnContinueRelease();
+        Assert.True(RunUntil(() => !ui.IsActiveInScene<UIGenericPrizePopup>()));
+        Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.Equal(600UL, account.SoftCurrency);
         Assert.InRange(FreeCoinsDataHandler.Instance.SecondsLeft(free_bonus.game_type_enum.FREE_COINS), 14390f, 14400f);
     }

@@ -46,11 +46,25 @@ namespace GolfHost
                     string text = widget is InputField ? ((InputField)widget).text : widget is Text ? ((Text)widget).text : null;
                     if (!string.IsNullOrEmpty(text) && OwnedBy(widget, ui))
                     {
-                        sb.AppendLine("  " + widget.gameObject.name + ": " + text.Replace("\n", " "));
+                        sb.AppendLine("  " + Holder(widget, ui) + widget.gameObject.name + ": " + text.Replace("\n", " "));
                     }
                 }
             }
             return sb.Length == 0 ? "(nothing on screen)" : sb.ToString().TrimEnd();
+        }
+
+        // The game component a text belongs to inside the UI object (a list row), as `tap <Class>/<object>` names it.
+        static string Holder(Component widget, UIObject ui)
+        {
+            for (Transform t = widget.transform; t != null && t != ui.transform; t = t.parent)
+            {
+                MonoBehaviour owner = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == typeof(UIObject).Assembly);
+                if (owner != null)
+                {
+                    return "(" + owner.GetType().Name + "/" + t.name + ") ";
+                }
+            }
+            return "";
         }
 
         // Texts of a UI object nested inside another UI object are listed under the inner one.

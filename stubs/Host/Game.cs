@@ -186,6 +186,11 @@ namespace GolfHost
                 {
                     part.SetParent(NestedPart(owner, holder), false);
                 }
+                // Off in the prefab: the code never turns it on (UIChallengeUser.ToggleMatchInProgress is empty).
+                if (part.name == "MatchInProgressGo")
+                {
+                    part.gameObject.SetActive(false);
+                }
                 return field.FieldType == typeof(GameObject) ? part.gameObject : part.GetComponent(field.FieldType) ?? part.gameObject.AddComponent(field.FieldType);
             }
             if (!(owner is UISocialPage && field.Name == "ScrollSection") && !(owner is UITiersScroller && field.Name == "scrollerController"))

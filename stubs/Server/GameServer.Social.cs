@@ -311,6 +311,9 @@ namespace GolfServer
             room.Status = room_status_changed.status_enum.WAITING_FOR_MATCH;
             room.StartAnswers.Clear();
             int round = ++room.StartRound;
+            // The countdown status first: any status after an answer consumes the client's yes
+            // (FriendsChallenges.UpdateMatchStatus).
+            SendRoomStatus(room, RoomMatchCountdownMs);
             foreach (string member in room.Joined.Where(m => m != room.HostId))
             {
                 ClientConnection memberClient = ClientOf(member);
@@ -319,7 +322,6 @@ namespace GolfServer
                     Send(memberClient, message);
                 }
             }
-            SendRoomStatus(room, RoomMatchCountdownMs);
             After(RoomMatchCountdownMs / 1000f, () =>
             {
                 if (room.StartRound == round && room.Status == room_status_changed.status_enum.WAITING_FOR_MATCH)
