@@ -34,6 +34,11 @@ public class UIUnlockBoxPopup : UIPopup
         UIManager.Instance.Hide(this);
     }
 
+    public void Signal_OnCloseRelease()
+    {
+        UIManager.Instance.Hide(this);
+    }
+
     public void Signal_OnOpenNowRelease()
     {
         UIManager.Instance.Hide(this);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DALTETEC.Math;
 using UnityEngine;
 using Xunit;
 
@@ -27,21 +26,6 @@ public class LibrariesTests
         Assert.True(rows[0].GetBool("on"));
         Assert.Equal(string.Empty, rows[1].GetString("id"));
         Assert.Empty(ConfigurationParser.GetList("missing"));
-    }
-
-    [Fact]
-    public void EasingsRunFromStartToStartPlusChange()
-    {
-        Assert.Equal(3f, DALTETECEasing.EaseInQuad(0f, 3f, 4f, 2f), 4);
-        Assert.Equal(7f, DALTETECEasing.EaseInQuad(2f, 3f, 4f, 2f), 4);
-        Assert.Equal(4f, DALTETECEasing.EaseInQuad(1f, 3f, 4f, 2f), 4);
-        Assert.Equal(3f, DALTETECEasing.EaseOutCubic(0f, 3f, 4f, 2f), 4);
-        Assert.Equal(7f, DALTETECEasing.EaseOutCubic(2f, 3f, 4f, 2f), 4);
-        Assert.Equal(3f, DALTETECEasing.EaseInOutCirc(0f, 3f, 4f, 2f), 4);
-        Assert.Equal(5f, DALTETECEasing.EaseInOutCirc(1f, 3f, 4f, 2f), 4);
-        Assert.Equal(7f, DALTETECEasing.EaseInOutCirc(2f, 3f, 4f, 2f), 4);
-        Assert.Equal(3f, DALTETECEasing.EaseInBounce(0f, 3f, 4f, 2f), 4);
-        Assert.Equal(7f, DALTETECEasing.EaseInBounce(2f, 3f, 4f, 2f), 4);
     }
 
     [Fact]

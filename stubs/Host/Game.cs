@@ -163,6 +163,7 @@ namespace GolfHost
             { "NotificationsManager.tfAccept", "answersGo" }, { "NotificationsManager.tfDecline", "answersGo" }, { "NotificationsManager.tfLater", "laterGo" },
             { "UIChallengeUser.TfHost", "HostGo" }, { "UIChallengeUser.TfMatchInProgress", "MatchInProgressGo" }, { "UIChatPlayer.tfMessage", "bubbleGo" },
             { "UIFriendItem.tfOnlineStatus", "onlineStatusObj" }, { "UIFriendItem.tfRecentlyOnlineStatus", "recentlyOnlineStatusObj" },
+            { "UILevelUpPopup.TfLevelUnlock", "LevelUnlock" },
         };
 
         // The friends list's Scroller/ScrollerContent and row prefab, the tier scroller's ScrollRect, the nested parts.
