@@ -264,3 +264,27 @@ public class AssetBundleDownloadsManager : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// One manager of each kind: Get() makes it on a new persistent GameObject when the scene has none.
+/// </summary>
+public abstract class AssetBundleDownloadsManager<T> : AssetBundleDownloadsManager where T : AssetBundleDownloadsManager<T>
+{
+    private static T instance;
+
+    public static T Get()
+    {
+        if (instance == null)
+        {
+            instance = new GameObject(typeof(T).Name).AddComponent<T>();
+            DontDestroyOnLoad(instance.gameObject);
+        }
+        return instance;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = (T)this;
+    }
+}

@@ -5,26 +5,8 @@ using UnityEngine;
 /// Downloads the customization packs (balls, clubs, effects) the configuration names. They are
 /// mandatory: the game starts once they are in.
 /// </summary>
-public class CustomizationDownloadsManager : AssetBundleDownloadsManager
+public class CustomizationDownloadsManager : AssetBundleDownloadsManager<CustomizationDownloadsManager>
 {
-    private static CustomizationDownloadsManager instance;
-
-    public static CustomizationDownloadsManager Get()
-    {
-        if (instance == null)
-        {
-            instance = new GameObject("CustomizationDownloadsManager").AddComponent<CustomizationDownloadsManager>();
-            DontDestroyOnLoad(instance.gameObject);
-        }
-        return instance;
-    }
-
-    protected override void Awake()
-    {
-        base.Awake();
-        instance = this;
-    }
-
     public void LoadRequest(List<string> customizationAssetBundlePackNames)
     {
         RequestPackages(customizationAssetBundlePackNames, true);

@@ -6,26 +6,8 @@ using AssetBundles;
 /// <summary>
 /// Downloads the bundles of the environments that are not built in (DownloadRule not Local).
 /// </summary>
-public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
+public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager<EnvAndHolesDownloadsManager>
 {
-    private static EnvAndHolesDownloadsManager instance;
-
-    public static EnvAndHolesDownloadsManager Get()
-    {
-        if (instance == null)
-        {
-            instance = new GameObject("EnvAndHolesDownloadsManager").AddComponent<EnvAndHolesDownloadsManager>();
-            DontDestroyOnLoad(instance.gameObject);
-        }
-        return instance;
-    }
-
-    protected override void Awake()
-    {
-        base.Awake();
-        instance = this;
-    }
-
     /// <summary>
     /// Whether the environment comes in bundles at all; a built-in one needs no download.
     /// </summary>

@@ -6,26 +6,8 @@ using AssetBundles;
 /// Downloads the bots' shot databases of the environments that come in bundles: one package per
 /// environment ("&lt;scene&gt;_monkeys").
 /// </summary>
-public class MonkeyDatabasesDownloadManager : AssetBundleDownloadsManager
+public class MonkeyDatabasesDownloadManager : AssetBundleDownloadsManager<MonkeyDatabasesDownloadManager>
 {
-    private static MonkeyDatabasesDownloadManager instance;
-
-    public static MonkeyDatabasesDownloadManager Get()
-    {
-        if (instance == null)
-        {
-            instance = new GameObject("MonkeyDatabasesDownloadManager").AddComponent<MonkeyDatabasesDownloadManager>();
-            DontDestroyOnLoad(instance.gameObject);
-        }
-        return instance;
-    }
-
-    protected override void Awake()
-    {
-        base.Awake();
-        instance = this;
-    }
-
     public bool HasBundles(int envId, List<int> holesList)
     {
         return EnvAndHolesDownloadsManager.Get().HasBundles(envId, holesList);

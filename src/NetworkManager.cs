@@ -257,19 +257,25 @@ public class NetworkManager
             {
                 return;
             }
-            if (link.tcp != null)
-            {
-                link.tcp.Close();
-                link.tcp = null;
-            }
-            if (link.udp != null)
-            {
-                link.udp.Close();
-                link.udp = null;
-            }
-            link.status = NetStatus.NotConnected;
+            CloseSockets(link);
         }
         Enqueue(EventType.ConnectionLost, type, generation, reason, null, null);
+    }
+
+    // Under the link's lock.
+    static void CloseSockets(Link link)
+    {
+        if (link.tcp != null)
+        {
+            link.tcp.Close();
+            link.tcp = null;
+        }
+        if (link.udp != null)
+        {
+            link.udp.Close();
+            link.udp = null;
+        }
+        link.status = NetStatus.NotConnected;
     }
 
     Link Close(ConnectionType type)
@@ -278,17 +284,7 @@ public class NetworkManager
         lock (link.sendLock)
         {
             link.generation++;
-            if (link.tcp != null)
-            {
-                link.tcp.Close();
-                link.tcp = null;
-            }
-            if (link.udp != null)
-            {
-                link.udp.Close();
-                link.udp = null;
-            }
-            link.status = NetStatus.NotConnected;
+            CloseSockets(link);
             link.stats = new NetStats();
         }
         return link;

@@ -5,26 +5,8 @@ using UnityEngine;
 /// Downloads the tier card images (logo and snapshot) of tiers whose images come in a package
 /// (TierConfig.PackageName); a card asks for them and shows a spinner until they are in.
 /// </summary>
-public class TierImagesDownloadsManager : AssetBundleDownloadsManager
+public class TierImagesDownloadsManager : AssetBundleDownloadsManager<TierImagesDownloadsManager>
 {
-    private static TierImagesDownloadsManager instance;
-
-    public static TierImagesDownloadsManager Get()
-    {
-        if (instance == null)
-        {
-            instance = new GameObject("TierImagesDownloadsManager").AddComponent<TierImagesDownloadsManager>();
-            DontDestroyOnLoad(instance.gameObject);
-        }
-        return instance;
-    }
-
-    protected override void Awake()
-    {
-        base.Awake();
-        instance = this;
-    }
-
     /// <summary>
     /// The package's logo, or null (download requested) while the package is not in.
     /// </summary>
