@@ -54,7 +54,7 @@ public class EconomyTests : IDisposable
         GolfNetworkManager.Instance = netGo.AddComponent<GolfNetworkManager>();
         typeof(GolfNetworkManager).GetField("networkMng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(GolfNetworkManager.Instance, new NetworkManager());
         GolfNetworkManager.Instance.NetworkManager.InitializeConnection(NetworkManager.ConnectionType.Tcp, server.TcpPort, "127.0.0.1", true);
-        Assert.True(RunUntil(() => GolfNetworkManager.Instance.IsConnected()));
+        Assert.True(Frames.RunUntil(() => GolfNetworkManager.Instance.IsConnected(), 10f));
         new OnUpgradeProduct();
         new OnTimedBagRequest();
         new OnPurchaseProduct();
@@ -62,7 +62,7 @@ public class EconomyTests : IDisposable
         session_state session = null;
         GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (sender, e) => session = e.response.session_state_data);
         GolfNetworkManager.Instance.SendRequest(NetworkManager.ConnectionType.Tcp, new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session() });
-        Assert.True(RunUntil(() => session != null));
+        Assert.True(Frames.RunUntil(() => session != null, 10f));
         account = server.FindAccount(session.user_id);
         PlayerData.Instance = new PlayerData();
         Manager<ClubsManager>.Get().initialize();
@@ -76,18 +76,6 @@ public class EconomyTests : IDisposable
         PlayerData.Instance = new PlayerData();
         EngineLoop.Reset();
         Directory.Delete(configFolder, true);
-    }
-
-    // Runs frames until done (the server answers in real time).
-    static bool RunUntil(Func<bool> done)
-    {
-        DateTime deadline = DateTime.UtcNow.AddSeconds(10);
-        while (!done() && DateTime.UtcNow < deadline)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(1);
-        }
-        return done();
     }
 
     // The client learns the account as a user info reply gives it, and the wallet as a session does.
@@ -121,7 +109,7 @@ public class EconomyTests : IDisposable
         account.SoftCurrency = 150;
         SyncClient();
         item.Signal_OnClubUpgradeRelease();
-        Assert.True(RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData));
+        Assert.True(Frames.RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData, 10f));
         Assert.Equal(2, club.Level);
         Assert.Equal(50UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.Equal(50UL, account.SoftCurrency);
@@ -136,7 +124,7 @@ public class EconomyTests : IDisposable
         SyncClient();
         account.SoftCurrency = 99;
         Manager<ClubsManager>.Instance.SendUpgradeItem(Manager<ClubsManager>.Instance.GetClub(500));
-        Assert.True(RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData));
+        Assert.True(Frames.RunUntil(() => !Manager<ClubsManager>.Instance.WaitingUpdateData, 10f));
         Assert.Equal(1, Manager<ClubsManager>.Instance.GetClub(500).Level);
         Assert.Equal(150UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.True(ui.IsActiveInScene<UIFeedbackPopup>());
@@ -157,7 +145,7 @@ public class EconomyTests : IDisposable
         boxes.currentSelectedTimedBox = first;
         boxes.OpenTimedBox();
         boxes.StartTimer(first);
-        Assert.True(RunUntil(() => boxes.IsThereTimedBoxOpening()));
+        Assert.True(Frames.RunUntil(() => boxes.IsThereTimedBoxOpening(), 10f));
         first = boxes.getCurrentOpeningTimedBox();
         Assert.Equal(0, first.slot);
         Assert.InRange(boxes.CurrentOpeningTimedBoxTimer(), 3590f, 3600f);
@@ -171,7 +159,7 @@ public class EconomyTests : IDisposable
         OnTimedBagRequest.SendStartTimer(1);
         account.HardCurrency = 5;
         OnTimedBagRequest.SendOpenBagForCash(0);
-        Assert.True(RunUntil(() => ui.IsActiveInScene<UIFeedbackPopup>()));
+        Assert.True(Frames.RunUntil(() => ui.IsActiveInScene<UIFeedbackPopup>(), 10f));
         Assert.Equal(2, account.TimedBags.Count);
         Assert.Null(account.TimedBags.Find(b => b.Slot == 1).ReadyAt);
         Assert.Equal(5UL, account.HardCurrency);
@@ -206,7 +194,7 @@ public class EconomyTests : IDisposable
         account.SoftCurrency = 1000;
         SyncClient();
         shop.Signal_OnBuyRelease("cards_grass");
-        Assert.True(RunUntil(() => PlayerData.Instance.CurrenciesData.SoftCurrency == 700));
+        Assert.True(Frames.RunUntil(() => PlayerData.Instance.CurrenciesData.SoftCurrency == 700, 10f));
         Assert.Equal(700UL, account.SoftCurrency);
         Assert.Equal(7, PlayerData.Instance.UserProducts.GetQuantity(501));
         Assert.Equal(7, account.Products[501].quantity);
@@ -224,9 +212,9 @@ public class EconomyTests : IDisposable
         // Continue on this one) and restarts the timer.
         FreeCoinsDataHandler.Instance.UpdateData(new List<free_bonus> { new free_bonus { type = free_bonus.game_type_enum.FREE_COINS, amount = 100, seconds_left = 0 } });
         popup.Signal_OnCollectCoinsRelease();
-        Assert.True(RunUntil(() => FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime >= 0f));
+        Assert.True(Frames.RunUntil(() => FreeCoinsDataHandler.Instance.FreeCoinsBonusDataReceiveTime >= 0f, 10f));
         ui.Get<UIGenericPrizePopup>().Signal_OnContinueRelease();
-        Assert.True(RunUntil(() => !ui.IsActiveInScene<UIGenericPrizePopup>()));
+        Assert.True(Frames.RunUntil(() => !ui.IsActiveInScene<UIGenericPrizePopup>(), 10f));
         Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.Equal(600UL, account.SoftCurrency);
         Assert.InRange(FreeCoinsDataHandler.Instance.SecondsLeft(free_bonus.game_type_enum.FREE_COINS), 14390f, 14400f);
@@ -243,7 +231,7 @@ public class EconomyTests : IDisposable
         // Club 600 has no cards, so it stays off; club 500 goes on and the server keeps the list.
         Manager<ClubsManager>.Instance.EquipClub(600);
         Manager<ClubsManager>.Instance.EquipClub(500);
-        Assert.True(RunUntil(() => account.EquippedClubs.Count == 2));
+        Assert.True(Frames.RunUntil(() => account.EquippedClubs.Count == 2, 10f));
         Assert.Equal(new[] { 700, 500 }, account.EquippedClubs);
         Assert.Equal(500, Manager<ClubsManager>.Instance.GetEquippedClubForTerrainType(TerrainType.Grass).ID);
 
@@ -251,7 +239,7 @@ public class EconomyTests : IDisposable
         session_state next = null;
         GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (sender, e) => next = e.response.session_state_data);
         GolfNetworkManager.Instance.SendRequest(NetworkManager.ConnectionType.Tcp, new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session { authentication_token = account.Token } });
-        Assert.True(RunUntil(() => next != null));
+        Assert.True(Frames.RunUntil(() => next != null, 10f));
         equipped.Clear();
         Manager<CustomizationDataHolder>.Get().ReadPlayerDataFromServer(next);
         Assert.Equal(new[] { 700, 500 }, Manager<CustomizationDataHolder>.Get().GetDataList(ClubsManager.CLUBS_SLOT));

@@ -42,28 +42,19 @@ public class HostTests : IDisposable
         server.Stop();
     }
 
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f)
-        {
-            Game.Run(0.1f);
-        }
-        return done();
-    }
-
     [Fact]
     public void AGuestLogsInFromTheLoginPageAndTheNextStartIsTheSameAccount()
     {
         Start();
-        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
         Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
-        Assert.True(RunUntil(() => GameManager.Instance.SessionStateArrived && GameManager.Instance.UserInfoArrived, 10f));
-        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UITutorialIngamePage>(), 10f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.SessionStateArrived && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UITutorialIngamePage>(), 10f));
         string id = PlayerData.Instance.Id;
         Stop();
 
         Start();
-        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
         Assert.False(UIManager.Instance.IsActiveInScene<UILoginPage>());
         Assert.Equal(id, PlayerData.Instance.Id);
     }

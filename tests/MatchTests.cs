@@ -185,7 +185,7 @@ public class MatchHostTests : IDisposable
         typeof(GolfServer.GameServer).GetField("configFolder", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(server, config);
         server.Start(0, 0, 0);
         GolfHost.Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, null);
-        RunUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f);
+        Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f);
         GolfHost.Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
     }
 
@@ -199,15 +199,6 @@ public class MatchHostTests : IDisposable
         server.Stop();
     }
 
-    static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += 0.1f)
-        {
-            GolfHost.Game.Run(0.1f);
-        }
-        return done();
-    }
-
     // A drag from the ball toward the camera, two thirds of the longest drag: the ball goes straight at the cup.
     static void Shoot()
     {
@@ -218,17 +209,17 @@ public class MatchHostTests : IDisposable
     [Fact]
     public void AStandardMatchOfOneHoleIsPlayedFromTheTutorialToTheRewardPage()
     {
-        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
         Shoot();
-        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
 
         GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
         GolfHost.Commands.Run("tap UITiersPage OnBtPlayRelease 1");
         Assert.True(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
-        Assert.True(RunUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
         Shoot();
         // A bot that misses holds the hole until the 30 s sudden death runs out.
-        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIRewardPage>(), 45f));
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIRewardPage>(), 45f));
         Assert.Equal(1, GameManager.Instance.LastMatchResults.PlayerRank);
         Assert.Equal(600UL, server.FindAccount("1001").SoftCurrency);
     }
@@ -236,10 +227,10 @@ public class MatchHostTests : IDisposable
     [Fact]
     public void AQueueShortOfTheFeeIsRefused()
     {
-        Assert.True(RunUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
         server.FindAccount("1001").SoftCurrency = 10;
         OnEnterGameQueue.Send(2);
-        Assert.True(RunUntil(() => UIManager.Instance.IsActiveInScene<UIFeedbackPopup>(), 5f));
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIFeedbackPopup>(), 5f));
         Assert.False(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
         Assert.Equal(10UL, server.FindAccount("1001").SoftCurrency);
     }

@@ -51,18 +51,6 @@ public class NetworkTests : IDisposable
         return net;
     }
 
-    // Runs frames until done (the server answers in real time).
-    static bool RunUntil(Func<bool> done, float seconds = 5f)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!done() && DateTime.UtcNow < end)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
-    }
-
     // A port nobody listens on.
     static int ClosedPort()
     {
@@ -97,12 +85,12 @@ public class NetworkTests : IDisposable
         net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.USER_INFO_RESULT, (s, e) => info = e.response.user_info_response_data);
 
         net.LoginToServer();
-        Assert.True(RunUntil(() => session != null));
+        Assert.True(Frames.RunUntil(() => session != null));
         Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
         Assert.Equal(session.authentication_token, LoginManager.Instance.PlayerLoginData.authentication_token);
 
         OnGetUserInfo.SendUserInfoRequest(session.user_id, null);
-        Assert.True(RunUntil(() => info != null));
+        Assert.True(Frames.RunUntil(() => info != null));
         Assert.Equal(user_info_result.result_enum.SUCCESS, info.result);
         Assert.Equal(session.user_id, info.user_data.user_id);
     }
@@ -116,7 +104,7 @@ public class NetworkTests : IDisposable
         UINetworkPopup popup = UIManager.Instance.Get<UINetworkPopup>();
 
         net.TryToLoginToServer(true);
-        Assert.True(RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+        Assert.True(Frames.RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
         Assert.Equal(5, attempts);
         Assert.Equal(LocalizationManager.Instance.GetLocaleString("feedback_connection_unabletoconnect"), UINetworkPopup.mex);
     }
@@ -156,11 +144,11 @@ public class NetworkTests : IDisposable
                 stream.Flush();
                 Thread.Sleep(1);
             }
-            Assert.True(RunUntil(() => received.Count == 3));
+            Assert.True(Frames.RunUntil(() => received.Count == 3));
             Assert.Equal(new[] { req.type_enum.SESSION_STATE, req.type_enum.PANG, req.type_enum.USER_INFO_RESULT }, received);
 
             stream.Write(BitConverter.GetBytes(64 << 20), 0, 4);
-            Assert.True(RunUntil(() => lost == 1));
+            Assert.True(Frames.RunUntil(() => lost == 1));
             Assert.Equal(NetStatus.NotConnected, client.GetConnectionStatus(NetworkManager.ConnectionType.Tcp));
         }
         peer.Stop();

@@ -72,7 +72,7 @@ public class SocialTests : IDisposable
         public req WaitFor(req.type_enum type)
         {
             req found = null;
-            Assert.True(RunUntil(() => { lock (received) found = received.FirstOrDefault(r => r.type == type); return found != null; }));
+            Assert.True(Frames.RunUntil(() => { lock (received) found = received.FirstOrDefault(r => r.type == type); return found != null; }));
             lock (received) received.Remove(found);
             return found;
         }
@@ -81,18 +81,6 @@ public class SocialTests : IDisposable
         {
             tcp.Close();
         }
-    }
-
-    // Frames run while the server answers in real time.
-    static bool RunUntil(Func<bool> done, float seconds = 5f)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!done() && DateTime.UtcNow < end)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
     }
 
     // This game, signed in as a Facebook user, with the objects the room flow reaches.
@@ -124,7 +112,7 @@ public class SocialTests : IDisposable
         session_state session = null;
         net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => session = e.response.session_state_data);
         net.LoginToServer();
-        Assert.True(RunUntil(() => session != null));
+        Assert.True(Frames.RunUntil(() => session != null));
         // The rest of the session setup needs the whole game; the room flow needs only who we are.
         PlayerData.Instance.Id = session.user_id;
         PlayerData.Instance.CoreDetails = new CoreUserDetails(session.user_id, session.user_display_name);
@@ -158,30 +146,30 @@ public class SocialTests : IDisposable
         UIManager.Instance.Get<UIRoomPage>().GetComponentInChildren<ScrollerController>(true).gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
         // The invite toast, accepted.
         GolfNotification.NotificationsManager toasts = UIManager.Instance.Show<GolfNotification.NotificationsManager>();
-        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
+        Assert.True(Frames.RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
         toasts.Signal_OnAcceptRelease();
         FriendsChallenges room = FriendsManager.Instance.Challenges;
-        Assert.True(RunUntil(() => room.HasRoom && room.RoomSeats.Count(o => o.CurrentState == Seat.State.Occupied) == 2));
+        Assert.True(Frames.RunUntil(() => room.HasRoom && room.RoomSeats.Count(o => o.CurrentState == Seat.State.Occupied) == 2));
         Assert.Equal(bob.Id, room.RoomHostId);
 
         Manager<ChatManager>.Instance.SendRoomChat(ChatManager.ChatIDs.chat_room_2, ChatManager.ChatCategories.chat_room);
         Assert.Equal((int)ChatManager.ChatIDs.chat_room_2, bob.WaitFor(req.type_enum.ROOM_CHAT_MESSAGE).room_chat_message_data.message_type);
         bob.Send(new req { type = req.type_enum.ROOM_CHAT_MESSAGE, room_chat_message_data = new room_chat_message { user_id = bob.Id, message_type = (int)ChatManager.ChatIDs.chat_host_room_1, message_category = (int)ChatManager.ChatCategories.chat_host_room } });
-        Assert.True(RunUntil(() => room.GetChatMessages().Any(m => m.userId == bob.Id && m.messageId == ChatManager.ChatIDs.chat_host_room_1)));
+        Assert.True(Frames.RunUntil(() => room.GetChatMessages().Any(m => m.userId == bob.Id && m.messageId == ChatManager.ChatIDs.chat_host_room_1)));
 
         // The host picks tier 2 and starts; the match start toast, accepted, takes both into the
         // room's match on that tier.
         bob.Send(new req { type = req.type_enum.ROOM_STATUS_CHANGED, room_status_changed_data = new room_status_changed { room_pid = roomId, tier_id = 2 } });
-        Assert.True(RunUntil(() => room.GetCurrentTierId() == 2));
+        Assert.True(Frames.RunUntil(() => room.GetCurrentTierId() == 2));
         bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_REQUEST, room_start_match_request_data = new room_start_match_request { user_id = bob.Id, room_pid = roomId } });
-        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.ChallengeMatchStart)));
+        Assert.True(Frames.RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.ChallengeMatchStart)));
         toasts.Signal_OnAcceptRelease();
         bob.Send(new req { type = req.type_enum.ROOM_START_MATCH_RESPONSE, room_start_match_response_data = new room_start_match_response { accept = true } });
         game_starting starting = bob.WaitFor(req.type_enum.GAME_STARTING).game_starting_data;
         Assert.Equal(roomId, starting.game_metadata.room_pid);
         Assert.Equal(new[] { bob.Id, PlayerData.Instance.Id }.OrderBy(o => o), starting.players.Select(p => p.user_id).OrderBy(o => o));
         Assert.Equal(2, starting.game_metadata.tier_id);
-        Assert.True(RunUntil(() => GameManager.Instance.CurrentSelectedTierId == 2));
+        Assert.True(Frames.RunUntil(() => GameManager.Instance.CurrentSelectedTierId == 2));
         bob.Close();
     }
 
@@ -196,7 +184,7 @@ public class SocialTests : IDisposable
         bob.WaitFor(req.type_enum.ROOM_STATUS_CHANGED);
 
         GolfNotification.NotificationsManager toasts = UIManager.Instance.Show<GolfNotification.NotificationsManager>();
-        Assert.True(RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
+        Assert.True(Frames.RunUntil(() => toasts.IsShowingNotificationOfType(GolfNotification.NotificationType.FriendChallange)));
         toasts.Signal_OnDeclineRelease();
         // The host sees the invited seat freed.
         Assert.Empty(bob.WaitFor(req.type_enum.ROOM_STATUS_CHANGED).room_status_changed_data.invited_users);

@@ -160,9 +160,9 @@ public class UITests : IDisposable
         options.Signal_OnShareStatusChanged(false);
         options.Signal_OnFriendsStatusChanged(false);
 
-        Assert.True(RunUntil(() => account.Settings.Count == 2 && account.Settings.Values.All(v => v)));
+        Assert.True(Frames.RunUntil(() => account.Settings.Count == 2 && account.Settings.Values.All(v => v)));
         options.Signal_OnFriendsStatusChanged(true);
-        Assert.True(RunUntil(() => !account.Settings[setting.setting_enum.TURN_OFF_INCOMING_EVENTS]));
+        Assert.True(Frames.RunUntil(() => !account.Settings[setting.setting_enum.TURN_OFF_INCOMING_EVENTS]));
         Assert.True(account.Settings[setting.setting_enum.DO_NOT_DISTURB]);
     }
 
@@ -182,7 +182,7 @@ public class UITests : IDisposable
         Mit_Facebook.FacebookManager.StandInUserId = "4242";
         invite.Signal_OnLoginRelease();
         // The session starts again in the Facebook realm, on the same account.
-        Assert.True(RunUntil(() => sessions == 2, 10f));
+        Assert.True(Frames.RunUntil(() => sessions == 2, 10f));
         Assert.Equal(create_session.realm_enum.FACEBOOK, account.Realm);
         Assert.Equal(create_session.realm_enum.FACEBOOK, LoginManager.Instance.PlayerLoginData.realm);
     }
@@ -194,12 +194,12 @@ public class UITests : IDisposable
         int port = server.TcpPort;
         server.Stop();
         UINetworkPopup popup = ui.Get<UINetworkPopup>();
-        Assert.True(RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+        Assert.True(Frames.RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
 
         server = new GameServer();
         server.Start(port, 0, 0);
         popup.Signal_OnRetryRelease();
-        Assert.True(RunUntil(() => sessions == 2, 10f));
+        Assert.True(Frames.RunUntil(() => sessions == 2, 10f));
         Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
     }
 
@@ -265,20 +265,8 @@ public class UITests : IDisposable
         session_state session = null;
         net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => { session = e.response.session_state_data; sessions++; });
         net.LoginToServer();
-        Assert.True(RunUntil(() => session != null));
+        Assert.True(Frames.RunUntil(() => session != null));
         return server.FindAccount(session.user_id);
-    }
-
-    // Frames run while the server answers in real time.
-    static bool RunUntil(Func<bool> done, float seconds = 5f)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
-        while (!done() && DateTime.UtcNow < end)
-        {
-            EngineLoop.Step();
-            Thread.Sleep(2);
-        }
-        return done();
     }
 
     static int DrawOrder(Component obj)
