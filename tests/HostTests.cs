@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using GolfHost;
 using GolfServer;
@@ -57,5 +59,24 @@ public class HostTests : IDisposable
         Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
         Assert.False(UIManager.Instance.IsActiveInScene<UILoginPage>());
         Assert.Equal(id, PlayerData.Instance.Id);
+    }
+
+    [Fact]
+    public void AfterAPauseLongerThanTheInactivityLimitTheGameLogsInAgain()
+    {
+        Start();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
+        Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.SessionStateArrived, 10f));
+        // The shipped limit (300 s) made 1 s for the test.
+        Dictionary<string, ConfigurationRow> rows = (Dictionary<string, ConfigurationRow>)typeof(GeneralConfigHandler)
+            .GetField("rowsByKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ConfigurationManager.Instance.GeneralConfigs);
+        rows["maxPingInactivityTime"] = new ConfigurationRow(new Dictionary<string, object> { { "key", "maxPingInactivityTime" }, { "value", "1" } });
+        int sessions = 0;
+        GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, golf.req.type_enum.SESSION_STATE, (s, e) => sessions++);
+
+        EngineLoop.Pause(1.5f);
+        Assert.True(Frames.PlayUntil(() => sessions == 1, 10f));
+        Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
     }
 }

@@ -24,8 +24,9 @@ namespace GolfHost
                 case "drag": return Drag(Num(words[1]), Num(words[2]), Num(words[3]), Num(words[4]), words.Length > 5 ? Num(words[5]) : 0.5f);
                 case "key": return Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 case "wait": Game.Run(Num(words[1])); return "ok";
+                case "pause": EngineLoop.Pause(Num(words[1])); Game.Run(0.1f); return "ok";
                 case "log": EngineLoop.ShowLogs = words[1] == "on"; return "ok";
-                default: return "commands: screen | tap <UIClass> <Method> [args] | click <UIClass> <widget> | set <UIClass> <field> <text> | drag <x1> <y1> <x2> <y2> [seconds] | key <KeyCode> | wait <seconds> | log on|off | quit";
+                default: return "commands: screen | tap <UIClass> <Method> [args] | click <UIClass> <widget> | set <UIClass> <field> <text> | drag <x1> <y1> <x2> <y2> [seconds] | key <KeyCode> | wait <seconds> | pause <seconds> | log on|off | quit";
             }
         }
 
@@ -38,6 +39,10 @@ namespace GolfHost
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
+            if (BackButtonManager.Instance != null && BackButtonManager.Instance.QuitDialog != null)
+            {
+                sb.AppendLine("[quit dialog] " + BackButtonManager.Instance.QuitDialog);
+            }
             foreach (UIObject ui in ActiveUI())
             {
                 sb.AppendLine("[" + ui.GetType().Name + "]");

@@ -59,7 +59,8 @@ namespace GolfHost
             Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field) ?? BoxParts(owner, field) ?? ClubItemParts(owner, field) ?? SocialParts(owner, field) ?? MatchParts(owner, field);
             // Fields the host wires itself get no placeholder.
             Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None
-                : owner is UIRoyaleScroller && field.Name == "itemPrefab" ? PlaceholderKind.Prefab : PlaceholderKind.Child;
+                // Templates the code instantiates are prefabs: not in the scene, so not tappable.
+                : field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? PlaceholderKind.Prefab : PlaceholderKind.Child;
             RegisterHoleScenes();
             EngineLoop.RegisterScene(StageManager.MAIN_SCENE_NAME, BuildMain);
             BuildPreload(host, tcp, udp);

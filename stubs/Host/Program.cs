@@ -1,5 +1,6 @@
 // Stand-in for the Unity player: starts the server stand-in, builds the scenes in code, runs the frame loop and reads the player's commands.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -53,9 +54,27 @@ namespace GolfHost
             Console.WriteLine("server " + host + " tcp=" + tcp + " udp=" + udp + " http=" + http + ", data " + data);
 
             Game.Start(host, tcp, udp, http, data, facebookUser);
-            string line;
-            while ((line = Console.ReadLine()) != null)
+            bool quit = false;
+            Application.quitting += () => quit = true;
+            // The game keeps running in real time while the player reads the screen; commands act between frames.
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            new Thread(() =>
             {
+                string read;
+                while ((read = Console.ReadLine()) != null)
+                {
+                    lines.Add(read);
+                }
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
+            while (!quit && !lines.IsCompleted)
+            {
+                string line;
+                if (!lines.TryTake(out line))
+                {
+                    Game.Run(EngineLoop.FrameTime);
+                    continue;
+                }
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#"))
                 {

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public abstract class BackButtonManager : MonoBehaviour
 {
-    // Host setting: the answer of the native quit dialog (true: quit).
-    public static bool StandInQuitAnswer = true;
+    // The native quit dialog while it is open (null when closed); the player answers it with the Y or N key.
+    public string QuitDialog { get; private set; }
 
     protected static BackButtonManager instance;
 
@@ -22,6 +22,14 @@ public abstract class BackButtonManager : MonoBehaviour
     // handling (ShouldSkipUpdate); otherwise the manager handles it by asking to quit.
     protected void Update()
     {
+        if (QuitDialog != null)
+        {
+            if (Input.GetKeyDown(KeyCode.Y) || Input.GetKeyDown(KeyCode.N))
+            {
+                AnswerQuit(Input.GetKeyDown(KeyCode.Y));
+            }
+            return;
+        }
         if (!Input.GetKeyDown(KeyCode.Escape) || InputAreDisabled())
         {
             return;
@@ -40,13 +48,18 @@ public abstract class BackButtonManager : MonoBehaviour
     public void QuitGame()
     {
         SetInputDisabled(true);
-        Debug.Log("BackButton: " + GetQuitConfirmText() + " [" + GetQuitYesText() + "] [" + GetQuitNoText() + "] -> "
-            + (StandInQuitAnswer ? GetQuitYesText() : GetQuitNoText()));
+        QuitDialog = GetQuitConfirmText() + " [" + GetQuitYesText() + ": key Y] [" + GetQuitNoText() + ": key N]";
+        Debug.Log("BackButton: " + QuitDialog);
+    }
+
+    void AnswerQuit(bool quit)
+    {
+        QuitDialog = null;
         SetInputDisabled(false);
-        if (StandInQuitAnswer)
+        if (quit)
         {
             OnQuitChosen();
-            Debug.Log("BackButton: application quit");
+            Application.Quit();
         }
     }
 

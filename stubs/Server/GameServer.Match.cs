@@ -291,6 +291,8 @@ namespace GolfServer
             {
                 return;
             }
+            Log(client + " MINIMIZE_GAME pause=" + message.minimize_game_data.pause);
+            SendToHumans(match, message, client);
             // A paused game stops its bots: they move to another player (or back on resume).
             foreach (MatchPlayer bot in match.Players.Where(p => p.IsBot && (p.BotOwner == client || p.BotOwner == null)))
             {

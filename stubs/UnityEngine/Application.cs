@@ -18,7 +18,13 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static event Action quitting;
 
+        public static void Quit()
+        {
+            EngineLoop.SendApplicationMessage("OnApplicationQuit");
+            quitting?.Invoke();
+        }
     }
 
     public enum NetworkReachability

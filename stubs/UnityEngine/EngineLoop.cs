@@ -10,6 +10,8 @@
 //   EngineLoop.SetPointer(position, down)  the mouse and the first touch (read at the next Step)
 //   EngineLoop.SetKey(key, down)           keyboard state (read at the next Step)
 //   EngineLoop.AddTextAsset(path, text)    Resources.Load<TextAsset>(path) answers this text
+//   EngineLoop.Pause(seconds)             the application in the background: OnApplicationPause(true), that much real time with no frames, OnApplicationPause(false)
+//   Application.quitting                   raised by Application.Quit after OnApplicationQuit (the host ends the program)
 //   EngineLoop.ShowLogs                    false hides Debug.Log lines (warnings and errors still show)
 //   EngineLoop.BuildPrefab(build)          objects `build` creates are a prefab asset (in no scene, never run; clones run)
 //   Placeholders.*                         hooks deciding serialized-field placeholders (see Placeholders.cs)
@@ -114,7 +116,15 @@ namespace UnityEngine
             }
         }
 
+        public static void Pause(float seconds)
+        {
+            SendApplicationMessage("OnApplicationPause", true);
+            System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            Time.AddPausedTime(seconds);
+            SendApplicationMessage("OnApplicationPause", false);
+        }
+
         // Sends OnApplicationPause/OnApplicationQuit to every active script, as the player does.
-        public static void SendApplicationMessage(string message, object arg = null) { Lifecycle.Broadcast(message, arg, false); }
+        internal static void SendApplicationMessage(string message, object arg = null) { Lifecycle.Broadcast(message, arg, false); }
     }
 }

@@ -10,11 +10,13 @@ namespace UnityEngine
         static double m_Time;
         static double m_UnscaledTime;
         static double m_FixedTime;
+        static double m_PausedTime;
 
         public static float time { get { return (float)m_Time; } }
         public static float unscaledTime { get { return (float)m_UnscaledTime; } }
         public static float fixedTime { get { return (float)m_FixedTime; } }
-        public static float realtimeSinceStartup { get { return (float)m_UnscaledTime; } }
+        // Real time goes on while the application is paused (no frames).
+        public static float realtimeSinceStartup { get { return (float)(m_UnscaledTime + m_PausedTime); } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -38,9 +40,11 @@ namespace UnityEngine
 
         internal static void EndFixed() { inFixed = false; }
 
+        internal static void AddPausedTime(float seconds) { m_PausedTime += seconds; }
+
         internal static void Reset()
         {
-            m_Time = m_UnscaledTime = m_FixedTime = 0;
+            m_Time = m_UnscaledTime = m_FixedTime = m_PausedTime = 0;
             m_DeltaTime = m_UnscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
