@@ -1,3 +1,4 @@
+// Plain stand-in for the news service (an outside service not served here): no board opens.
 /// <summary>
 /// The news board. Its contents come from the news service, which is not served here, so no board
 /// opens; the back key still checks it first (GolfBackButton).

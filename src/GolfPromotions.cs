@@ -1,3 +1,4 @@
+// Plain stand-in for the promotions service (an outside service not served here): only the shipped promo files.
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Plain stand-in for the promotions service's tier offers (an outside service not served here): no offer.
 /// <summary>
 /// Tier promotions offered after wins in a tier. The offer is asked of the promotions service,
 /// which is not served here, so no request is ever pending.

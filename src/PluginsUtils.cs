@@ -1,3 +1,4 @@
+// Plain stand-in for the native device plugins (outside code not here): the process answers their queries.
 using System;
 using System.Globalization;
 using UnityEngine;

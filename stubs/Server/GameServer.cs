@@ -1,20 +1,4 @@
 // Stand-in for the game server: golf.req over TCP and UDP on 127.0.0.1, configuration files over HTTP.
-//
-// How the area files (GameServer.Economy.cs, .Match.cs, .Social.cs, .Tutorial.cs) extend it:
-//   partial void RegisterEconomyHandlers();  (and Match, Social, Tutorial) - implement the one of
-//       your area; the constructor calls it. Register there with
-//   Handle(req.type_enum type, Action<ClientConnection, req> handler) - several handlers per type
-//       run in registration order.
-//   HandleUdp(byte type, Action<ClientConnection, byte[]> handler) - raw datagrams by first byte
-//       (e.g. ET_MOVE); the client is null when the sender did not finish the UDP handshake.
-//   partial void FillEconomySessionState(ClientConnection c, session_state s);  (and Match, Social,
-//       Tutorial) - add your part to every SESSION_STATE before it goes out.
-//   event ClientDisconnected(ClientConnection) - a TCP link ended (client.Account still set).
-//   Send(client, req) / SendUdp(client, bytes) - to one client; Clients - the connected ones.
-//   Accounts (by id), FindAccount(id); Account and ClientConnection are partial: add your fields.
-//   After(seconds, action) - runs the action later on the server thread.
-//   DataFolder - where the accounts are kept between runs (accounts.json); null keeps them in memory only.
-// Every handler, timer and hook runs on the single server thread, so state needs no locks.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,21 +1,4 @@
 // Stand-in for the Unity player loop: the host drives frames here.
-//
-// Host API (namespace UnityEngine):
-//   EngineLoop.Step()                      runs one frame of FrameTime seconds (default 0.02; fixed steps of Time.fixedDeltaTime)
-//   EngineLoop.RunFor(seconds)             runs frames until that much game time has passed
-//   EngineLoop.Reset()                     for tests: destroys every object; clears scenes, time, input, prefs, hooks, seed
-//   EngineLoop.RegisterScene(name, build)  SceneManager.LoadScene(name) runs `build` (objects it creates land in that scene)
-//   EngineLoop.SetDataFolder(path)         PlayerPrefs file <path>/PlayerPrefs.txt, Application.persistentDataPath <path>/persistent
-//   EngineLoop.SetScreen(width, height)    Screen size (default 750x1334)
-//   EngineLoop.SetPointer(position, down)  the mouse and the first touch (read at the next Step)
-//   EngineLoop.SetKey(key, down)           keyboard state (read at the next Step)
-//   EngineLoop.AddTextAsset(path, text)    Resources.Load<TextAsset>(path) answers this text
-//   EngineLoop.Pause(seconds)             the application in the background: OnApplicationPause(true), that much real time with no frames, OnApplicationPause(false)
-//   Application.quitting                   raised by Application.Quit after OnApplicationQuit (the host ends the program)
-//   EngineLoop.ShowLogs                    false hides Debug.Log lines (warnings and errors still show)
-//   EngineLoop.BuildPrefab(build)          objects `build` creates are a prefab asset (in no scene, never run; clones run)
-//   Placeholders.*                         hooks deciding serialized-field placeholders (see Placeholders.cs)
-//   Physics.gravity                        as in Unity
 using System;
 
 namespace UnityEngine

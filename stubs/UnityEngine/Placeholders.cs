@@ -1,16 +1,4 @@
 // Stand-in for the scenes and prefabs Unity would deserialize: serialized fields left null get blank placeholders.
-//
-// When a game component (or ScriptableObject) is created, each null serialized field (public or [SerializeField],
-// not [NonSerialized], static or readonly) is filled as Unity's deserializer would leave it:
-//   - a GameObject / Transform / component field: a child object named after the field carrying that component
-//     (array elements are named "field[i]"); a field of a [Serializable] class: a new instance whose own fields are
-//     filled the same way under a child named after the field;
-//   - an asset field (Sprite, Material, AudioClip, TextAsset ...): a blank instance;
-//   - arrays and lists: empty, or ArrayLength elements; strings: ""; curves: linear from (0,0) to (1,1);
-//     layer masks left at Nothing: Everything (the prefab would have set them).
-// Placeholder components get placeholders too, down to MaxDepth levels.
-// Host hooks: ArrayLength (elements for an array/list field), Create (supply the object yourself; null = default),
-// Policy (Child, InactiveChild, Prefab: an inactive-in-no-scene prefab asset the code may Instantiate, or None).
 using System;
 using System.Collections;
 using System.Collections.Generic;
