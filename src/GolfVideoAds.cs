@@ -102,8 +102,12 @@ public class GolfVideoAds : Manager<GolfVideoAds>
         return config;
     }
 
+    /// <summary>
+    /// The ad network reports watched rewarded videos to the server under the player's user id.
+    /// </summary>
     public void OnDataFromSessionStateReceived(golf.video_ads_data videoAdsStatus)
     {
+        VideoAdsManager.SetUserId(PlayerData.Instance.Id);
         config.progressivePrizeConfig.OnDataFromSessionStateReceived(videoAdsStatus != null ? videoAdsStatus.video_progressive_reward_data : null);
     }
 

@@ -18,6 +18,7 @@ public class EconomyTests : IDisposable
     readonly GameServer server = new GameServer();
     readonly UIManager ui;
     readonly Account account;
+    session_state session;
 
     public EconomyTests()
     {
@@ -59,7 +60,6 @@ public class EconomyTests : IDisposable
         new OnTimedBagRequest();
         new OnPurchaseProduct();
         new OnGetFreeCoins();
-        session_state session = null;
         GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (sender, e) => session = e.response.session_state_data);
         GolfNetworkManager.Instance.SendRequest(NetworkManager.ConnectionType.Tcp, new req { type = req.type_enum.ET_CREATE_SESSION, create_session_data = new create_session() });
         Assert.True(Frames.RunUntil(() => session != null, 10f));
@@ -218,6 +218,23 @@ public class EconomyTests : IDisposable
         Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.Equal(600UL, account.SoftCurrency);
         Assert.InRange(FreeCoinsDataHandler.Instance.SecondsLeft(free_bonus.game_type_enum.FREE_COINS), 14390f, 14400f);
+    }
+
+    [Fact]
+    public void WatchedProgressiveAdPaysTheRowsPrize()
+    {
+        // The ad plays to its end; the ad network's callback reaches the server, whose answer
+        // closes the wait and pays the first prize of the row (50 coins) on both sides.
+        new OnVideoAdsResponse();
+        Mit_VideoAds.VideoAdsManager.ServerCallbackUrl = "http://127.0.0.1:" + server.HttpPort + "/videoads/reward";
+        GolfVideoAds.Instance.OnDataFromSessionStateReceived(session.video_ads_status);
+        ui.Get<UIFreeCoinsPopup>().CollectProgressiveReward();
+        Mit_VideoAds.VideoAdsManager.ServerCallbackUrl = null;
+        Assert.True(ui.IsActiveInScene<UIWaitingPopup>());
+        Assert.True(Frames.RunUntil(() => !ui.IsActiveInScene<UIWaitingPopup>(), 10f));
+        Assert.Equal(550UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(550UL, account.SoftCurrency);
+        Assert.Equal(1, GolfVideoAds.Instance.ProgressiveVideoAdsProgress);
     }
 
     [Fact]

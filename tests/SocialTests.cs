@@ -28,7 +28,6 @@ public class SocialTests : IDisposable
 
     public void Dispose()
     {
-        VideoAdsManager.StandInAdsAvailable = false;
         if (GolfNetworkManager.Instance != null && GolfNetworkManager.Instance.NetworkManager != null)
             GolfNetworkManager.Instance.NetworkManager.CloseConnections();
         EngineLoop.Reset();
@@ -277,7 +276,6 @@ public class SocialTests : IDisposable
         GolfGDPR gdpr = new GameObject("GolfGDPR").AddComponent<GolfGDPR>();
         gdpr.SetConfigurationParameters(new PrivacyPolicyParameters(), new AdConsentParameters { repetitionsRequestsInterval = 2 });
         GolfVideoAds.Instance.OnDataFromSessionStateReceived(new golf.video_ads_data { video_progressive_reward_data = new golf.video_progressive_reward_data() });
-        VideoAdsManager.StandInAdsAvailable = true;
 
         gdpr.ShowTargetedAdsPopup(false);
         ui.Get<UIPrivacyPolicyPopup>().Signal_OnDenyRelease();
@@ -300,7 +298,6 @@ public class SocialTests : IDisposable
     [Fact]
     public void InterstitialsStayOffForPurchasers()
     {
-        VideoAdsManager.StandInAdsAvailable = true;
         for (int i = 0; i < 3; i++)
             GolfVideoAds.Instance.IncrementNumberOfPlayedMatches();
 

@@ -44,6 +44,7 @@ namespace GolfHost
             BuildConfigurationHandling.ConfigurationData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http);
             BuildConfigurationHandling.AssetBundlePathData = new BuildConfigurationHandling.Setting("local", "http://" + host + ":" + http + "/bundles");
             UserAvatar.AvatarBaseUrl = "http://" + host + ":" + http + "/avatars/";
+            Mit_VideoAds.VideoAdsManager.ServerCallbackUrl = "http://" + host + ":" + http + "/videoads/reward";
             configFolder = Path.Combine(AppContext.BaseDirectory, "config");
             // Prefab content the code indexes by fixed ids.
             Placeholders.ArrayLength = (owner, field) => owner is UIFooter && field.Name == "footerButtons" ? Enum.GetValues(typeof(FooterButtonIds)).Length

@@ -339,6 +339,32 @@ namespace GolfServer
             Send(client, new req { type = req.type_enum.VIDEO_ADS_RESET_PROGRESSIVE_RESPONSE, video_ads_reset_progressive_response_data = response });
         }
 
+        // A rewarded video of the progressive placement watched to its end pays the prize of the
+        // row's current slot and moves the row on; the player's client, if connected, is told.
+        void OnRewardedVideoWatched(string userId, string placement)
+        {
+            Account account = FindAccount(userId);
+            if (account == null || placement != "progressiveReward")
+            {
+                return;
+            }
+            video_ads_response response = new video_ads_response { placement = video_ads_response.placement_id.progressive };
+            if (account.ProgressiveIndex < ProgressivePrizes.Length)
+            {
+                Credit(account, ProgressivePrizes[account.ProgressiveIndex].items_id, ProgressivePrizes[account.ProgressiveIndex].quantity);
+                account.ProgressiveIndex++;
+            }
+            else
+            {
+                response.result = video_ads_response.video_result_id.ERROR;
+            }
+            response.video_ads_data = new video_ads_data { video_progressive_reward_data = ProgressiveData(account) };
+            foreach (ClientConnection client in Clients.Where(c => c.Account == account))
+            {
+                Send(client, new req { type = req.type_enum.VIDEO_ADS_RESPONSE, video_ads_response_data = response });
+            }
+        }
+
         static video_progressive_reward_data ProgressiveData(Account account)
         {
             video_progressive_reward_data data = new video_progressive_reward_data { prize_index = account.ProgressiveIndex };

@@ -575,7 +575,8 @@ namespace GolfServer
             return port;
         }
 
-        // Serves the files of the config folder: the version file and <version>/<file>.
+        // Serves the files of the config folder: the version file and <version>/<file>; takes the ad
+        // network's callbacks.
         void HttpLoop()
         {
             while (running)
@@ -590,6 +591,14 @@ namespace GolfServer
                     return;
                 }
                 string relative = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+                // The ad network's server-to-server callback of a rewarded video watched to its end.
+                if (relative == "videoads/reward")
+                {
+                    string userId = context.Request.QueryString["user_id"], placement = context.Request.QueryString["placement"];
+                    Post(() => OnRewardedVideoWatched(userId, placement));
+                    context.Response.Close();
+                    continue;
+                }
                 string path = Path.GetFullPath(Path.Combine(configFolder, relative));
                 // Every player has an avatar picture (UserAvatar.AvatarBaseUrl): a blank one.
                 bool avatar = relative.StartsWith("avatars/");

@@ -1,5 +1,6 @@
-// Stand-in for the Mit_VideoAds video ads SDK: no ad network here, so no ad is available and none starts.
+// Stand-in for the Mit_VideoAds video ads SDK: an ad is always ready and plays to its end at once; the ad network tells the game server of each play through its server-to-server callback.
 using System;
+using System.Net.Http;
 using Mit_VideoAds.Utils;
 using UnityEngine;
 
@@ -7,21 +8,34 @@ namespace Mit_VideoAds
 {
     public static class VideoAdsManager
     {
-        // Test setting: ads are available and play to the end.
-        public static bool StandInAdsAvailable;
+        // Host setting: the game server's callback address, as set on the ad network's dashboard
+        // (none: no callback).
+        public static string ServerCallbackUrl;
+
+        static readonly HttpClient callbackClient = new HttpClient();
+        static string userId = string.Empty;
 
         public static bool TargetedAdsConsentIsGiven { get; private set; }
 
         public static bool IsVideoAvailable(string placement)
         {
-            return StandInAdsAvailable;
+            return true;
+        }
+
+        // The user id the network hands back in its server callback.
+        public static void SetUserId(string id)
+        {
+            userId = id;
         }
 
         public static void ShowVideo(string placement, Action<VideoPlayResult> callback)
         {
-            VideoPlayResult result = StandInAdsAvailable ? VideoPlayResult.Completed : VideoPlayResult.DidNotStart;
-            Debug.Log("VideoAds: show " + placement + " -> " + result);
-            callback(result);
+            Debug.Log("VideoAds: show " + placement + " -> " + VideoPlayResult.Completed);
+            if (!string.IsNullOrEmpty(ServerCallbackUrl))
+            {
+                callbackClient.GetAsync(ServerCallbackUrl + "?user_id=" + Uri.EscapeDataString(userId) + "&placement=" + Uri.EscapeDataString(placement));
+            }
+            callback(VideoPlayResult.Completed);
         }
 
         public static void SetTargetedAdsConsent(bool isGiven)
