@@ -165,6 +165,26 @@ public class FriendsManager : Manager<FriendsManager>, SettingsChangesListener
                 OnlineTimeRecords.SetOnlineNow(info.user_id);
         }
         UserFriends.NotifyOnlineCountChanged();
+        ClaimFacebookReferrals();
+    }
+
+    /// <summary>
+    /// Invited friends (UISocialPage.SpamInviteRequestSent) who now play are claimed once each; the
+    /// server pays the configured referral coins, and the wallet shows them.
+    /// </summary>
+    private void ClaimFacebookReferrals()
+    {
+        string key = PlayerData.Instance.CoreDetails.Id + UISocialPage.FB_INVITED_IDS_PP;
+        List<string> invited = new List<string>(PlayerPrefs.GetString(key, string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
+        List<string> joined = invited.FindAll(id => AllFriends.Exists(f => f.StatusDetails.FacebookId == id));
+        if (joined.Count == 0)
+            return;
+
+        PlayerPrefs.SetString(key, string.Join(",", invited.FindAll(id => !joined.Contains(id))));
+        PlayerPrefs.Save();
+        OnRewardFacebookReferrals.Send(joined);
+        PlayerData.Instance.CurrenciesData.AddSoftCurrency(joined.Count * ConfigurationManager.Instance.GetFacebookReferralRewardCoins());
+        UIManager.Instance.Get<UIHeader>().UpdateCurrency();
     }
 
     public void OnFriendOnlineReceived(string userId, string displayName)

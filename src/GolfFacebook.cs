@@ -133,6 +133,8 @@ public class GolfFacebook : FacebookManager
 
 				GolfAnalytics.Instance.OnFacebookInviteSent (validInvitedLength);
 			}
+			// The social page keeps the invited friends, whose joining later pays the referral reward.
+			UIManager.Instance.Get<UISocialPage> ().SpamInviteRequestSent (success, validInvitedIds);
 		
 		});
 	}

@@ -75,6 +75,10 @@ public class UISocialPage : UIPage
     /// </summary>
     public static int ScrollerActualItemIdx = -1;
     /// <summary>
+    /// PlayerPrefs key, after the player's id, of the invited Facebook friends not yet rewarded.
+    /// </summary>
+    public const string FB_INVITED_IDS_PP = "_fb_invited_ids";
+    /// <summary>
     /// Stays -1 until the first FillScroller run sets it to the visible count plus scrollerPlus on
     /// each side.
     /// </summary>
@@ -286,12 +290,12 @@ public class UISocialPage : UIPage
     public void UpdateFbSpamInviteBtns()
     {
         // Re-runs Setup only on the invite row, so its buttons reflect the newly sent invite
-        // state.
+        // state. Pooled rows parked out of the list were never set up and hold no data.
         int poolSize = this.scrollerController.ItemsPoolSize();
         for (int i = 0; i < poolSize; i++)
         {
             UIFriendItem friendItem = this.scrollerController.ItemsPool()[i].GetComponent<UIFriendItem>();
-            if (friendItem.GetUIFriendData().isFbSpamInvite)
+            if (friendItem.GetUIFriendData() != null && friendItem.GetUIFriendData().isFbSpamInvite)
             {
                 friendItem.Setup(friendItem.GetUIFriendData());
             }
@@ -354,6 +358,8 @@ public class UISocialPage : UIPage
         {
             // Flushes PlayerPrefs right away so the sent-invite state is on disk before the
             // buttons are redrawn.
+            string key = PlayerData.Instance.CoreDetails.Id + FB_INVITED_IDS_PP;
+            PlayerPrefs.SetString(key, string.Join(",", PlayerPrefs.GetString(key, string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Union(ids)));
             PlayerPrefs.Save();
             this.UpdateFbSpamInviteBtns();
             this.UpdateInvitablesBtns();

@@ -12,7 +12,7 @@ namespace GolfHost
 {
     public static class Program
     {
-        // Usage: Host [--server host:tcpPort] [--udp port] [--http port] [--data dir] [--facebook-user id]
+        // Usage: Host [--server host:tcpPort] [--udp port] [--http port] [--data dir] [--facebook-user id] [--facebook-invite id1,id2]
         public static int Main(string[] args)
         {
             string server = null, data = null, facebookUser = null;
@@ -26,8 +26,9 @@ namespace GolfHost
                     case "--http": http = int.Parse(args[i + 1]); break;
                     case "--data": data = args[i + 1]; break;
                     case "--facebook-user": facebookUser = args[i + 1]; break;
+                    case "--facebook-invite": Mit_Facebook.FacebookManager.StandInInviteIds = args[i + 1].Split(',').ToList(); break;
                     default:
-                        Console.Error.WriteLine("Usage: Host [--server host:port] [--udp port] [--http port] [--data dir] [--facebook-user id]");
+                        Console.Error.WriteLine("Usage: Host [--server host:port] [--udp port] [--http port] [--data dir] [--facebook-user id] [--facebook-invite id1,id2]");
                         return 2;
                 }
             }

@@ -24,7 +24,6 @@ namespace GolfServer
     {
         // Milliseconds the room members have to answer a match start (room_status_changed.countdown).
         const int RoomMatchCountdownMs = 15000;
-        const ulong FacebookReferralRewardCoins = 2000;
 
         class Room
         {
@@ -457,8 +456,8 @@ namespace GolfServer
             Send(client, new req { type = req.type_enum.UPGRADE_GUEST_RESPONSE, upgrade_guest_response_data = result });
         }
 
-        // Each invited friend who joined (a Facebook account with that id) pays the referral reward
-        // once.
+        // Each invited friend who joined (a Facebook account with that id) pays the configured
+        // referral reward once.
         void OnRewardFacebookReferrals(ClientConnection client, req message)
         {
             Account account = client.Account;
@@ -467,7 +466,7 @@ namespace GolfServer
                 bool joined = Accounts.Values.Any(a => a != account && a.Realm == create_session.realm_enum.FACEBOOK && a.FacebookId == facebookId);
                 if (joined && account.RewardedReferrals.Add(facebookId))
                 {
-                    account.SoftCurrency += FacebookReferralRewardCoins;
+                    account.SoftCurrency += ulong.Parse(Value(LoadSheet("general").First(r => Value(r, "key") == "facebookReferralRewardCoins"), "value"));
                 }
             }
         }
