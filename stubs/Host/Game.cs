@@ -312,9 +312,17 @@ namespace GolfHost
             return go;
         }
 
-        // Row and coin prefabs of the match pages carry their components.
+        // Row and coin prefabs of the match pages carry their components; the progressive ad slot's animator its controller's transitions.
         static UnityEngine.Object MatchParts(UnityEngine.Object owner, FieldInfo field)
         {
+            if (owner is ProgressiveRewardAdContent && field.Name == "animator")
+            {
+                Animator animator = Child(((Component)owner).transform, field.Name).AddComponent<Animator>();
+                animator.runtimeAnimatorController = new RuntimeAnimatorController();
+                animator.runtimeAnimatorController.Transitions.Add("Collecting", "Collected");
+                animator.runtimeAnimatorController.Transitions.Add("Enabling", "Idle");
+                return animator;
+            }
             if (owner is UIIngameRank && field.Name == "RankItemPrefab")
             {
                 return EngineLoop.BuildPrefab(() => new GameObject("RankItem").AddComponent<UIIngameRankItem>().gameObject);

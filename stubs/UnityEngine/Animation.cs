@@ -122,7 +122,7 @@ namespace UnityEngine
         public bool IsName(string name) { return m_Name == name; }
     }
 
-    // States last one second of game time (no controllers here).
+    // States last one second of game time, then follow the controller's exit transitions.
     public sealed class Animator : Behaviour
     {
         string state = "";
@@ -142,6 +142,11 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            string next;
+            if (runtimeAnimatorController != null && (Time.time - stateStart) * speed >= 1f && runtimeAnimatorController.Transitions.TryGetValue(state, out next))
+            {
+                Play(next, layerIndex, 0f);
+            }
             return new AnimatorStateInfo { m_Name = state, m_NormalizedTime = (Time.time - stateStart) * speed };
         }
 

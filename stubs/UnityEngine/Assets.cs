@@ -90,6 +90,8 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
+        // Host setting: the controller's exit transitions (a state that has played its length goes on to the next).
+        public readonly Dictionary<string, string> Transitions = new Dictionary<string, string>();
     }
 
     public sealed class AudioClip : Object
