@@ -66,10 +66,17 @@ namespace GolfHost
                 MonoBehaviour owner = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == typeof(UIObject).Assembly);
                 if (owner != null)
                 {
-                    return "(" + owner.GetType().Name + "/" + t.name + ") ";
+                    return "(" + owner.GetType().Name + "/" + t.name + Rank(t) + ") ";
                 }
             }
             return "";
+        }
+
+        // Rows of a list that share their name are told apart by their place among them: name#2.
+        static string Rank(Transform t)
+        {
+            List<Transform> twins = t.parent == null ? new List<Transform>() : Enumerable.Range(0, t.parent.childCount).Select(t.parent.GetChild).Where(c => c.name == t.name).ToList();
+            return twins.Count > 1 ? "#" + (twins.IndexOf(t) + 1) : "";
         }
 
         // Texts of a UI object nested inside another UI object are listed under the inner one.
@@ -97,11 +104,11 @@ namespace GolfHost
             return list;
         }
 
-        // <UIClass>, or <Class>/<object> for a component inside an active UI object (e.g. a list row).
+        // <UIClass>, or <Class>/<object>[#n] for a component inside an active UI object (e.g. a list row).
         static Component Find(string uiClass)
         {
             string[] parts = uiClass.Split('/');
-            Component ui = ActiveUI().SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(false)).FirstOrDefault(o => o.GetType().Name == parts[0] && (parts.Length == 1 || o.gameObject.name == parts[1]));
+            Component ui = ActiveUI().SelectMany(o => o.GetComponentsInChildren<MonoBehaviour>(false)).FirstOrDefault(o => o.GetType().Name == parts[0] && (parts.Length == 1 || o.gameObject.name + Rank(o.transform) == parts[1] || o.gameObject.name == parts[1]));
             if (ui == null)
             {
                 throw new Exception(uiClass + " is not on screen");
