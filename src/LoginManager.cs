@@ -103,11 +103,11 @@ public class LoginManager : MonoBehaviour
         OnUpgradeGuest.Send(GolfFacebook.Instance.TokenForBusiness, success =>
         {
             // The server keeps the account and its token; only the realm changes. A refused upgrade
-            // logs in again as the guest, whose session setup was skipped.
+            // (the Facebook user already has an account) logs in to that account instead.
+            string token = PlayerLoginData.authentication_token;
+            SelectRealm(create_session.realm_enum.FACEBOOK);
             if (success)
             {
-                string token = PlayerLoginData.authentication_token;
-                SelectRealm(create_session.realm_enum.FACEBOOK);
                 UpdateToken(token);
             }
             GolfNetworkManager.Instance.DisconnectFromServer();

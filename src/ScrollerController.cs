@@ -49,22 +49,28 @@ public class ScrollerController : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the row out of the list for good.
+    /// Hides the row past the list's end; the pool keeps it for the next fill.
     /// </summary>
     public void DeattachChild(int index)
     {
-        GameObject item = ItemsPool()[index];
-        itemsPool.RemoveAt(index);
-        item.transform.SetParent(null);
-        Destroy(item);
+        ItemsPool()[index].SetActive(false);
     }
 
     /// <summary>
-    /// Starts a list of count entries; the pool is read again from the content's rows.
+    /// Starts a list of count entries. The pool keeps its rows across fills: those a page parked
+    /// outside the content come back into it, those taken out for good (no parent) leave, and the
+    /// content's new rows join.
     /// </summary>
     public void Init(int count)
     {
         itemsCount = count;
+        foreach (GameObject item in ItemsPool())
+        {
+            if (item != null && item.transform.parent != null)
+            {
+                item.transform.SetParent(scrollerContent.transform, false);
+            }
+        }
         itemsPool = null;
         ItemsPool();
     }

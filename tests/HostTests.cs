@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using golf;
 using GolfHost;
 using GolfServer;
 using UnityEngine;
@@ -22,6 +23,10 @@ public class HostTests : IDisposable
     public void Dispose()
     {
         Stop();
+        if (Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
     }
 
     // The host's start: its server keeps the accounts in the data folder, as Program does.
@@ -57,5 +62,45 @@ public class HostTests : IDisposable
         Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
         Assert.False(UIManager.Instance.IsActiveInScene<UILoginPage>());
         Assert.Equal(id, PlayerData.Instance.Id);
+    }
+
+    // Facebook users alice and bob played on another device; this one, new, signs in as alice from
+    // the login page.
+    void StartAsAliceOnANewDevice()
+    {
+        server = new GameServer();
+        foreach (string name in new[] { "alice", "bob" })
+        {
+            server.Accounts[name] = new Account(name, name) { Name = name, Realm = create_session.realm_enum.FACEBOOK, FacebookId = name, FacebookToken = name, TutorialIndex = 3, SoftCurrency = 777 };
+        }
+        server.Start(0, 0, 0);
+        Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, "alice");
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
+        Commands.Run("tap UILoginPage OnBtFacebookLoginRelease");
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.UserInfoArrived && UIManager.Instance.IsActiveInScene<UIMain>(), 10f));
+    }
+
+    [Fact]
+    public void AFacebookSignInOnASecondDeviceReachesTheExistingAccount()
+    {
+        StartAsAliceOnANewDevice();
+        Assert.Equal("alice", PlayerData.Instance.Id);
+        Assert.Equal(777UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(create_session.realm_enum.FACEBOOK, LoginManager.Instance.PlayerLoginData.realm);
+        Assert.Null(TutorialManager.Instance.GetTutorialStateType());
+        Assert.Empty(LoginDataPersistence.GetSavedToken(create_session.realm_enum.cc_anonymous));
+    }
+
+    [Fact]
+    public void TheFriendsListKeepsItsRowsOpenedTwiceInARow()
+    {
+        StartAsAliceOnANewDevice();
+        for (int i = 0; i < 2; i++)
+        {
+            Commands.Run("click UIFooterButton/footerButtons[3] bt");
+            Assert.True(Frames.PlayUntil(() => Commands.Run("screen").Contains("tfUserName: bob"), 5f));
+            Commands.Run("tap UISocialPage Signal_OnBackRelease");
+            Game.Run(0.5f);
+        }
     }
 }
