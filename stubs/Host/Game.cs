@@ -163,6 +163,8 @@ namespace GolfHost
             { "NotificationsManager.tfAccept", "answersGo" }, { "NotificationsManager.tfDecline", "answersGo" }, { "NotificationsManager.tfLater", "laterGo" },
             { "UIChallengeUser.TfHost", "HostGo" }, { "UIChallengeUser.TfMatchInProgress", "MatchInProgressGo" }, { "UIChatPlayer.tfMessage", "bubbleGo" },
             { "UIFriendItem.tfOnlineStatus", "onlineStatusObj" }, { "UIFriendItem.tfRecentlyOnlineStatus", "recentlyOnlineStatusObj" },
+            { "UIFriendItem.tfUserName", "friendGo" }, { "UIFriendItem.tfExpStarsValue", "friendGo" }, { "UIFriendItem.tfRankName", "friendGo" }, { "UIFriendItem.tfTotalWinning", "friendGo" },
+            { "UIFriendItem.tfFbSpamLabel1", "fbSpamGo" }, { "UIFriendItem.tfFbSpamLabel2", "fbSpamGo" },
             { "UILevelUpPopup.TfLevelUnlock", "LevelUnlock" },
         };
 
