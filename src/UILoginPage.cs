@@ -60,6 +60,12 @@ public class UILoginPage : UIPage
 	{
 	}
 
+	// With no session yet, back asks to quit, as on the main menu.
+	public override void OnBackButton()
+	{
+		GolfBackButton.Instance.QuitGame();
+	}
+
 	public void OnBtFacebookLoginRelease()
 	{
 		// Both sign-in handlers do nothing when input is disabled.

@@ -25,6 +25,14 @@ public class UINetworkPopup : UIPopup
         BtRetry.SetActive(false);
     }
 
+    /// <summary>
+    /// Back retries, as the retry button does.
+    /// </summary>
+    public override void OnBackButton()
+    {
+        Signal_OnRetryRelease();
+    }
+
     public void Signal_OnRetryRelease()
     {
         if (!BtRetry.activeSelf)
