@@ -167,19 +167,19 @@ public class FriendsManager : Manager<FriendsManager>, SettingsChangesListener
         UserFriends.NotifyOnlineCountChanged();
     }
 
-    public void OnFriendOnlineReceived(string userId, string displayName)
+    public void OnFriendOnlineReceived(string userId, string displayName, bool isOnline = true)
     {
         FriendData friend = UserFriends.GetFriendData(userId);
         if (friend == null || !NotificationSettings.ShouldReceiveFriendsStatus)
             return;
 
         bool wasOnline = friend.StatusDetails.IsOnline;
-        friend.StatusDetails.IsOnline = true;
-        friend.StatusDetails.IsChallengable = true;
+        friend.StatusDetails.IsOnline = isOnline;
+        friend.StatusDetails.IsChallengable = isOnline;
         OnlineTimeRecords.SetOnlineNow(userId);
         UserFriends.NotifyOnlineCountChanged();
 
-        if (!wasOnline && UIManager.Instance != null)
+        if (isOnline && !wasOnline && UIManager.Instance != null)
             NotificationsManager.Instance.EnqueueNotification(new FriendOnlineNotifData(userId, displayName));
     }
 

@@ -20,7 +20,7 @@ public class OnFriendOnline : BaseCallbackHandler {
         
         if(LoginManager.Instance.PlayerLoginData.realm == golf.create_session.realm_enum.FACEBOOK)
         {
-			FriendsManager.Instance.OnFriendOnlineReceived(data.user_id, data.display_name);
+			FriendsManager.Instance.OnFriendOnlineReceived(data.user_id, data.display_name, data.is_online);
 			
 			// The social page is refreshed only while it is visible. If it is hidden, the stored
 			// friend data alone is updated.

@@ -318,7 +318,8 @@ public class UISocialPage : UIPage
         for (int i = 0; i < poolSize; i++)
         {
             UIFriendItem friendItem = this.scrollerController.ItemsPool()[i].GetComponent<UIFriendItem>();
-            if (friendItem == null)
+            // A row not filled yet has no data.
+            if (friendItem == null || friendItem.GetUIFriendData() == null)
             {
                 continue;
             }

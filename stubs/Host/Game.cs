@@ -164,7 +164,7 @@ namespace GolfHost
             { "UIChallengeUser.TfHost", "HostGo" }, { "UIChallengeUser.TfMatchInProgress", "MatchInProgressGo" }, { "UIChatPlayer.tfMessage", "bubbleGo" },
             { "UIFriendItem.tfOnlineStatus", "onlineStatusObj" }, { "UIFriendItem.tfRecentlyOnlineStatus", "recentlyOnlineStatusObj" },
             { "UIFriendItem.tfUserName", "friendGo" }, { "UIFriendItem.tfExpStarsValue", "friendGo" }, { "UIFriendItem.tfRankName", "friendGo" }, { "UIFriendItem.tfTotalWinning", "friendGo" },
-            { "UIFriendItem.tfFbSpamLabel1", "fbSpamGo" }, { "UIFriendItem.tfFbSpamLabel2", "fbSpamGo" },
+            { "UIFriendItem.tfFbSpamLabel1", "fbSpamGo" }, { "UIFriendItem.tfFbSpamLabel2", "fbSpamGo" }, { "UIFriendsBadge.tfBadgeCount", "badgeGo" },
             { "UILevelUpPopup.TfLevelUnlock", "LevelUnlock" },
         };
 

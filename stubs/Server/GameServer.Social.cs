@@ -63,6 +63,7 @@ namespace GolfServer
                 if (c.Account != null && ClientOf(c.Account.Id) == null)
                 {
                     LeaveRoom(c.Account.Id, RoomOf(c.Account.Id));
+                    AnnounceOffline(c.Account);
                 }
             };
         }
@@ -161,6 +162,18 @@ namespace GolfServer
                 activity.friend_challenge_activity_data.Add(new friend_challenge { user_id = room.HostId, display_name = host != null ? host.Name : string.Empty, room_pid = room.Id });
             }
             Send(client, new req { type = req.type_enum.FRIENDS_ACTIVITY, friends_activity_data = activity });
+        }
+
+        // The player's last link ended: the online friends who saw it online hear it went offline.
+        void AnnounceOffline(Account account)
+        {
+            foreach (ClientConnection friendClient in FriendsOf(account).Select(f => ClientOf(f.Id)).Where(f => f != null && f.KnownFriends.Contains(account.Id)))
+            {
+                if (!Setting(account, setting.setting_enum.DO_NOT_DISTURB) && !Setting(friendClient.Account, setting.setting_enum.TURN_OFF_INCOMING_EVENTS))
+                {
+                    Send(friendClient, new req { type = req.type_enum.FRIEND_ONLINE, friend_online_data = new friend_online { user_id = account.Id, display_name = account.Name, is_online = false } });
+                }
+            }
         }
 
         #endregion
