@@ -465,6 +465,8 @@ namespace GolfServer
                 // The Facebook stand-in's token is its user id, which is also its profile name.
                 account.FacebookId = facebookToken;
                 account.Name = facebookToken;
+                // The shipped configuration's Facebook bonus, paid once: an account upgrades once.
+                account.HardCurrency += (ulong)LoadSheet("general").Where(r => Value(r, "key") == "facebookBonusCash").Sum(r => Int(r, "value"));
                 result.result = upgrade_guest_result.result_enum.OK;
             }
             Send(client, new req { type = req.type_enum.UPGRADE_GUEST_RESPONSE, upgrade_guest_response_data = result });
