@@ -22,6 +22,7 @@ public class HostTests : IDisposable
 
     public void Dispose()
     {
+        Mit_Facebook.FacebookManager.StandInUserId = null;
         Stop();
         if (Directory.Exists(data))
         {
