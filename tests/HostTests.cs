@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.IO;
+using System.Reflection;
+using golf;
 using GolfHost;
 using GolfServer;
 using UnityEngine;
@@ -23,7 +24,12 @@ public class HostTests : IDisposable
 
     public void Dispose()
     {
+        Mit_Facebook.FacebookManager.StandInUserId = null;
         Stop();
+        if (Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
     }
 
     // The host's start: its server keeps the accounts in the data folder, as Program does.
@@ -73,10 +79,50 @@ public class HostTests : IDisposable
             .GetField("rowsByKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ConfigurationManager.Instance.GeneralConfigs);
         rows["maxPingInactivityTime"] = new ConfigurationRow(new Dictionary<string, object> { { "key", "maxPingInactivityTime" }, { "value", "1" } });
         int sessions = 0;
-        GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, golf.req.type_enum.SESSION_STATE, (s, e) => sessions++);
+        GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => sessions++);
 
         EngineLoop.Pause(1.5f);
         Assert.True(Frames.PlayUntil(() => sessions == 1, 10f));
         Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
+    }
+
+    // Facebook users alice and bob played on another device; this one, new, signs in as alice from
+    // the login page.
+    void StartAsAliceOnANewDevice()
+    {
+        server = new GameServer();
+        foreach (string name in new[] { "alice", "bob" })
+        {
+            server.Accounts[name] = new Account(name, name) { Name = name, Realm = create_session.realm_enum.FACEBOOK, FacebookId = name, FacebookToken = name, TutorialIndex = 3, SoftCurrency = 777 };
+        }
+        server.Start(0, 0, 0);
+        Game.Start("127.0.0.1", server.TcpPort, server.UdpPort, server.HttpPort, data, "alice");
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
+        Commands.Run("tap UILoginPage OnBtFacebookLoginRelease");
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.UserInfoArrived && UIManager.Instance.IsActiveInScene<UIMain>(), 10f));
+    }
+
+    [Fact]
+    public void AFacebookSignInOnASecondDeviceReachesTheExistingAccount()
+    {
+        StartAsAliceOnANewDevice();
+        Assert.Equal("alice", PlayerData.Instance.Id);
+        Assert.Equal(777UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(create_session.realm_enum.FACEBOOK, LoginManager.Instance.PlayerLoginData.realm);
+        Assert.Null(TutorialManager.Instance.GetTutorialStateType());
+        Assert.Empty(LoginDataPersistence.GetSavedToken(create_session.realm_enum.cc_anonymous));
+    }
+
+    [Fact]
+    public void TheFriendsListKeepsItsRowsOpenedTwiceInARow()
+    {
+        StartAsAliceOnANewDevice();
+        for (int i = 0; i < 2; i++)
+        {
+            Commands.Run("click UIFooterButton/footerButtons[3] bt");
+            Assert.True(Frames.PlayUntil(() => Commands.Run("screen").Contains("tfUserName: bob"), 5f));
+            Commands.Run("tap UISocialPage Signal_OnBackRelease");
+            Game.Run(0.5f);
+        }
     }
 }

@@ -62,6 +62,7 @@ namespace GolfServer
                 if (c.Account != null && ClientOf(c.Account.Id) == null)
                 {
                     LeaveRoom(c.Account.Id, RoomOf(c.Account.Id));
+                    AnnounceOffline(c.Account);
                 }
             };
         }
@@ -160,6 +161,18 @@ namespace GolfServer
                 activity.friend_challenge_activity_data.Add(new friend_challenge { user_id = room.HostId, display_name = host != null ? host.Name : string.Empty, room_pid = room.Id });
             }
             Send(client, new req { type = req.type_enum.FRIENDS_ACTIVITY, friends_activity_data = activity });
+        }
+
+        // The player's last link ended: the online friends who saw it online hear it went offline.
+        void AnnounceOffline(Account account)
+        {
+            foreach (ClientConnection friendClient in FriendsOf(account).Select(f => ClientOf(f.Id)).Where(f => f != null && f.KnownFriends.Contains(account.Id)))
+            {
+                if (!Setting(account, setting.setting_enum.DO_NOT_DISTURB) && !Setting(friendClient.Account, setting.setting_enum.TURN_OFF_INCOMING_EVENTS))
+                {
+                    Send(friendClient, new req { type = req.type_enum.FRIEND_ONLINE, friend_online_data = new friend_online { user_id = account.Id, display_name = account.Name, is_online = false } });
+                }
+            }
         }
 
         #endregion
@@ -451,6 +464,8 @@ namespace GolfServer
                 // The Facebook stand-in's token is its user id, which is also its profile name.
                 account.FacebookId = facebookToken;
                 account.Name = facebookToken;
+                // The shipped configuration's Facebook bonus, paid once: an account upgrades once.
+                account.HardCurrency += (ulong)LoadSheet("general").Where(r => Value(r, "key") == "facebookBonusCash").Sum(r => Int(r, "value"));
                 result.result = upgrade_guest_result.result_enum.OK;
             }
             Send(client, new req { type = req.type_enum.UPGRADE_GUEST_RESPONSE, upgrade_guest_response_data = result });
