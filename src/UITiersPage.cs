@@ -75,7 +75,11 @@ public class UITiersPage : UIPage
     protected override void InvokeShowEnd()
     {
         base.InvokeShowEnd();
-
+        // The cards take taps once the page is shown.
+        foreach (UITierItem item in TiersScroller.GetComponentsInChildren<UITierItem>())
+        {
+            item.BtnsEnabled = true;
+        }
     }
 
     protected override void InvokeHideStart()

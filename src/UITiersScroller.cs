@@ -47,6 +47,7 @@ public class UITiersScroller : MonoBehaviour
             }
             UITierItem item = Instantiate(TierItemPrefab, scrollerController.scrollerContent.transform);
             item.gameObject.SetActive(true);
+            item.name = "tier_" + tier.ID;
             items.Add(item);
             tierEntries.Add(tier);
             item.Setup(tier, scrollerController.gameObject);

@@ -214,7 +214,10 @@ public class MatchHostTests : IDisposable
         Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
 
         GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
-        GolfHost.Commands.Run("tap UITiersPage OnBtPlayRelease 1");
+        // A level 1 player's tap on the tier 3 card meets its level lock.
+        GolfHost.Commands.Run("tap UITierItem/tier_3 Signal_OnBtTierRelease");
+        Assert.False(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
+        GolfHost.Commands.Run("tap UITierItem/tier_1 Signal_OnBtTierRelease");
         Assert.True(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
         Assert.True(Frames.PlayUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
         Shoot();
