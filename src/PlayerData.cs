@@ -107,8 +107,9 @@ public class PlayerData
         ActivityDetails.Level = user_data.level;
         ActivityDetails.Xp = user_data.xp;
         ActivityDetails.CountryCode = user_data.country_code ?? string.Empty;
-        // The wallet comes with the session; later rewards are credited by the pages that show them
-        // (UIRewardPage, UILevelUpPopup), so a user info reply leaves it alone.
+        // The wallet comes with the session; later rewards and entry fees are applied by the pages
+        // that show them (UIRewardPage, UILevelUpPopup, UIMatchmaking), so a user info reply leaves
+        // it alone.
         if (!markNew)
         {
             CurrenciesData.SoftCurrency = user_data.soft_currency;

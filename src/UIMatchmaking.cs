@@ -46,6 +46,18 @@ public class UIMatchmaking : UIPopup
             AddSlot(i, name, true, bySeat[i].user_id, isYou);
         }
 
+        // The server takes the tier's entry fee as the match starts; a friend room's match is free.
+        if (!GameManager.Instance.IsFriendMatch)
+        {
+            ulong before = PlayerData.Instance.CurrenciesData.SoftCurrency;
+            PlayerData.Instance.CurrenciesData.AddSoftCurrency(-ConfigurationManager.Instance.TiersConfigs.TiersConfigByID[GameManager.Instance.CurrentSelectedTierId].Fee);
+            UIHeader header = UIManager.Instance.Get<UIHeader>();
+            if (header.gameObject.activeInHierarchy)
+            {
+                header.RemoveSoftCurrency(before, PlayerData.Instance.CurrenciesData.SoftCurrency);
+            }
+        }
+
         GolfAnalytics.Instance.OnMatchMakingEnd();
     }
 

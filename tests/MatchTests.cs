@@ -228,13 +228,23 @@ public class MatchHostTests : IDisposable
     }
 
     [Fact]
-    public void AQueueShortOfTheFeeIsRefused()
+    public void AQueueShortOfTheFeeIsRefusedAndAPaidOneTakesItFromTheWallet()
     {
-        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.UserInfoArrived, 10f));
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
         server.FindAccount("1001").SoftCurrency = 10;
-        OnEnterGameQueue.Send(2);
+        GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease rush");
+        GolfHost.Commands.Run("tap UITierItem/tier_2 Signal_OnBtTierRelease");
         Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIFeedbackPopup>(), 5f));
         Assert.False(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
         Assert.Equal(10UL, server.FindAccount("1001").SoftCurrency);
+
+        // Paid, the fee of 50 leaves the wallet as the match starts.
+        server.FindAccount("1001").SoftCurrency = 500;
+        GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease rush");
+        GolfHost.Commands.Run("tap UITierItem/tier_2 Signal_OnBtTierRelease");
+        Assert.True(Frames.PlayUntil(() => PlayerData.Instance.CurrenciesData.SoftCurrency == 450UL, 10f));
+        Assert.Equal(450UL, server.FindAccount("1001").SoftCurrency);
     }
 }
