@@ -152,6 +152,12 @@ public class UIRoomPage : UIPage, IChatPage
         Signal_OnBtExitRelease();
     }
 
+    // The tier scroller announces its current row here.
+    void Signal_OnActualItemChanged(int idx)
+    {
+        SendScrollerIndexChanged(idx);
+    }
+
     /// <summary>
     /// Only the host's own picks are sent: non-hosts, a room not yet created, and scroller changes
     /// made while applying a remote update are dropped, so an incoming tier change is not echoed
