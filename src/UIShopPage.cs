@@ -7,6 +7,7 @@ public class UIShopPage : UIPage
     {
         base.InvokeShowStart();
         UIManager.Instance.Show<UIShopPopup>().ToggleAddedFooter(false);
+        UIManager.Instance.Get<UIFooter>().SelectButton(FooterButtonIds.SHOP);
     }
 
     protected override void InvokeHideStart()
