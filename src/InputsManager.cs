@@ -51,8 +51,9 @@ public class InputsManager : Manager<InputsManager>
     void Start()
     {
         // The first run has no saved key, so DefaultInputType reads false and starts on circle
-        // input.
+        // input, and a shot power of 0 saves the ball's own multiplier.
         SetInputTipe(DefaultInputType);
+        SetShotPower(DefaultShotPower);
     }
 
     void Update()
