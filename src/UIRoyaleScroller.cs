@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +11,8 @@ public class UIRoyaleScroller : MonoBehaviour
     public RectTransform MyScrollerContent;
     // The row of one ball item in the skins, trail and hole-effect areas.
     [SerializeField] private UICustomizationItem itemPrefab;
+    // The row of one club in the clubs tab's terrain areas.
+    [SerializeField] private UIClubItem clubPrefab;
 
     private readonly List<GameObject> areas = new List<GameObject>();
 
@@ -28,6 +31,10 @@ public class UIRoyaleScroller : MonoBehaviour
             if (configuration.Data is CharacterCustomizationModelSO.EquipmentUIGroups)
             {
                 AddItems(area.transform, (CharacterCustomizationModelSO.EquipmentUIGroups)configuration.Data);
+            }
+            else if (configuration.Data is TerrainType)
+            {
+                AddClubs(area.transform, (TerrainType)configuration.Data);
             }
         }
         RefreshData(configurations);
@@ -48,12 +55,47 @@ public class UIRoyaleScroller : MonoBehaviour
             row.OnClick = item =>
             {
                 Manager<PlayerCustomizationDataManager>.Get().EquipItem(item.ItemData);
-                foreach (UICustomizationItem other in MyScrollerContent.GetComponentsInChildren<UICustomizationItem>())
-                {
-                    other.SetupStatus();
-                }
+                Refresh();
             };
         }
+    }
+
+    /// <summary>
+    /// One row per club of the terrain; a tap puts an unlocked, owned club on in place of the
+    /// terrain's club.
+    /// </summary>
+    private void AddClubs(Transform area, TerrainType terrain)
+    {
+        foreach (Club club in Manager<ClubsManager>.Get().GetClubList().FindAll(c => c.Terrain == terrain))
+        {
+            UIClubItem row = Instantiate(clubPrefab, area);
+            row.gameObject.SetActive(true);
+            row.gameObject.name = club.Config.Tag;
+            row.Setup(club);
+            row.OnClick = item =>
+            {
+                if (Manager<ClubsManager>.Get().IsClubTypeUnlocked(terrain))
+                {
+                    Manager<ClubsManager>.Get().EquipClub(item.ClubObj.ID);
+                }
+                Refresh();
+            };
+        }
+    }
+
+    // Shown again: the rows show what the player now owns and wears.
+    private void OnEnable()
+    {
+        areas.ForEach(area => Array.ForEach(area.GetComponentsInChildren<UICustomizationItem>(), row => row.Setup(row.ItemData)));
+        areas.ForEach(area => Array.ForEach(area.GetComponentsInChildren<UIClubItem>(), row => row.SetupStatus()));
+    }
+
+    // The equipped marks move and the page's bag row follows.
+    private void Refresh()
+    {
+        OnEnable();
+        UIManager.Instance.Get<UICustomizationTabsPage>().RequestEquippedClubUpdate();
+        UIManager.Instance.Get<UICustomizationTabsPage>().RequestEquippedItemsUpdate();
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ namespace GolfHost
             Placeholders.Create = (owner, field) => LanguagePanelParts(owner, field) ?? BoxParts(owner, field) ?? ClubItemParts(owner, field) ?? SocialParts(owner, field) ?? MatchParts(owner, field);
             // Fields the host wires itself get no placeholder.
             Placeholders.Policy = (owner, field) => Wired.Contains(owner.GetType().Name + "." + field.Name) ? PlaceholderKind.None
-                : owner is UIRoyaleScroller && field.Name == "itemPrefab" ? PlaceholderKind.Prefab : PlaceholderKind.Child;
+                : owner is UIRoyaleScroller && (field.Name == "itemPrefab" || field.Name == "clubPrefab") ? PlaceholderKind.Prefab : PlaceholderKind.Child;
             RegisterHoleScenes();
             EngineLoop.RegisterScene(StageManager.MAIN_SCENE_NAME, BuildMain);
             BuildPreload(host, tcp, udp);
@@ -164,6 +164,9 @@ namespace GolfHost
             { "UIChallengeUser.TfHost", "HostGo" }, { "UIChallengeUser.TfMatchInProgress", "MatchInProgressGo" }, { "UIChatPlayer.tfMessage", "bubbleGo" },
             { "UIFriendItem.tfOnlineStatus", "onlineStatusObj" }, { "UIFriendItem.tfRecentlyOnlineStatus", "recentlyOnlineStatusObj" },
             { "UILevelUpPopup.TfLevelUnlock", "LevelUnlock" },
+            { "UIClubItem.TfEquippedLabel", "EquippedObj" }, { "UIClubItem.TfLockedLabel", "LockedObj" }, { "UIClubItem.TfUnlockLabel", "LockedObj" }, { "UIClubItem.TfNewLabel", "IsNewGO" },
+            { "UICustomizationItem.tfEquipped", "EquippedObj" }, { "UICustomizationItem.lockedTf", "LockedObj" }, { "UICustomizationItem.findMoreInChestTf", "LockedObj" },
+            { "UICustomizationItem.tfNew", "IsNewGO" }, { "UICustomizationItem.TfDuplicate", "DuplicateObj" },
         };
 
         // The friends list's Scroller/ScrollerContent and row prefab, the tier scroller's ScrollRect, the nested parts.
@@ -281,9 +284,10 @@ namespace GolfHost
                 }
                 return stat;
             }
+            string holder;
             if (field.FieldType == typeof(UnityEngine.UI.Text))
             {
-                return Child(item.transform, field.Name).AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
+                return Child(Nested.TryGetValue("UIClubItem." + field.Name, out holder) ? NestedPart(owner, holder) : item.transform, field.Name).AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
             }
             if (field.Name == "BarLightFX")
             {
