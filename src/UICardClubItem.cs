@@ -13,6 +13,8 @@ public class UICardClubItem : MonoBehaviour
         BoxItemRef = item;
         ClubItem.Setup(club, true);
         ClubItem.SetupForCard(this);
+        // The count runs up from before the box to what the player now holds.
+        ClubItem.AnimateExpFromPrevToCurrent();
     }
 
     /// <summary>

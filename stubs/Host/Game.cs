@@ -284,6 +284,12 @@ namespace GolfHost
                 }
                 return stat;
             }
+            // The count and the bar pop with an animation on their holder; the count's clip is "increase_exp_text".
+            if (field.Name == "TfExp" || field.Name == "ExpBar")
+            {
+                GameObject part = Child(Child(item.transform, field.Name == "TfExp" ? "increase_exp_text" : "ExpBarPop").AddComponent<Animation>().transform, field.Name);
+                return field.Name == "TfExp" ? (Component)part.AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>() : part.AddComponent<UnityEngine.UI.Image>();
+            }
             string holder;
             if (field.FieldType == typeof(UnityEngine.UI.Text))
             {
@@ -293,7 +299,7 @@ namespace GolfHost
             {
                 GameObject mask = Child(item.transform, "BarMask");
                 mask.AddComponent<UnityEngine.UI.RectMask2D>();
-                return Child(mask.transform, field.Name).AddComponent<CanvasGroup>();
+                return Child(mask.transform, field.Name).AddComponent<Animation>().gameObject.AddComponent<CanvasGroup>();
             }
             if (field.Name == "UpgradeBtnEnterAnim")
             {
