@@ -7,7 +7,8 @@ using golf;
 public class SoftPurchasesManager : Manager<SoftPurchasesManager>
 {
     /// <summary>
-    /// The soft price of a shop row or deal; -1 when unknown or not sold for soft currency.
+    /// The soft price of a shop row or deal; -1 when unknown or not sold for soft currency. A deal
+    /// row of the shop table sells only as one of the server's deals.
     /// </summary>
     public static int GetSoftPrice(string purchaseId, bool isDeal)
     {
@@ -17,7 +18,7 @@ public class SoftPurchasesManager : Manager<SoftPurchasesManager>
             return deal == null ? -1 : deal.price;
         }
         ConfigurationRow row = ConfigurationParser.GetList("shopList").Find(r => r.GetString("id") == purchaseId);
-        return row == null || row.GetString("priceType") == "cash" ? -1 : row.GetInt("price", 0);
+        return row == null || row.GetString("priceType") == "cash" || row.GetBool("deal") ? -1 : row.GetInt("price", 0);
     }
 
     /// <summary>
@@ -46,6 +47,7 @@ public class SoftPurchasesManager : Manager<SoftPurchasesManager>
             PlayerData.Instance.ApplyUpdates(response.product_updates);
             GolfAnalytics.Instance.OnVirtualPurchase(response);
             UIManager.Instance.Get<UIHeader>().UpdateCurrency();
+            UIManager.Instance.Get<UIShopPopup>().ListProducts();
         }
         else
         {

@@ -13,6 +13,7 @@ public class UIShopPopup : UIPopup
 
     [SerializeField] private GameObject addedFooter;
     [SerializeField] private Text tfProducts;
+    [SerializeField] private Text tfDeals;
 
     public string CurrentSection { get; private set; }
 
@@ -37,9 +38,10 @@ public class UIShopPopup : UIPopup
     }
 
     /// <summary>
-    /// One line per product sold for soft currency: its purchase id, quantity and price.
+    /// One line per product sold for soft currency, and per deal in the deals section: its
+    /// purchase id, quantity and price.
     /// </summary>
-    private void ListProducts()
+    public void ListProducts()
     {
         StringBuilder text = new StringBuilder();
         foreach (ConfigurationRow row in ConfigurationParser.GetList("shopList"))
@@ -51,8 +53,8 @@ public class UIShopPopup : UIPopup
                 text.Append(id).Append(" x").Append(row.GetInt("quantity", 1)).Append(": ").Append(price).Append('\n');
             }
         }
-        Manager<DealsManager>.Get().Deals.ForEach(deal => text.Append(deal.product_id).Append(" x").Append(deal.quantity).Append(": ").Append(deal.price).Append('\n'));
         tfProducts.text = text.ToString().TrimEnd();
+        tfDeals.text = string.Join("\n", Manager<DealsManager>.Get().Deals.ConvertAll(deal => deal.product_id + " x" + deal.quantity + ": " + deal.price));
     }
 
     public void ToggleAddedFooter(bool show)

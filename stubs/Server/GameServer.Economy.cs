@@ -105,7 +105,7 @@ namespace GolfServer
             JsonElement row = LoadSheet("shopList").FirstOrDefault(r => Value(r, "id") == request.purchase_id);
             shop_card deal = request.is_deal ? account.Deals.FirstOrDefault(d => d.product_id == request.purchase_id) : null;
             int quantity = Math.Max(request.quantity, 1);
-            if (row.ValueKind == JsonValueKind.Undefined || Value(row, "priceType") == "cash" || (request.is_deal && deal == null))
+            if (row.ValueKind == JsonValueKind.Undefined || Value(row, "priceType") == "cash" || ((request.is_deal || Value(row, "deal") == "true") && deal == null))
             {
                 result.result = purchase_product_result.result_enum.ERROR;
                 return result;
