@@ -265,7 +265,7 @@ namespace GolfServer
         {
             account.TimedBags.Remove(bag);
             JsonElement row = TimedBagRow(bag.Id);
-            List<item_won> items = DrawCards(Int(row, "itemsNumber"));
+            List<item_won> items = DrawCards(Int(row, "itemsNumber"), "common", Value(row, "canGetPremium") == "true" ? "premium" : "common", Value(row, "canGetVip") == "true" ? "vip" : "common");
             items.Add(new item_won { items_id = SoftCurrencyId, quantity = Draw(Value(row, "coinsPrizeDesc")) });
             items.Add(new item_won { items_id = HardCurrencyId, quantity = Draw(Value(row, "cashPrizeDesc")) });
             items.RemoveAll(i => i.quantity <= 0);
@@ -309,7 +309,10 @@ namespace GolfServer
                 if (account.FreeChestReadyAt <= DateTime.UtcNow)
                 {
                     JsonElement bag = LoadSheet("bagsList").First(r => Int(r, "id") == FreeChestBagId);
-                    result.items_won.AddRange(DrawCards(Int(bag, "itemsNumber")));
+                    // Its premium and VIP cards, the rest common.
+                    result.items_won.AddRange(DrawCards(Int(bag, "premiumCards"), "premium"));
+                    result.items_won.AddRange(DrawCards(Int(bag, "vipCards"), "vip"));
+                    result.items_won.AddRange(DrawCards(Int(bag, "itemsNumber") - Int(bag, "premiumCards") - Int(bag, "vipCards"), "common"));
                     result.items_won.ForEach(i => Credit(account, i.items_id, i.quantity));
                     account.FreeChestReadyAt = DateTime.UtcNow.AddSeconds(FreeChestSeconds);
                 }
@@ -394,10 +397,12 @@ namespace GolfServer
             return new user_info_update { type = type, delta_amount = delta, final_amount = final, product_id = productId };
         }
 
-        // Cards of random clubs, one item per club drawn.
-        List<item_won> DrawCards(int count)
+        // Cards of random clubs of those rarities (their customization item's, common without one),
+        // one item per club drawn.
+        List<item_won> DrawCards(int count, params string[] rarities)
         {
-            List<int> cardIds = LoadSheet("club").Select(r => Int(r, "quantityId")).ToList();
+            List<JsonElement> customization = LoadSheet("customizationList");
+            List<int> cardIds = LoadSheet("club").Where(r => rarities.Contains(customization.Where(c => Int(c, "id") == Int(r, "id")).Select(c => Value(c, "rarity")).FirstOrDefault() ?? "common")).Select(r => Int(r, "quantityId")).ToList();
             List<item_won> items = new List<item_won>();
             for (int i = 0; i < count && cardIds.Count > 0; i++)
             {
