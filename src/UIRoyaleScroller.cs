@@ -80,6 +80,9 @@ public class UIRoyaleScroller : MonoBehaviour
                 }
                 Refresh();
             };
+            // An upgrade here plays on the bag's row too, and one there on this row.
+            row.OnUpgradeClick = item => UIManager.Instance.Get<UICustomizationTabsPage>().RequestEquippedClubUpgrade(item);
+            UIManager.Instance.Get<UICustomizationTabsPage>().OnEquippedClubUpgrade += equipped => { if (equipped.ClubObj.ID == row.ClubObj.ID) row.Signal_UpgradeClubRemote(); };
         }
     }
 
