@@ -168,6 +168,9 @@ namespace GolfHost
             { "UIFriendItem.tfUserName", "friendGo" }, { "UIFriendItem.tfExpStarsValue", "friendGo" }, { "UIFriendItem.tfRankName", "friendGo" }, { "UIFriendItem.tfTotalWinning", "friendGo" },
             { "UIFriendItem.tfFbSpamLabel1", "fbSpamGo" }, { "UIFriendItem.tfFbSpamLabel2", "fbSpamGo" }, { "UIFriendsBadge.tfBadgeCount", "badgeGo" },
             { "UILevelUpPopup.TfLevelUnlock", "LevelUnlock" },
+            { "UIClubItem.TfEquippedLabel", "EquippedObj" }, { "UIClubItem.TfLockedLabel", "LockedObj" }, { "UIClubItem.TfUnlockLabel", "LockedObj" }, { "UIClubItem.TfNewLabel", "IsNewGO" },
+            { "UICustomizationItem.tfEquipped", "EquippedObj" }, { "UICustomizationItem.lockedTf", "LockedObj" }, { "UICustomizationItem.findMoreInChestTf", "LockedObj" },
+            { "UICustomizationItem.tfNew", "IsNewGO" }, { "UICustomizationItem.TfDuplicate", "DuplicateObj" },
         };
 
         // The friends list's Scroller/ScrollerContent and row prefab, the tier scroller's ScrollRect, the nested parts.
@@ -285,15 +288,22 @@ namespace GolfHost
                 }
                 return stat;
             }
+            // The count and the bar pop with an animation on their holder; the count's clip is "increase_exp_text".
+            if (field.Name == "TfExp" || field.Name == "ExpBar")
+            {
+                GameObject part = Child(Child(item.transform, field.Name == "TfExp" ? "increase_exp_text" : "ExpBarPop").AddComponent<Animation>().transform, field.Name);
+                return field.Name == "TfExp" ? (Component)part.AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>() : part.AddComponent<UnityEngine.UI.Image>();
+            }
+            string holder;
             if (field.FieldType == typeof(UnityEngine.UI.Text))
             {
-                return Child(item.transform, field.Name).AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
+                return Child(Nested.TryGetValue("UIClubItem." + field.Name, out holder) ? NestedPart(owner, holder) : item.transform, field.Name).AddComponent<UnityEngine.UI.Outline>().gameObject.AddComponent<UnityEngine.UI.Text>();
             }
             if (field.Name == "BarLightFX")
             {
                 GameObject mask = Child(item.transform, "BarMask");
                 mask.AddComponent<UnityEngine.UI.RectMask2D>();
-                return Child(mask.transform, field.Name).AddComponent<CanvasGroup>();
+                return Child(mask.transform, field.Name).AddComponent<Animation>().gameObject.AddComponent<CanvasGroup>();
             }
             if (field.Name == "UpgradeBtnEnterAnim")
             {
