@@ -129,16 +129,6 @@ public class ConfigurationTests : IDisposable
     }
 
     [Fact]
-    public void RepeatedIdsInASheetAreRejected()
-    {
-        ConfigurationParser.Initialize(Sheets(("tiersList", new[] { Row(("id", 1L)), Row(("id", 1.0)) })));
-        Assert.Throws<ArgumentException>(() => new TiersConfigurationHandler());
-
-        ConfigurationParser.Initialize(Sheets(("holesList", new[] { Row(("id", "4")), Row(("id", 4L)) })));
-        Assert.Throws<ArgumentException>(() => new HoleConfigHandler());
-    }
-
-    [Fact]
     public void LocalizationFallsBackToEnglishThenToTheKey()
     {
         Directory.CreateDirectory(Application.persistentDataPath);

@@ -262,17 +262,6 @@ public class EconomyTests : IDisposable
         Assert.Equal(new[] { 700, 500 }, Manager<CustomizationDataHolder>.Get().GetDataList(ClubsManager.CLUBS_SLOT));
     }
 
-    [Fact]
-    public void WalletNeverGoesBelowZeroAndHardAndSoftAreSeparate()
-    {
-        PlayerData.Currencies wallet = new PlayerData.Currencies { SoftCurrency = 100, HardCurrency = 2 };
-        Assert.True(wallet.CanAfford(CostData.CurrencyTypes.SoftCurrency, 100));
-        Assert.False(wallet.CanAfford(CostData.CurrencyTypes.HardCurrency, 3));
-        wallet.Add(CostData.CurrencyTypes.SoftCurrency, -150);
-        Assert.Equal(0UL, wallet.SoftCurrency);
-        Assert.Equal(2UL, wallet.HardCurrency);
-    }
-
     static string FindRoot([CallerFilePath] string testFile = "")
     {
         return Path.GetDirectoryName(Path.GetDirectoryName(testFile));

@@ -74,14 +74,14 @@ public class HostTests : IDisposable
         Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UILoginPage>(), 10f));
         Commands.Run("tap UILoginPage OnBtGuestLoginRelease");
         Assert.True(Frames.PlayUntil(() => GameManager.Instance.SessionStateArrived, 10f));
-        // The shipped limit (300 s) made 1 s for the test.
+        // The shipped limit (300 s) made 1 s for the test; the game counts whole seconds.
         Dictionary<string, ConfigurationRow> rows = (Dictionary<string, ConfigurationRow>)typeof(GeneralConfigHandler)
             .GetField("rowsByKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ConfigurationManager.Instance.GeneralConfigs);
         rows["maxPingInactivityTime"] = new ConfigurationRow(new Dictionary<string, object> { { "key", "maxPingInactivityTime" }, { "value", "1" } });
         int sessions = 0;
         GolfNetworkManager.Instance.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => sessions++);
 
-        EngineLoop.Pause(1.5f);
+        EngineLoop.Pause(2.5f);
         Assert.True(Frames.PlayUntil(() => sessions == 1, 10f));
         Assert.Equal(LoginManager.State.SessionStarted, LoginManager.Instance.GetState());
     }

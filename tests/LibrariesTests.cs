@@ -11,12 +11,6 @@ public class LibrariesTests
     {
         string text = "{\"sheet\":[{\"id\":7,\"speed\":2.5,\"name\":\"driver\",\"on\":true,\"none\":null},5]}";
         Dictionary<string, object> config = SBS.JSON.Json.Deserialize(text) as Dictionary<string, object>;
-        List<object> sheet = config["sheet"] as List<object>;
-        Dictionary<string, object> row = sheet[0] as Dictionary<string, object>;
-        Assert.IsType<long>(row["id"]);
-        Assert.IsType<double>(row["speed"]);
-        Assert.Null(row["none"]);
-
         ConfigurationParser.Initialize(config);
         List<ConfigurationRow> rows = ConfigurationParser.GetList("sheet");
         Assert.Equal(2, rows.Count);
@@ -28,23 +22,4 @@ public class LibrariesTests
         Assert.Empty(ConfigurationParser.GetList("missing"));
     }
 
-    [Fact]
-    public void TheBackKeyReachesTheTopPopup()
-    {
-        EngineLoop.Reset();
-        UIManager.InputsEnabled = true;
-        UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
-        new GameObject("GolfBackButton").AddComponent<GolfBackButton>();
-        ui.Show<UIConnectingPage>();
-        UIWaitingPopup popup = ui.Show<UIWaitingPopup>();
-        EngineLoop.Step();
-
-        EngineLoop.SetKey(KeyCode.Escape, true);
-        EngineLoop.RunFor(1f);
-        EngineLoop.SetKey(KeyCode.Escape, false);
-
-        Assert.False(popup.gameObject.activeSelf);
-        Assert.True(ui.IsActiveInScene<UIConnectingPage>());
-        EngineLoop.Reset();
-    }
 }

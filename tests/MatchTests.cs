@@ -197,6 +197,7 @@ public class MatchHostTests : IDisposable
         }
         EngineLoop.Reset();
         server.Stop();
+        Directory.Delete(data, true);
     }
 
     // A drag from the ball toward the camera, two thirds of the longest drag: the ball goes straight at the cup.

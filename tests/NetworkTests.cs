@@ -15,12 +15,14 @@ using Xunit;
 [Collection("Engine")]
 public class NetworkTests : IDisposable
 {
+    readonly string dataFolder = Path.Combine(Path.GetTempPath(), "golf-net-" + Guid.NewGuid().ToString("N"));
     GameServer server;
 
     public NetworkTests()
     {
         EngineLoop.Reset();
-        EngineLoop.SetDataFolder(Path.Combine(Path.GetTempPath(), "golf-net-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.SetDataFolder(dataFolder);
+        new GameObject("UIManager").AddComponent<UIManager>();
     }
 
     public void Dispose()
@@ -34,21 +36,7 @@ public class NetworkTests : IDisposable
         {
             server.Stop();
         }
-    }
-
-    // GolfNetworkManager and LoginManager as the scenes hold them, with every server entry on port.
-    static GolfNetworkManager StartClient(int port)
-    {
-        new GameObject("UIManager").AddComponent<UIManager>();
-        GameObject root = new GameObject("Network");
-        UnityEngine.Object.DontDestroyOnLoad(root);
-        root.SetActive(false);
-        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
-        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
-            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = port }).ToList();
-        root.AddComponent<LoginManager>();
-        root.SetActive(true);
-        return net;
+        Directory.Delete(dataFolder, true);
     }
 
     // A port nobody listens on.
@@ -61,24 +49,12 @@ public class NetworkTests : IDisposable
         return port;
     }
 
-    // The scene objects TryToLoginToServer and its give-up path reach.
-    static GolfNetworkManager StartGame(int port)
-    {
-        foreach (Type type in new[] { typeof(StageManager), typeof(EffectsManager), typeof(GameManager) })
-        {
-            new GameObject(type.Name).AddComponent(type);
-        }
-        GolfNetworkManager net = StartClient(port);
-        EngineLoop.Step();
-        return net;
-    }
-
     [Fact]
     public void GuestSessionReachesSessionStateAndUserInfo()
     {
         server = new GameServer();
         server.Start(0, 0, 0);
-        GolfNetworkManager net = StartClient(server.TcpPort);
+        GolfNetworkManager net = Scenes.StartNetwork(server.TcpPort);
         session_state session = null;
         user_info_result info = null;
         net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => session = e.response.session_state_data);
@@ -98,7 +74,7 @@ public class NetworkTests : IDisposable
     [Fact]
     public void ConnectingGivesUpAfterFiveAttemptsWithThePopup()
     {
-        GolfNetworkManager net = StartGame(ClosedPort());
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
         int attempts = 0;
         net.NetworkManager.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => attempts++);
         UINetworkPopup popup = UIManager.Instance.Get<UINetworkPopup>();
@@ -112,7 +88,7 @@ public class NetworkTests : IDisposable
     [Fact]
     public void BannedPlayerGetsTheBanPopupAndNoConnection()
     {
-        GolfNetworkManager net = StartGame(ClosedPort());
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
         LoginManager.Instance.PlayerLoginData.banned = true;
 
         net.TryToLoginToServer(true);

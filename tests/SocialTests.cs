@@ -92,13 +92,7 @@ public class SocialTests : IDisposable
         new GameObject("ChatManager").AddComponent<ChatManager>();
         new GameObject("SpriteCacheManager").AddComponent<SpriteCacheManager>();
         new GameObject("GameManager").AddComponent<GameManager>().enabled = false;
-        GameObject root = new GameObject("Network");
-        root.SetActive(false);
-        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
-        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
-            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = server.TcpPort }).ToList();
-        root.AddComponent<LoginManager>();
-        root.SetActive(true);
+        GolfNetworkManager net = Scenes.StartNetwork(server.TcpPort);
         // No tiers: a room falls back to the first standard tier.
         GameObject config = new GameObject("config");
         config.SetActive(false);

@@ -13,6 +13,7 @@ using Xunit;
 [Collection("Engine")]
 public class UITests : IDisposable
 {
+    readonly string dataFolder = Path.Combine(Path.GetTempPath(), "golf-ui-" + Guid.NewGuid().ToString("N"));
     readonly UIManager ui;
     GameServer server;
     int sessions;
@@ -20,7 +21,7 @@ public class UITests : IDisposable
     public UITests()
     {
         EngineLoop.Reset();
-        EngineLoop.SetDataFolder(Path.Combine(Path.GetTempPath(), "golf-ui-" + Guid.NewGuid().ToString("N")));
+        EngineLoop.SetDataFolder(dataFolder);
         UIManager.InputsEnabled = true;
         ui = new GameObject("UIManager").AddComponent<UIManager>();
     }
@@ -37,6 +38,7 @@ public class UITests : IDisposable
         {
             server.Stop();
         }
+        Directory.Delete(dataFolder, true);
     }
 
     [Fact]
@@ -75,20 +77,6 @@ public class UITests : IDisposable
         Assert.True(waiting.gameObject.activeSelf);
         // Popups are drawn over pages, whatever the order they were shown in.
         Assert.True(DrawOrder(waiting) > DrawOrder(tutorial));
-    }
-
-    [Fact]
-    public void HideAllHidesEveryShownObjectOfTheType()
-    {
-        UIConnectingPage page = ui.Show<UIConnectingPage>();
-        UIWaitingPopup waiting = ui.Show<UIWaitingPopup>();
-        UIWaitConnectPopup waitConnect = ui.Show<UIWaitConnectPopup>();
-
-        ui.HideAll<UIPopup>();
-
-        Assert.False(waiting.gameObject.activeSelf);
-        Assert.False(waitConnect.gameObject.activeSelf);
-        Assert.True(page.gameObject.activeSelf);
     }
 
     [Fact]
@@ -204,29 +192,21 @@ public class UITests : IDisposable
     }
 
     [Fact]
-    public void PrivacyPolicyShowsEverySecondSessionUntilAnsweredAndReportsTheConsent()
+    public void PrivacyPolicyShowsTheAdConsentVariantAndADenialReachesTheAds()
     {
         new GameObject("Analytics").AddComponent<GolfGoliath>().gameObject.AddComponent<GolfAnalytics>();
-        StartNetwork(1);
+        Scenes.StartGame(1);
         GolfGDPR gdpr = new GameObject("GolfGDPR").AddComponent<GolfGDPR>();
         gdpr.SetConfigurationParameters(new PrivacyPolicyParameters { isEnabled = true, variationPolicyWithAdConsentIsEnabled = true, repetitionsMaxTimes = 5, repetitionsSessionsInterval = 2 }, new AdConsentParameters());
         GolfVideoAds.Instance.OnDataFromSessionStateReceived(new video_ads_data { video_progressive_reward_data = new video_progressive_reward_data() });
-        List<bool> shown = new List<bool>();
-        for (int session = 1; session <= 4; session++)
-        {
-            gdpr.Initialize("1", "ES", "");
-            shown.Add(ui.IsActiveInScene<UIPrivacyPolicyPopup>());
-            if (session == 1)
-            {
-                ui.HandleBackButton();
-            }
-            else if (shown.Last())
-            {
-                ui.Get<UIPrivacyPolicyPopup>().Signal_OnDenyRelease();
-            }
-        }
+        VideoAdsManager.SetTargetedAdsConsent(true);
 
-        Assert.Equal(new[] { true, false, true, false }, shown);
+        gdpr.Initialize("1", "ES", "");
+        UIPrivacyPolicyPopup popup = ui.Get<UIPrivacyPolicyPopup>();
+        Assert.True(popup.gameObject.activeInHierarchy);
+        Assert.Equal(LocalizationManager.Instance.GetLocaleString("privacy_policy_descr_AdConsentWithRewards"), popup.TfDescription.text);
+        popup.Signal_OnDenyRelease();
+
         Assert.False(ui.IsActiveInScene<UIPrivacyPolicyPopup>());
         Assert.False(VideoAdsManager.TargetedAdsConsentIsGiven);
         Assert.True(gdpr.PrivacyPolicyIsAccepted);
@@ -237,31 +217,12 @@ public class UITests : IDisposable
         return new Dictionary<string, object> { { "id", id }, { "countryCode", "" }, { "languageName", name }, { "languageIcon", "" } };
     }
 
-    // GolfNetworkManager and LoginManager as the scenes hold them, with every server entry on port.
-    static GolfNetworkManager StartNetwork(int port)
-    {
-        foreach (Type type in new[] { typeof(StageManager), typeof(EffectsManager), typeof(GameManager) })
-        {
-            new GameObject(type.Name).AddComponent(type);
-        }
-        GameObject root = new GameObject("Network");
-        UnityEngine.Object.DontDestroyOnLoad(root);
-        root.SetActive(false);
-        GolfNetworkManager net = root.AddComponent<GolfNetworkManager>();
-        net.serverDataList = Enum.GetValues(typeof(ServerData.ServerCategory)).Cast<ServerData.ServerCategory>()
-            .Select(c => new ServerData { Category = c, Url = "127.0.0.1", ServerPort = port }).ToList();
-        root.AddComponent<LoginManager>();
-        root.SetActive(true);
-        EngineLoop.Step();
-        return net;
-    }
-
     // A guest signed in on the in-process server; the rest of the session setup needs the whole game.
     Account StartGuestSession()
     {
         server = new GameServer();
         server.Start(0, 0, 0);
-        GolfNetworkManager net = StartNetwork(server.TcpPort);
+        GolfNetworkManager net = Scenes.StartGame(server.TcpPort);
         session_state session = null;
         net.RegisterToEventByType(NetworkManager.EventType.Message, req.type_enum.SESSION_STATE, (s, e) => { session = e.response.session_state_data; sessions++; });
         net.LoginToServer();

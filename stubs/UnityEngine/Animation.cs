@@ -18,7 +18,6 @@ namespace UnityEngine
         public string name { get; internal set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float speed { get; set; } = 1f;
-        public bool enabled { get { return playing; } set { playing = value; } }
 
         public float time
         {
@@ -46,7 +45,6 @@ namespace UnityEngine
             get { return m_Clip ?? (m_Clip = new AnimationClip { name = gameObject != null ? gameObject.name : "clip" }); }
             set { m_Clip = value; if (value != null) State(value.name); }
         }
-
 
         public AnimationState this[string name] { get { return State(name); } }
 
@@ -97,8 +95,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(string name) { if (states.TryGetValue(name, out AnimationState s)) s.playing = false; }
-
         public void Rewind()
         {
             foreach (AnimationState s in states.Values)
@@ -106,10 +102,6 @@ namespace UnityEngine
                 s.startTime = Time.time;
             }
         }
-
-        public void Rewind(string name) { if (states.TryGetValue(name, out AnimationState s)) s.startTime = Time.time; }
-
-
     }
 
     public struct AnimatorStateInfo
@@ -118,7 +110,6 @@ namespace UnityEngine
         internal float m_NormalizedTime;
 
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return 1f; } }
         public bool IsName(string name) { return m_Name == name; }
     }
 
@@ -132,7 +123,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -149,7 +139,6 @@ namespace UnityEngine
             }
             return new AnimatorStateInfo { m_Name = state, m_NormalizedTime = (Time.time - stateStart) * speed };
         }
-
     }
 
     public enum ParticleSystemStopBehavior
@@ -162,10 +151,6 @@ namespace UnityEngine
     {
         float startTime = float.NegativeInfinity;
         bool playing;
-
-        public float duration { get; set; } = 1f;
-        public bool loop { get; set; }
-        public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
         public EmissionModule emission { get; } = new EmissionModule(true);
 
         public void Play() { Play(true); }
@@ -183,9 +168,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
-        public void Stop(bool withChildren) { Stop(withChildren, ParticleSystemStopBehavior.StopEmitting); }
-
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             playing = false;
@@ -197,8 +179,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void Clear() { }
 
         public struct EmissionModule
         {
@@ -224,7 +204,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public float maxDistance { get; set; } = 500f;
-        public float time { get { return playing ? Time.time - startTime : 0f; } }
 
         public bool isPlaying { get { return playing && clip != null && isActiveAndEnabled && (loop || Time.time - startTime < clip.length); } }
 
@@ -235,6 +214,5 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         }
 
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying { get { return true; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -68,23 +68,15 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) { return new Shader { name = name }; }
         public static void SetGlobalColor(string name, Color value) { }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; properties = new Dictionary<string, object>(source.properties); }
         internal Material() { }
-
-        public Shader shader { get; set; }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string name) { return properties.TryGetValue(name, out object v) ? (Color)v : Color.white; }
         public void SetColor(string name, Color value) { properties[name] = value; }
-        public float GetFloat(string name) { return properties.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetFloat(string name, float value) { properties[name] = value; }
     }
 
@@ -104,8 +96,6 @@ namespace UnityEngine
         static readonly Dictionary<string, byte[]> texts = new Dictionary<string, byte[]>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
-        internal static void AddText(string path, string text) { texts[path] = Encoding.UTF8.GetBytes(text); }
-
         internal static void Reset()
         {
             texts.Clear();
@@ -113,8 +103,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         // The same path and type give the same asset, as in Unity; a text asset exists only when the host fed it.
         public static Object Load(string path, Type systemTypeInstance)
@@ -142,8 +130,6 @@ namespace UnityEngine
         // Text assets: those the host fed under that folder. Other types: one blank asset of each concrete class of that
         // type (for a component type, a prefab carrying it), as if the project held one of each; the same ones each time.
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -220,22 +206,5 @@ namespace UnityEngine
             }
             return types.OrderBy(t => t.FullName);
         }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_Asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
-
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-
-        public Object asset { get { return m_Asset; } }
     }
 }

@@ -191,14 +191,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine c in running.Where(c => c.owner == owner && c.routine.GetType().Name.Contains("<" + methodName + ">")).ToArray())
-            {
-                Finish(c);
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in running.Where(c => c.owner == owner).ToArray())
@@ -215,11 +207,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
         }
 
         internal static void RunInvokes()

@@ -22,27 +22,15 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { if (showLogs) Write("", message, null); }
-        public static void Log(object message, Object context) { if (showLogs) Write("", message, context); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message, null); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message, null); }
-        public static void LogError(object message, Object context) { Write("Error: ", message, context); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Exception: ", exception, null); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception, context); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     public class UnityException : Exception
     {
         public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

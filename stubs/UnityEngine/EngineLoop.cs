@@ -84,8 +84,6 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
-        public static void AddTextAsset(string path, string text) { Resources.AddText(path, text); }
-
         public static GameObject BuildPrefab(Func<GameObject> build)
         {
             Lifecycle.creatingAssets++;

@@ -36,7 +36,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
         public int layer { get; set; }
-        public SceneManagement.Scene scene { get { return transform.root.gameObject.m_Scene; } }
 
         public string tag
         {
@@ -93,12 +92,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -139,19 +132,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy || t.gameObject.m_IsAsset)
-                {
-                    list.AddRange(t.gameObject.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
         // The object and its descendants, depth first; inactive branches are skipped unless asked for
         // (prefab assets count as active, so their components can be found before they are instantiated).
         internal static IEnumerable<GameObject> Walk(GameObject root, bool includeInactive)
@@ -170,10 +150,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Lifecycle.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -181,9 +157,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -227,7 +200,6 @@ namespace UnityEngine
         {
             return Lifecycle.AllGameObjects().Where(g => g.activeInHierarchy && g.CompareTag(tag)).ToArray();
         }
-
     }
 
     public enum SendMessageOptions

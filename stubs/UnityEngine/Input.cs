@@ -70,7 +70,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && down; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressedThisFrame; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && releasedThisFrame; }
-        public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key) && !keysBefore.Contains(key); }
     }
 

@@ -70,8 +70,6 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj); }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyNow(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -84,8 +82,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 
         // Active scene objects only (as Unity): components of active game objects, or active game objects.
         public static Object[] FindObjectsOfType(Type type)
@@ -125,12 +121,5 @@ namespace UnityEngine
         {
             return (T)Cloner.Instantiate(original, null, false, position, rotation);
         }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
     }
 }

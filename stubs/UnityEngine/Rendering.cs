@@ -22,29 +22,12 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
-                {
-                    Camera c = go.GetComponent<Camera>();
-                    if (c != null && c.enabled)
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
-        }
-
         public Color backgroundColor { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public int cullingMask { get; set; } = -1;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public void SetReplacementShader(Shader shader, string replacementTag) { }
@@ -74,21 +57,17 @@ namespace UnityEngine
             Vector3 dir = transform.rotation * new Vector3(nx * t * aspect, ny * t, 1f);
             return new Ray(transform.position, dir);
         }
-
     }
 
     public sealed class Light : Behaviour
     {
         public LightShadows shadows { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Projector : Behaviour
     {
         public int ignoreLayers { get; set; }
         public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 10f;
-        public Material material { get; set; }
     }
 
     public abstract class Renderer : Component
@@ -97,7 +76,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public Material material { get { return m_Material ?? (m_Material = new Material { name = name }); } set { m_Material = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer
@@ -107,12 +85,10 @@ namespace UnityEngine
     public sealed class SpriteRenderer : Renderer
     {
         public Color color { get; set; } = Color.white;
-        public Sprite sprite { get; set; }
     }
 
     public sealed class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
         public void Clear() { }
     }
 

@@ -26,18 +26,7 @@ namespace UnityEngine
             set { m_Velocity = value; WakeUp(); }
         }
 
-        public Vector3 angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; WakeUp(); }
-        }
-
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
         // Applied at the next physics step, as in Unity.
         public void AddForce(Vector3 force, ForceMode mode)
@@ -45,8 +34,6 @@ namespace UnityEngine
             pendingVelocityChange += Change(force, mode);
             WakeUp();
         }
-
-        public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 
         public void AddTorque(Vector3 torque, ForceMode mode)
         {

@@ -18,12 +18,7 @@ namespace UnityEngine.SceneManagement
         public string name { get { return data?.name; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
         public int handle { get { return data?.handle ?? 0; } }
-        public int rootCount { get { return data?.roots.Count ?? 0; } }
-        public bool IsValid() { return data != null; }
         public GameObject[] GetRootGameObjects() { return data?.roots.Where(g => !g.m_Destroyed).ToArray() ?? new GameObject[0]; }
-
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object other) { return other is Scene s && s.data == data; }
         public override int GetHashCode() { return handle; }
     }
@@ -89,25 +84,9 @@ namespace UnityEngine.SceneManagement
         }
 
         public static int sceneCount { get { return scenes.Count; } }
-        public static Scene GetActiveScene() { return new Scene { data = active }; }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded || scene.data == dontDestroy)
-            {
-                return false;
-            }
-            active = scene.data;
-            return true;
-        }
 
         public static Scene GetSceneAt(int index) { return new Scene { data = scenes[index] }; }
         public static Scene GetSceneByName(string name) { return new Scene { data = scenes.FirstOrDefault(s => s.name == name) }; }
-
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        // As in Unity, the load happens at the start of the next frame.
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 
@@ -121,8 +100,6 @@ namespace UnityEngine.SceneManagement
             pending.Add(new KeyValuePair<AsyncOperation, Action>(op, () => Load(sceneName, mode)));
             return op;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

@@ -14,14 +14,12 @@ namespace UnityEngine
 
         public static float time { get { return (float)m_Time; } }
         public static float unscaledTime { get { return (float)m_UnscaledTime; } }
-        public static float fixedTime { get { return (float)m_FixedTime; } }
         // Real time goes on while the application is paused (no frames).
         public static float realtimeSinceStartup { get { return (float)(m_UnscaledTime + m_PausedTime); } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : m_DeltaTime; } }
-        public static float unscaledDeltaTime { get { return m_UnscaledDeltaTime; } }
 
         internal static void BeginFrame(float dt)
         {

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, (byte[])null, null) { }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -66,14 +64,11 @@ namespace UnityEngine
 
         public string url { get; }
         public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
         public string error { get { return isDone ? task.Result.error : null; } }
         public byte[] bytes { get { return isDone ? task.Result.body : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public Dictionary<string, string> responseHeaders { get { return isDone ? task.Result.headers : new Dictionary<string, string>(); } }
         public Texture2D texture { get { return isDone && error == null ? Texture2D.FromBytes(bytes) : null; } }
-        public AssetBundle assetBundle { get { return isDone && error == null ? new AssetBundle { name = url } : null; } }
 
         public void Dispose() { }
     }

@@ -11,11 +11,6 @@ public class GDPRManager : MonoBehaviour
 
     protected static GDPRManager instance;
 
-    public static GDPRManager Instance
-    {
-        get { return instance; }
-    }
-
     public string endpointUrl;
     public string endpointUrl_Development;
     public string endpointUrl_Production;

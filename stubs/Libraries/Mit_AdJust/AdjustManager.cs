@@ -27,11 +27,6 @@ namespace Mit_AdJust
 
         protected static AdjustManager instance;
 
-        public static AdjustManager Instance
-        {
-            get { return instance; }
-        }
-
         protected Implementation implementation = new Implementation();
 
         protected void Awake()

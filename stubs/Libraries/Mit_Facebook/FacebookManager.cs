@@ -42,11 +42,6 @@ namespace Mit_Facebook
 
         protected static FacebookManager instance;
 
-        public static FacebookManager Instance
-        {
-            get { return instance; }
-        }
-
         private string feedPageLink;
         private string feedLinkName;
         private string feedPictureLink;

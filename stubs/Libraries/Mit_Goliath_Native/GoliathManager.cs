@@ -14,11 +14,6 @@ namespace Mit_Goliath_Native
 
         protected static GoliathManager instance;
 
-        public static GoliathManager Instance
-        {
-            get { return instance; }
-        }
-
         private bool started;
         private string userId = string.Empty;
         private string sessionId = string.Empty;

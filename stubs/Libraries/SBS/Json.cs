@@ -27,11 +27,6 @@ namespace SBS.JSON
             }
         }
 
-        public static string Serialize(object value)
-        {
-            return JsonSerializer.Serialize(value);
-        }
-
         private static object ToObject(JsonElement element)
         {
             switch (element.ValueKind)

@@ -10,8 +10,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -27,8 +25,6 @@ namespace UnityEngine
         }
 
         public AnimationCurve() : this(new Keyframe[0]) { }
-
-        public int length { get { return keys.Length; } }
 
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
@@ -68,11 +64,5 @@ namespace UnityEngine
             }
             return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * m1;
         }
-    }
-
-    // Unity's colour gradient (a plain class, not a component).
-    [Serializable]
-    public class Gradient
-    {
     }
 }

@@ -21,9 +21,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public enum EventTriggerType
@@ -78,17 +75,6 @@ namespace UnityEngine.EventSystems
     public class EventTrigger : MonoBehaviour
     {
         public List<Entry> triggers { get; set; } = new List<Entry>();
-
-        public void Raise(EventTriggerType id, BaseEventData eventData)
-        {
-            foreach (Entry e in triggers.ToArray())
-            {
-                if (e.eventID == id)
-                {
-                    e.callback.Invoke(eventData);
-                }
-            }
-        }
 
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>

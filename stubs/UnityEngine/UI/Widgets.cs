@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public virtual void SetNativeSize() { }
     }
 
@@ -31,7 +30,6 @@ namespace UnityEngine.UI
                 rectTransform.sizeDelta = sprite.rect.size;
             }
         }
-
     }
 
     public class Text : MaskableGraphic
@@ -43,7 +41,6 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { m_Text = value ?? ""; }
         }
-
     }
 
     public class Selectable : UIBehaviour
@@ -106,7 +103,6 @@ namespace UnityEngine.UI
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
         public bool wholeNumbers { get; set; }
-        public float normalizedValue { get { return Mathf.InverseLerp(minValue, maxValue, value); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
 
         public float value
         {
@@ -131,28 +127,6 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        float m_Value;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (m_Value != v)
-                {
-                    m_Value = v;
-                    onValueChanged.Invoke(v);
-                }
-            }
-        }
-
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float>
-        {
-        }
     }
 
     public class InputField : Selectable
@@ -164,7 +138,6 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public int characterLimit { get; set; }
         public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
         public bool isFocused { get { return m_Focused; } }
 
         public string text
@@ -184,21 +157,11 @@ namespace UnityEngine.UI
         }
 
         public void ActivateInputField() { m_Focused = true; }
-        public void DeactivateInputField() { m_Focused = false; }
 
         public override void OnSelect(BaseEventData eventData)
         {
             base.OnSelect(eventData);
             ActivateInputField();
-        }
-
-        // The host's typing: the text changes, then editing ends.
-        public void Type(string value)
-        {
-            m_Focused = true;
-            text = value;
-            m_Focused = false;
-            onEndEdit.Invoke(m_Text);
         }
 
         [Serializable]
@@ -214,18 +177,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
-        public Vector2 velocity { get; set; }
-        public Vector2 normalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
     }
 
     public class RectMask2D : UIBehaviour

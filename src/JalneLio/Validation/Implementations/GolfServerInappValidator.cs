@@ -4,16 +4,11 @@ using UnityEngine;
 namespace JalneLio.Validation.Implementations
 {
     /// <summary>
-    /// Sits on the GolfInApps object: sends a store purchase to the game server for validation and
-    /// reports the server's verdict to the billing SDK (which tells Adjust).
+    /// Sits on the GolfInApps object: reports the game server's verdict on a store purchase to the
+    /// billing SDK (which tells Adjust).
     /// </summary>
     public class GolfServerInappValidator : MonoBehaviour
     {
-        public void Validate(string productId, string transactionId, string receipt)
-        {
-            OnValidateTransaction.Request(new golf.validate_transaction { product_id = productId, transaction_id = transactionId, receipt = receipt });
-        }
-
         public void OnGolfServerInappValidationResult(golf.validate_transaction_result result)
         {
             InAppManager.ValidationState state;
