@@ -39,6 +39,7 @@ public class GameStatePlaying : GameState
 			GameManager.Instance.SetPlayerEnabled(true);
 			GameManager.Instance.MovePlayersToStartPositionInCurrentHole();
 			GameManager.Instance.SuddenDeathTimerEnded = false;
+			Manager<InputsManager>.Instance.SetInputEnabled(true);
 			GolfAnalytics.Instance.OnNextHoleAssigned();
 		}
 	}

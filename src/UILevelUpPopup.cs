@@ -65,6 +65,11 @@ public class UILevelUpPopup : UIPopup
         Signal_OnCollectRelease();
     }
 
+    public override void OnBackButton()
+    {
+        Signal_OnCloseRelease();
+    }
+
     public void Signal_OnCollectRelease()
     {
         // The hidden, disabled button stops a second collect from the close button.

@@ -298,12 +298,12 @@ public class UIRoomPage : UIPage, IChatPage
     {
         // The flag makes SendScrollerIndexChanged ignore index changes raised while the scroller
         // is rebuilt.
+        GameManager.Instance.SelectedGameplayType = gameMode;
         isInitializingScroller = true;
         TiersScroller.InitScroller(ConfigurationManager.Instance.TiersConfigs.TiersConfigByID, (int)gameMode, forcedIdx, true);
         isInitializingScroller = false;
 
         SelectButton(gameMode);
-        GameManager.Instance.SelectedGameplayType = gameMode;
     }
 
     void UpdateScrollerInteractable()

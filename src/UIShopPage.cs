@@ -8,6 +8,7 @@ public class UIShopPage : UIPage
         base.InvokeShowStart();
         UIManager.Instance.Show<UIShopPopup>().ToggleAddedFooter(false);
         UIManager.Instance.Get<UIFooter>().SelectButton(FooterButtonIds.SHOP);
+        UIManager.Instance.Get<UIHeader>().SetupLayout(UIHeader.Layout.AllButtons);
     }
 
     protected override void InvokeHideStart()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using golf;
@@ -226,6 +227,29 @@ public class MatchHostTests : IDisposable
         Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIRewardPage>(), 45f));
         Assert.Equal(1, GameManager.Instance.LastMatchResults.PlayerRank);
         Assert.Equal(600UL, server.FindAccount("1001").SoftCurrency);
+    }
+
+    [Fact]
+    public void AfterAHoleEndedBySuddenDeathTheNextHoleTakesTheShot()
+    {
+        // The shipped three holes, so the match goes on after the first.
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "config", "2", "GameConfiguration.json"), Path.Combine(data, "server-config", "2", "GameConfiguration.json"), true);
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+        GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
+        GolfHost.Commands.Run("tap UITierItem/tier_1 Signal_OnBtTierRelease");
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
+
+        // The sudden death a HOLE_COMPLETED starts, at its last second; then the server's NEXT_HOLE for its end.
+        typeof(GameManager).GetMethod("StartSuddenDeathTimer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(GameManager.Instance, null);
+        typeof(UIIngame).GetField("suddenDeathTimer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(UIManager.Instance.Get<UIIngame>(), 1.05f);
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance.SuddenDeathTimerEnded, 2f));
+        List<GolfServer.ClientConnection> clients = (List<GolfServer.ClientConnection>)typeof(GolfServer.GameServer).GetField("clients", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+        typeof(GolfServer.GameServer).GetMethod("EndStandardHole", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(server, new object[] { clients.First(c => c.Match != null).Match });
+        Assert.True(Frames.PlayUntil(() => !GameManager.Instance.SuddenDeathTimerEnded && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.Equal(1, GameManager.Instance.ThePlayer.ShotsCount);
     }
 
     [Fact]

@@ -46,7 +46,7 @@ namespace GolfServer
             new item_won { items_id = HardCurrencyId, quantity = 3 }
         };
 
-        readonly Random economyRandom = new Random(7);
+        readonly Random economyRandom = new Random();
 
         partial void RegisterEconomyHandlers()
         {
