@@ -58,12 +58,12 @@ namespace GolfHost
             return sb.Length == 0 ? "(nothing on screen)" : sb.ToString().TrimEnd();
         }
 
-        // The game component a text belongs to inside the UI object (a list row), as `tap <Class>/<object>` names it.
+        // The game component a text belongs to inside the UI object (a list row, not a button of it), as `tap <Class>/<object>` names it.
         static string Holder(Component widget, UIObject ui)
         {
             for (Transform t = widget.transform; t != null && t != ui.transform; t = t.parent)
             {
-                MonoBehaviour owner = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == typeof(UIObject).Assembly);
+                MonoBehaviour owner = t.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Assembly == typeof(UIObject).Assembly && !(c is Selectable));
                 if (owner != null)
                 {
                     return "(" + owner.GetType().Name + "/" + t.name + Rank(t) + ") ";

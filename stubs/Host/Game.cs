@@ -171,6 +171,11 @@ namespace GolfHost
             { "UIClubItem.TfEquippedLabel", "EquippedObj" }, { "UIClubItem.TfLockedLabel", "LockedObj" }, { "UIClubItem.TfUnlockLabel", "LockedObj" }, { "UIClubItem.TfNewLabel", "IsNewGO" },
             { "UICustomizationItem.tfEquipped", "EquippedObj" }, { "UICustomizationItem.lockedTf", "LockedObj" }, { "UICustomizationItem.findMoreInChestTf", "LockedObj" },
             { "UICustomizationItem.tfNew", "IsNewGO" }, { "UICustomizationItem.TfDuplicate", "DuplicateObj" },
+            { "UIHeader.PageDescriptionText", "PageDescriptionElement" }, { "UIFooter.tfUpgradeCount", "upgradeCountGO" }, { "UIClubItem.TfUpgradeButtonCost", "UpgradeButton" }, { "UIClubItem.TfUpgradeButtonLabel", "UpgradeButton" },
+            { "UIBoxItem.tfTapToUnlock", "TapToUnlockBalloon" }, { "UIBoxItem.tfPayToOpenButtonCostValue", "payToOpenFeedback" }, { "UIBoxItem.tfOpenNowText", "payToOpenFeedback" }, { "UIBoxItem.tfTimer", "payToOpenFeedback" },
+            { "UIRewardPage.BtPlayAgainText", "BtPlayAgain" }, { "UIFriendItem.tfChallenge", "btChallenge" }, { "UIFriendItem.tfChallengeNotChallengeable", "btChallengeNotChallengeable" }, { "UIFriendItem.tfInvite", "btInvite" },
+            { "UISocialPage.tfTitle", "loginGo" }, { "UISocialPage.tfSubTitle", "loginGo" }, { "UISocialPage.tfDescr1", "loginGo" }, { "UISocialPage.tfDescr1b", "loginGo" },
+            { "UISocialPage.tfDescr2", "loginGo" }, { "UISocialPage.tfDescr3", "loginGo" }, { "UISocialPage.tfLoginFacebookBtnLabel", "loginGo" }, { "UISocialPage.tfLoginFacebookDescrBtnLabel", "loginGo" },
         };
 
         // The friends list's Scroller/ScrollerContent and row prefab, the tier scroller's ScrollRect, the nested parts.
@@ -258,13 +263,14 @@ namespace GolfHost
         // its mask, the upgrade arrow.
         static UnityEngine.Object ClubItemParts(UnityEngine.Object owner, FieldInfo field)
         {
-            // The page's tab sections (filled before this field), one per tab in the enum order.
+            // The page's tab sections (filled before this field), one per tab in the enum order, each scroller inside its container.
             if (owner is UICustomizationTabsPage && field.Name == "TabsSelectorTransform")
             {
                 List<CustomizationSectionsData> sections = (List<CustomizationSectionsData>)typeof(UICustomizationTabsPage).GetField("sectionsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
                 for (int i = 0; i < sections.Count; i++)
                 {
                     sections[i].tabType = (CustomizationTabs)i;
+                    sections[i].royaleScrollerRef.transform.SetParent(sections[i].container.transform, false);
                 }
                 return null;
             }
