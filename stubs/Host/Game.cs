@@ -263,7 +263,7 @@ namespace GolfHost
         // its mask, the upgrade arrow.
         static UnityEngine.Object ClubItemParts(UnityEngine.Object owner, FieldInfo field)
         {
-            // The page's tab sections (filled before this field), one per tab in the enum order, each scroller inside its container.
+            // The page's tab sections (filled before this field), one per tab in the enum order, each scroller inside its container, the count in its badge.
             if (owner is UICustomizationTabsPage && field.Name == "TabsSelectorTransform")
             {
                 List<CustomizationSectionsData> sections = (List<CustomizationSectionsData>)typeof(UICustomizationTabsPage).GetField("sectionsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
@@ -271,8 +271,18 @@ namespace GolfHost
                 {
                     sections[i].tabType = (CustomizationTabs)i;
                     sections[i].royaleScrollerRef.transform.SetParent(sections[i].container.transform, false);
+                    sections[i].tfCount.transform.SetParent(sections[i].counterGO.transform, false);
                 }
                 return null;
+            }
+            // The bag's rows (filled before this field) inside the bag of their tab.
+            if (owner is UICustomizationTabsPage && field.Name == "EquippedItemsGo")
+            {
+                foreach (Transform row in ((Component)owner).transform.Cast<Transform>().Where(t => t.name.StartsWith("EquippedClubs[") || t.name.StartsWith("EquippedItems[")).ToList())
+                {
+                    row.SetParent(NestedPart(owner, row.name.StartsWith("EquippedClubs[") ? "EquippedClubsGO" : field.Name), false);
+                }
+                return NestedPart(owner, field.Name).gameObject;
             }
             UIClubItem item = owner as UIClubItem;
             if (item == null)
