@@ -296,9 +296,9 @@ public class UIRoomPage : UIPage, IChatPage
 
     void UpdateGameMode(GameManager.GameplayTypes gameMode, int forcedIdx = -1)
     {
+        GameManager.Instance.SelectedGameplayType = gameMode;
         // The flag makes SendScrollerIndexChanged ignore index changes raised while the scroller
         // is rebuilt.
-        GameManager.Instance.SelectedGameplayType = gameMode;
         isInitializingScroller = true;
         TiersScroller.InitScroller(ConfigurationManager.Instance.TiersConfigs.TiersConfigByID, (int)gameMode, forcedIdx, true);
         isInitializingScroller = false;
