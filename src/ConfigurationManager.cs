@@ -411,6 +411,8 @@ public class ConfigurationManager : MonoBehaviour
         }
 
         valueMapDownloaded = true;
+        if (valueMapError)
+            ProcessConfigFile(true);
     }
 
     IEnumerator LoadGameConfigurationFile(int latestConfigVersion)
@@ -433,6 +435,8 @@ public class ConfigurationManager : MonoBehaviour
         }
 
         gameConfigDownloaded = true;
+        if (gameConfigError)
+            ProcessConfigFile(true);
     }
 
     /// <summary>
@@ -465,6 +469,8 @@ public class ConfigurationManager : MonoBehaviour
         {
             kPromo.Value.Downloaded = true;
         }
+        if (ThereArePromoErrors())
+            ProcessConfigFile(true);
     }
 
     IEnumerator LoadTreatABTestConfigFile(int latestConfigVersion)
@@ -486,6 +492,8 @@ public class ConfigurationManager : MonoBehaviour
         }
 
         treatABTestConfigDownloaded = true;
+        if (treatABTestConfigError)
+            ProcessConfigFile(true);
     }
 
     IEnumerator LoadLocalizationFile(int latestConfigVersion)
@@ -508,6 +516,8 @@ public class ConfigurationManager : MonoBehaviour
         }
 
         localizationDownloaded = true;
+        if (localizationError)
+            ProcessConfigFile(true);
     }
 
     /// <summary>
@@ -667,11 +677,10 @@ public class ConfigurationManager : MonoBehaviour
         else
         {
             Debug.LogWarning("errorInDownload - " + valueMapError + " " + gameConfigError + " " + localizationError);
-            // The nested call parses the defaults and fires the event, and only then is
-            // latestConfigVersion set to 2. The stored version therefore comes from the failed
-            // target, not from 2.
-            ProceedWithoutDownloading(true);
+            // latestConfigVersion is set to 2 before the nested call parses the defaults and
+            // stores the version, so a later start sees the failed target as still to download.
             latestConfigVersion = DEFAULT_LATEST; //FORCE CONFIGURATION BACK TO DEFAULT in case of no internet 
+            ProceedWithoutDownloading(true);
             return;
         }
 

@@ -96,6 +96,22 @@ public class ConfigurationTests : IDisposable
         Assert.Equal(77, manager.TiersConfigs.TiersConfigByID[2].Fee);
     }
 
+    // A file the server lacks is answered last: the set falls back to the bundled files and the
+    // bundled version is stored, so the next start downloads the newer version again.
+    [Theory]
+    [InlineData("ValueMap.json")]
+    [InlineData("promo.xml")]
+    public void FailedDownloadOfANewerVersionFallsBackAndStoresTheBundledVersion(string missingFile)
+    {
+        ServeVersion("3", text => text.Replace("\"fee\": 50,", "\"fee\": 77,"));
+        File.WriteAllText(Path.Combine(serverFolder, "3", "promo.xml"), "<promo/>");
+        File.Delete(Path.Combine(serverFolder, "3", missingFile));
+        ConfigurationManager manager = StartConfigurationManager(true, "promo");
+
+        Assert.Equal(50, manager.TiersConfigs.TiersConfigByID[2].Fee);
+        Assert.Equal(2, manager.GetUsedConfigurationVersion());
+    }
+
     [Fact]
     public void UnreachableServerOnFreshInstallUsesTheBundledFiles()
     {
@@ -156,7 +172,7 @@ public class ConfigurationTests : IDisposable
 
     // --- helpers ---
 
-    ConfigurationManager StartConfigurationManager(bool serverUp)
+    ConfigurationManager StartConfigurationManager(bool serverUp, string promo = null)
     {
         // Without a server the address is a free loopback port, so the request is refused.
         string url = serverUp ? serverUrl : "http://127.0.0.1:" + FreePort();
@@ -168,7 +184,7 @@ public class ConfigurationTests : IDisposable
         GolfNetworkManager.Instance = netGo.AddComponent<GolfNetworkManager>();
         typeof(GolfNetworkManager).GetProperty("CurrentServerData").SetValue(GolfNetworkManager.Instance, new ServerData());
 
-        ConfigurationManager manager = CreateManager();
+        ConfigurationManager manager = CreateManager(promo);
         bool processed = false;
         manager.ConfigurationFileProcessed += () => processed = true;
 
@@ -184,8 +200,8 @@ public class ConfigurationTests : IDisposable
     }
 
     // A ConfigurationManager as the preload scene holds it: the bundled files as its text assets and
-    // no promo systems.
-    static ConfigurationManager CreateManager()
+    // no promo systems, or the one named.
+    static ConfigurationManager CreateManager(string promo = null)
     {
         GameObject go = new GameObject("config");
         go.SetActive(false);
@@ -196,7 +212,8 @@ public class ConfigurationTests : IDisposable
         manager.TestLocalizationFile = new TextAsset(File.ReadAllText(Path.Combine(bundled, "translations.xml")));
         manager.TestTreatABTestConfigFile = new TextAsset(File.ReadAllText(Path.Combine(bundled, "TreatABTestConfiguration.xml")));
         typeof(ConfigurationManager).GetField("PromoSystems", BindingFlags.NonPublic | BindingFlags.Instance)
-            .SetValue(manager, new ConfigurationManager.PromoSystemData[0]);
+            .SetValue(manager, promo == null ? new ConfigurationManager.PromoSystemData[0]
+                : new[] { new ConfigurationManager.PromoSystemData { PromoSystemID = promo, PromoTextAsset = new TextAsset("<promo/>") { name = promo } } });
         go.SetActive(true);
         return manager;
     }
@@ -229,12 +246,20 @@ public class ConfigurationTests : IDisposable
                 string path = Path.Combine(serverFolder, context.Request.Url.AbsolutePath.TrimStart('/'));
                 if (!path.EndsWith("latest.txt"))
                     Interlocked.Increment(ref fileRequests);
-                byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
-                context.Response.StatusCode = File.Exists(path) ? 200 : 404;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                _ = Answer(context, path);
             }
         });
+    }
+
+    // A missing file is answered 404 after a while, so its download ends after the others.
+    static async System.Threading.Tasks.Task Answer(HttpListenerContext context, string path)
+    {
+        if (!File.Exists(path))
+            await System.Threading.Tasks.Task.Delay(300);
+        byte[] body = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+        context.Response.StatusCode = File.Exists(path) ? 200 : 404;
+        context.Response.OutputStream.Write(body, 0, body.Length);
+        context.Response.Close();
     }
 
     static int FreePort()
