@@ -193,6 +193,8 @@ public class GameManager : MonoBehaviour
         // Messages from an earlier match are dropped before subscribing. While playing, chat is
         // only buffered, and the reward page gets it afterwards.
         chatReceivedPlaying.Clear();
+        // A match quit before its end leaves the handler subscribed; it is removed so it is added once.
+        Manager<ChatManager>.Instance.OnGameChatMessageReceived -= OnChatMessageReceivedPlaying;
         Manager<ChatManager>.Instance.OnGameChatMessageReceived += OnChatMessageReceivedPlaying;
     }
 

@@ -253,6 +253,31 @@ public class MatchHostTests : IDisposable
     }
 
     [Fact]
+    public void AMatchQuitThenStartedAgainBuffersEachChatMessageOnce()
+    {
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+        for (int match = 0; match < 2; match++)
+        {
+            GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
+            GolfHost.Commands.Run("tap UITierItem/tier_1 Signal_OnBtTierRelease");
+            Assert.True(Frames.PlayUntil(() => GameManager.Instance.ThePlayer.CanShoot(), 20f));
+            if (match == 0)
+            {
+                GolfHost.Commands.Run("tap UIIngame Signal_OnBtExitRelease");
+                GolfHost.Commands.Run("tap UIPausePopup Signal_OnBtQuitRelease");
+                GolfHost.Commands.Run("tap UIQuitPopupInGame Signal_OnBtConfirmRelease");
+                Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+            }
+        }
+
+        ChatManager.Instance.OnChatReceived(new chat_message_notification { user_id_from = "7", message_type = (int)ChatManager.ChatIDs.chat_classic_1, message_category = (int)ChatManager.ChatCategories.chat_classic });
+        List<ChatManager.ChatMessageInfo> buffered = (List<ChatManager.ChatMessageInfo>)typeof(GameManager).GetField("chatReceivedPlaying", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.Instance);
+        Assert.Equal("7", Assert.Single(buffered).userId);
+    }
+
+    [Fact]
     public void AQueueShortOfTheFeeIsRefusedAndAPaidOneTakesItFromTheWallet()
     {
         Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
