@@ -11,16 +11,21 @@ public class FacebookInviteLogin : Manager<FacebookInviteLogin>
     get { return Get(); }
   }
 
-  private int[] facebookInviteLoginLevelsConfig;
+  private int[] facebookInviteLoginLevelsConfig = new int[ 0 ];
 
   private void Start()
   {
     ConfigurationManager.Instance.ConfigurationFileProcessed += OnConfigDataParsed;
+    // A configuration parsed before this component started is read now.
+    if( ConfigurationManager.Instance.DataReady )
+    {
+      OnConfigDataParsed();
+    }
   }
 
   /// <summary>
   /// The empty array set first keeps OnMatchWon from failing after a parse of "none" or an empty
-  /// value; until config arrives the field is null.
+  /// value; until config arrives the field is that empty array too.
   /// </summary>
   private void OnConfigDataParsed()
   {
@@ -31,9 +36,9 @@ public class FacebookInviteLogin : Manager<FacebookInviteLogin>
       return;
     }
 
-    // Expects a comma-separated integer list such as "3,7,12". int.Parse throws on a blank or
-    // non-numeric entry, leaving a partially filled array.
-    string[] inviteLoginLevels = facebookInviteLevelsString.Split( ',' );
+    // Expects a comma-separated integer list such as "3,7,12"; empty entries are skipped. int.Parse
+    // throws on a non-numeric entry, leaving a partially filled array.
+    string[] inviteLoginLevels = facebookInviteLevelsString.Split( new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries );
     int length = inviteLoginLevels.Length;
     facebookInviteLoginLevelsConfig = new int[ inviteLoginLevels.Length ];
     for( int i = 0; i < length; i++ )

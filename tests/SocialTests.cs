@@ -263,6 +263,28 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
+    public void AGuestWinningAConfiguredLevelBeforeTheLoginPromptStartedIsPromptedOnceItReadsTheConfiguration()
+    {
+        UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
+        new GameObject("LoginManager").AddComponent<LoginManager>();
+        GameObject config = new GameObject("config");
+        config.SetActive(false);
+        ConfigurationManager.Instance = config.AddComponent<ConfigurationManager>();
+        ConfigurationParser.Initialize(new Dictionary<string, object> { { "general", new List<object> { new Dictionary<string, object> { { "key", "facebookInviteLoginLevels" }, { "value", "3,5" } } } } });
+        ConfigurationManager.Instance.GeneralConfigs = new GeneralConfigHandler();
+        ConfigurationManager.Instance.DataReady = true;
+        LoginManager.Instance.PlayerLoginData.realm = create_session.realm_enum.cc_anonymous;
+        FieldInfo pending = typeof(UIPopupPriorityManager).GetField("facebookInviteLoginPending", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        // The reward page's win makes the component, which has not started yet.
+        FacebookInviteLogin.Instance.OnMatchWon(5);
+        Assert.False((bool)pending.GetValue(ui.UIPopupPriorityManager));
+        EngineLoop.Step();
+        FacebookInviteLogin.Instance.OnMatchWon(5);
+        Assert.True((bool)pending.GetValue(ui.UIPopupPriorityManager));
+    }
+
+    [Fact]
     public void DeniedAdConsentRefusesTheNextRewardedVideo()
     {
         UIManager ui = new GameObject("UIManager").AddComponent<UIManager>();
