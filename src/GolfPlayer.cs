@@ -485,14 +485,14 @@ public class GolfPlayer : MonoBehaviour
         }
 
         // Only the owning side reports the stop, and only while the ball was still physically
-        // active. The position is sent as "x_y_z" with two decimals.
+        // active. The position is sent as "x_y_z" with two decimals, in the invariant culture.
         if (IsPlayerOrBot() && ballRigidbody.useGravity && !isMagnetized)
         {
             string positions = string.Empty;
 
-            positions += ballRigidbody.transform.position.x.ToString("F2") + "_";
-            positions += ballRigidbody.transform.position.y.ToString("F2") + "_";
-            positions += ballRigidbody.transform.position.z.ToString("F2");
+            positions += ballRigidbody.transform.position.x.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "_";
+            positions += ballRigidbody.transform.position.y.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "_";
+            positions += ballRigidbody.transform.position.z.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
 
             OnStopMoving.Send(ID+string.Empty, positions);
         }

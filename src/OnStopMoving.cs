@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Linq;
 using golf;
@@ -33,10 +34,10 @@ public class OnStopMoving : BaseCallbackHandler
         stop_moving data = e.response.stop_moving_data;
 		
 		// The position format is "x_y_z", for example "1.5_0_-3.2". Fewer than three parts throw,
-		// and parsing uses the current culture.
-		float x = float.Parse(data.position.Split(new char[]{'_'})[0]);
-		float y = float.Parse(data.position.Split(new char[]{'_'})[1]);
-		float z = float.Parse(data.position.Split(new char[]{'_'})[2]);
+		// and parsing uses the invariant culture the sender writes with.
+		float x = float.Parse(data.position.Split(new char[]{'_'})[0], CultureInfo.InvariantCulture);
+		float y = float.Parse(data.position.Split(new char[]{'_'})[1], CultureInfo.InvariantCulture);
+		float z = float.Parse(data.position.Split(new char[]{'_'})[2], CultureInfo.InvariantCulture);
 		Vector3 position = new Vector3(x, y, z);
         
 		uint playerID = data.match_id;

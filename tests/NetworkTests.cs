@@ -98,6 +98,35 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void AStopPositionIsReadAlikeUnderACommaDecimalCulture()
+    {
+        TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+        peer.Start();
+        GolfNetworkManager net = Scenes.StartGame(((IPEndPoint)peer.LocalEndpoint).Port);
+        GolfPlayer remote = new GameObject("remote").AddComponent<GolfPlayer>();
+        remote.ID = 2;
+        ((List<GolfPlayer>)typeof(GameManager).GetField("otherPlayers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameManager.Instance)).Add(remote);
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            net.LoginToServer();
+            using (TcpClient link = peer.AcceptTcpClient())
+            {
+                byte[] frame = NetworkManager.Frame(new req { type = req.type_enum.STOP_MOVING, stop_moving_data = new stop_moving { match_id = 2, position = "1.50_0.00_-3.25" } });
+                link.GetStream().Write(frame, 0, frame.Length);
+                Assert.True(Frames.RunUntil(() => remote.BallRigidbody.transform.position != Vector3.zero));
+                Assert.Equal(new Vector3(1.5f, 0f, -3.25f), remote.BallRigidbody.transform.position);
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            peer.Stop();
+        }
+    }
+
+    [Fact]
     public void FramesGluedOrSplitDecodeInOrderAndABadLengthDropsTheLink()
     {
         TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
