@@ -48,6 +48,8 @@ public class GolfNetworkManager:MonoBehaviour
 		const int maxRetryCounter = 4;
 		int retryCounter = 0;
 		bool isTryToLoginWaiting = false;
+		Coroutine tryToConnectCoroutine;
+		bool tryToConnectPaused = false;
 
 		//CURRENT SERVER
 		public ServerData CurrentServerData {
@@ -233,16 +235,20 @@ public class GolfNetworkManager:MonoBehaviour
 				createSessionData.username = loginData.username;
 				createSessionData.password = loginData.password;
 				createSessionData.client_version = CLIENT_VERSION;
-				DateTime foo = DateTime.Now;
-				// DateTime.Now is local time, so this counts seconds from 1970 on the local clock.
-				// The uint cast drops the fraction.
+				DateTime foo = DateTime.UtcNow;
+				// Seconds from 1970 in UTC. The uint cast drops the fraction.
 				double unixTime = (foo.Subtract(new DateTime(1970, 1, 1))).TotalSeconds;
 				createSessionData.client_timestamp = (uint)(unixTime);
 				
 
 				String os = string.Empty;
+#if UNITY_IOS
+				createSessionData.device_platform = (int)enums.DEVICE_PLATFORM.DEVICE_PLATFORM_IOS;
+				os = "iOS";
+#else
 				createSessionData.device_platform = (int)enums.DEVICE_PLATFORM.DEVICE_PLATFORM_ANDROID;
 				os = "Android";
+#endif
 
 				createSessionData.openuid = PluginsUtils.GetUserId();
 
@@ -409,7 +415,10 @@ public class GolfNetworkManager:MonoBehaviour
 								UIManager.Instance.HideAll<UIPage>();
 								UIManager.Instance.Show<UIMain>();
 						}
-									StopCoroutine(TryToConnect());
+									// A waiting reconnect is stopped, and started again on resume.
+									tryToConnectPaused = isTryToLoginWaiting;
+									if (tryToConnectPaused)
+											StopCoroutine(tryToConnectCoroutine);
 									// Retry state is cleared while paused so that any later retry
 									// starts from the first delay.
 									retryCounter = 0;
@@ -431,6 +440,12 @@ public class GolfNetworkManager:MonoBehaviour
 												GameManager.Instance.ResetAll();
 												TryToLoginToServer();
 										}
+								}
+
+								// The reconnect the pause stopped starts again, unless one was started above.
+								if (tryToConnectPaused) {
+										tryToConnectPaused = false;
+										TryToLoginToServer();
 								}
 						}
 
@@ -621,7 +636,7 @@ public class GolfNetworkManager:MonoBehaviour
 					// run against the reset state.
 					DisconnectFromServer();
 					GameManager.Instance.ResetAll();
-					defaultServerCategory = (ServerData.ServerCategory)Enum.Parse(typeof(ServerData.ServerCategory), BuildConfigurationHandling.ServerData.GetCurrentKey());
+					defaultServerCategory = category;
 
 						switch (defaultServerCategory)
 						{
@@ -682,7 +697,7 @@ public class GolfNetworkManager:MonoBehaviour
 								UIManager.Instance.Hide<UINetworkPopup>();
 						}
 						UIConnectingPage.ShowConnectingMessage();
-						StartCoroutine(TryToConnect());
+						tryToConnectCoroutine = StartCoroutine(TryToConnect());
 				}
 
 		}

@@ -86,6 +86,42 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void ChangeHostLogsInToTheServerOfTheCategoryAsked()
+    {
+        server = new GameServer();
+        server.Start(0, 0, 0);
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
+        ServerData local = net.serverDataList.First(d => d.Category == ServerData.ServerCategory.Local);
+        local.ServerPort = server.TcpPort;
+
+        net.ChangeHost(ServerData.ServerCategory.Local);
+        Assert.Same(local, net.CurrentServerData);
+        Assert.True(Frames.RunUntil(() => LoginManager.Instance.GetState() == LoginManager.State.SessionStarted));
+    }
+
+    [Fact]
+    public void AReconnectWaitingWhenTheAppPausesIsStoppedAndStartsOverOnResume()
+    {
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
+        int attempts = 0;
+        net.NetworkManager.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => attempts++);
+        UINetworkPopup popup = UIManager.Instance.Get<UINetworkPopup>();
+        GameObject config = new GameObject("config");
+        config.SetActive(false);
+        ConfigurationManager.Instance = config.AddComponent<ConfigurationManager>();
+        ConfigurationParser.Initialize(new Dictionary<string, object> { { "general", new List<object> { new Dictionary<string, object> { { "key", "maxPingInactivityTime" }, { "value", "300" } } } } });
+        ConfigurationManager.Instance.GeneralConfigs = new GeneralConfigHandler();
+
+        net.TryToLoginToServer(true);
+        Assert.True(Frames.RunUntil(() => attempts == 1));
+        // Paused during the wait before the second attempt: that wait is stopped, and the five
+        // attempts of a fresh start follow the resume.
+        EngineLoop.Pause(1f);
+        Assert.True(Frames.RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+        Assert.Equal(1 + 5, attempts);
+    }
+
+    [Fact]
     public void BannedPlayerGetsTheBanPopupAndNoConnection()
     {
         GolfNetworkManager net = Scenes.StartGame(ClosedPort());
