@@ -48,8 +48,8 @@ public class GolfAdjust : AdjustManager
 		PlayerPrefs.Save ();
 		Dictionary<string, string> parameters = new Dictionary<string, string> ();
 		parameters.Add ("currency_code", currencyCode);
-		// Uses the current culture's format, so 4.99 may be sent as "4,99" on some devices.
-		parameters.Add ("amount", price.ToString ()); 
+		// Uses the invariant culture, so 4.99 is sent as "4.99" on every device.
+		parameters.Add ("amount", price.ToString (System.Globalization.CultureInfo.InvariantCulture)); 
 
 		switch (purchaseOrder) {
 		case 1:

@@ -133,7 +133,7 @@ public class GolfAnalytics : Manager<GolfAnalytics>
     /// </summary>
     void TrySessionBegin()
     {
-        if (!waitForGoliath || !goliathInstanceIsReady)
+        if (waitForGoliath && !goliathInstanceIsReady)
         {
             // Don't start on-session before initializing GolfGoliath
             return;
