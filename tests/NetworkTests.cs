@@ -86,6 +86,42 @@ public class NetworkTests : IDisposable
     }
 
     [Fact]
+    public void ChangeHostLogsInToTheServerOfTheCategoryAsked()
+    {
+        server = new GameServer();
+        server.Start(0, 0, 0);
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
+        ServerData local = net.serverDataList.First(d => d.Category == ServerData.ServerCategory.Local);
+        local.ServerPort = server.TcpPort;
+
+        net.ChangeHost(ServerData.ServerCategory.Local);
+        Assert.Same(local, net.CurrentServerData);
+        Assert.True(Frames.RunUntil(() => LoginManager.Instance.GetState() == LoginManager.State.SessionStarted));
+    }
+
+    [Fact]
+    public void AReconnectWaitingWhenTheAppPausesIsStoppedAndStartsOverOnResume()
+    {
+        GolfNetworkManager net = Scenes.StartGame(ClosedPort());
+        int attempts = 0;
+        net.NetworkManager.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => attempts++);
+        UINetworkPopup popup = UIManager.Instance.Get<UINetworkPopup>();
+        GameObject config = new GameObject("config");
+        config.SetActive(false);
+        ConfigurationManager.Instance = config.AddComponent<ConfigurationManager>();
+        ConfigurationParser.Initialize(new Dictionary<string, object> { { "general", new List<object> { new Dictionary<string, object> { { "key", "maxPingInactivityTime" }, { "value", "300" } } } } });
+        ConfigurationManager.Instance.GeneralConfigs = new GeneralConfigHandler();
+
+        net.TryToLoginToServer(true);
+        Assert.True(Frames.RunUntil(() => attempts == 1));
+        // Paused during the wait before the second attempt: that wait is stopped, and the five
+        // attempts of a fresh start follow the resume.
+        EngineLoop.Pause(1f);
+        Assert.True(Frames.RunUntil(() => popup.gameObject.activeInHierarchy, 20f));
+        Assert.Equal(1 + 5, attempts);
+    }
+
+    [Fact]
     public void BannedPlayerGetsTheBanPopupAndNoConnection()
     {
         GolfNetworkManager net = Scenes.StartGame(ClosedPort());
@@ -95,6 +131,35 @@ public class NetworkTests : IDisposable
         EngineLoop.RunFor(3f);
         Assert.True(UIManager.Instance.Get<UINetworkPopup>().gameObject.activeInHierarchy);
         Assert.Equal(LoginManager.State.Disconnected, LoginManager.Instance.GetState());
+    }
+
+    [Fact]
+    public void AStopPositionIsReadAlikeUnderACommaDecimalCulture()
+    {
+        TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+        peer.Start();
+        GolfNetworkManager net = Scenes.StartGame(((IPEndPoint)peer.LocalEndpoint).Port);
+        GolfPlayer remote = new GameObject("remote").AddComponent<GolfPlayer>();
+        remote.ID = 2;
+        ((List<GolfPlayer>)typeof(GameManager).GetField("otherPlayers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameManager.Instance)).Add(remote);
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            net.LoginToServer();
+            using (TcpClient link = peer.AcceptTcpClient())
+            {
+                byte[] frame = NetworkManager.Frame(new req { type = req.type_enum.STOP_MOVING, stop_moving_data = new stop_moving { match_id = 2, position = "1.50_0.00_-3.25" } });
+                link.GetStream().Write(frame, 0, frame.Length);
+                Assert.True(Frames.RunUntil(() => remote.BallRigidbody.transform.position != Vector3.zero));
+                Assert.Equal(new Vector3(1.5f, 0f, -3.25f), remote.BallRigidbody.transform.position);
+            }
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+            peer.Stop();
+        }
     }
 
     [Fact]
