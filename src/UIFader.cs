@@ -132,7 +132,7 @@ public class UIFader : UISharedObject
 		}
 		else
 		{
-			this.FadeOut(Mathf.Clamp(t, 0f, t), Color.black, delay, 0f);
+			this.FadeIn(Mathf.Clamp(t, 0f, t), Color.black, delay, 0f);
 		}
 	}
 
@@ -144,7 +144,7 @@ public class UIFader : UISharedObject
 		}
 		this.fadingToTransparent = true;
 		this.fadingToBlack = false;
-		this.FadeIn(Mathf.Clamp(t, 0f, t), Color.black, delay, 1f);
+		this.FadeOut(Mathf.Clamp(t, 0f, t), Color.black, delay, 1f);
 	}
 
 	public void FadeInAndOut(float fWait, float fIn, float fOut, UIFader.RulesCheckFunction pFunction = null, bool bScoredParam = false)

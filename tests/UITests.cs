@@ -212,6 +212,21 @@ public class UITests : IDisposable
         Assert.True(gdpr.PrivacyPolicyIsAccepted);
     }
 
+    [Fact]
+    public void FadeInAndOutGoesBlackForTheCallbackThenClearsAgain()
+    {
+        UIFader fader = ui.Fader;
+        float alphaAtCallback = -1f;
+        fader.FadeInAndOut(0f, 0.5f, 0.5f, scored => alphaAtCallback = fader.Alpha);
+
+        EngineLoop.RunFor(1f);
+        Assert.Equal(1f, alphaAtCallback);
+        EngineLoop.RunFor(1f);
+        Assert.False(fader.IsActive());
+        Assert.False(fader.fadeGo.blocksRaycasts);
+        Assert.False(fader.fadeGo.gameObject.activeSelf);
+    }
+
     static Dictionary<string, object> Language(string id, string name)
     {
         return new Dictionary<string, object> { { "id", id }, { "countryCode", "" }, { "languageName", name }, { "languageIcon", "" } };
