@@ -87,7 +87,7 @@ public class UICurrencyFeedback : UIPopup
     {
       // Hard currency: 1 to 3 gives one icon per unit; 4 to 199 falls through to the default of 4,
       // as does zero or a negative amount.
-      if (amountToAdd <= 3)
+      if (amountToAdd > 0 && amountToAdd <= 3)
         num1 = amountToAdd;
       else if (amountToAdd >= 200 && amountToAdd < 520)
         num1 = 4;

@@ -281,6 +281,10 @@ public class UIHeader : UISharedObject
 		// currentValue can step past finalValue; the final assignment after the loop writes the
 		// exact value.
 		while(currentValue > finalValue) {
+			// Stops before an unsigned subtraction would wrap below zero.
+			if(currentValue < (ulong)step) {
+				break;
+			}
 			currentValue -= (ulong)step;
 			HardCurrencyText.text = currentValue.FormatGroupSeparator();
 			yield return null;
