@@ -187,11 +187,12 @@ public class UIGenericPrizePopup : UIPopup
 
     public static void Setup(string _title, string _descr, ProductData product, bool _updateWallet)
     {
-        isSoftOrHardCurrency = true;
+        // A product from a section that is not a currency one (an item prize) takes the item branch.
+        isSoftOrHardCurrency = product.ShopSection.ToLower().Contains("currency");
         title = _title;
         amount = product.Amount;
         // Section names are matched case-insensitively: "Shop_HardCurrency" counts as hard
-        // currency, anything else as soft.
+        // currency, any other currency section as soft.
         isHardCurrency = product.ShopSection.ToLower().Contains("hardcurrency");
         updateWallet = _updateWallet;
         currentProductData = product;

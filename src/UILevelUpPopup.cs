@@ -48,10 +48,9 @@ public class UILevelUpPopup : UIPopup
         int SoftReward = ConfigurationManager.Instance.XpProgressionConfigsHandler.progressDictionary[levelUpValue - 1].SoftCurrencyAward;
         int HardReward = ConfigurationManager.Instance.XpProgressionConfigsHandler.progressDictionary[levelUpValue - 1].HardCurrencyAward;
 
-        // Soft reward wins when both are positive, yet isHardCurrency then stays true, so icon and
-        // sound follow hard while the amount is soft.
+        // Soft reward wins when both are positive, and icon and sound follow it.
         levelUpRewardAmount = (SoftReward > 0) ? SoftReward : HardReward;
-        isHardCurrency = (HardReward > 0) ? true : false;
+        isHardCurrency = (SoftReward <= 0 && HardReward > 0) ? true : false;
 
         SetupPanel();
     }

@@ -7,6 +7,7 @@ using System.Threading;
 using golf;
 using GolfServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The economy jobs through the game's own classes against the server stand-in on loopback: the
@@ -218,6 +219,48 @@ public class EconomyTests : IDisposable
         Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
         Assert.Equal(600UL, account.SoftCurrency);
         Assert.InRange(FreeCoinsDataHandler.Instance.SecondsLeft(free_bonus.game_type_enum.FREE_COINS), 14390f, 14400f);
+    }
+
+    [Fact]
+    public void AnItemPrizeShowsItsCountAndPaysNoCoins()
+    {
+        UIGenericPrizePopup.Setup("prize", "", new ProductData { Amount = 3, PurchaseImage = "sp_BoxTimedCommon", ShopSection = "Deals" }, true);
+        UIGenericPrizePopup popup = ui.Show<UIGenericPrizePopup>();
+        Assert.Equal(" x 3", popup.TfRewardDescription.text);
+        popup.Signal_OnContinueRelease();
+        Assert.True(Frames.RunUntil(() => !ui.IsActiveInScene<UIGenericPrizePopup>(), 10f));
+        Assert.Equal(500UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+    }
+
+    [Fact]
+    public void ALevelThatPaysCoinsAndGemsCreditsItsCoinsAsCoins()
+    {
+        // Level 2 of the shipped table pays 100 coins; here it pays 5 gems as well.
+        ConfigurationManager.Instance.XpProgressionConfigsHandler = new XPProgressionConfigurationHandler();
+        ConfigurationManager.Instance.TiersConfigs = new TiersConfigurationHandler();
+        ConfigurationManager.Instance.XpProgressionConfigsHandler.progressDictionary[1].HardCurrencyAward = 5;
+        ulong gems = PlayerData.Instance.CurrenciesData.HardCurrency;
+        UILevelUpPopup popup = ui.Show<UILevelUpPopup>();
+        popup.SetupReward(2);
+        popup.Signal_OnCollectRelease();
+        Assert.Equal(600UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+        Assert.Equal(gems, PlayerData.Instance.CurrenciesData.HardCurrency);
+    }
+
+    [Fact]
+    public void TheHeaderCountsGemsInAndOutWhateverTheAmount()
+    {
+        UIHeader header = ui.Get<UIHeader>();
+        Text gems = (Text)typeof(UIHeader).GetField("HardCurrencyText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(header);
+
+        // A prize of no gems starts its feedback as any other does.
+        ui.Show<UICurrencyFeedback>().AddCurrency(5, 0, UICurrency.CurrencyTypes.Hard, Vector3.zero);
+        Assert.True(ui.IsActiveInScene<UICurrencyFeedback>());
+
+        // 131 down to 0 goes by 2 a frame, not an exact multiple.
+        header.RemoveHardCurrency(131, 0);
+        EngineLoop.RunFor(2f);
+        Assert.Equal("0", gems.text);
     }
 
     [Fact]
