@@ -41,6 +41,11 @@ public class GolfPromoBadgeManager : Manager<GolfPromoBadgeManager>
             listeners.Add(listener);
     }
 
+    public void UnregisterBadge(IPromoBadgeListener listener)
+    {
+        listeners.Remove(listener);
+    }
+
     public void Refresh()
     {
         NumActivePromotions = GolfPromotions.Instance.GetAllCommonPromos().Count + (GolfPom.Instance.ExistsActivePromo ? 1 : 0);

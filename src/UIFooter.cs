@@ -95,6 +95,11 @@ public class UIFooter : UISharedObject, IPromoBadgeListener
         footerButtons[(int)FooterButtonIds.CUSTOMIZE].bt.onClick.RemoveAllListeners();
         footerButtons[(int)FooterButtonIds.HOME].bt.onClick.RemoveAllListeners();
         footerButtons[(int)FooterButtonIds.SOCIAL].bt.onClick.RemoveAllListeners();
+
+        // A footer destroyed while shown never reaches InvokeHideEnd, and the badge manager
+        // outlives it.
+        if (ClubsManager.Instance != null) ClubsManager.Instance.OnClubDataUpdate -= UpdateUpgradeCount;
+        if (Manager<GolfPromoBadgeManager>.Instance != null) GolfPromoBadgeManager.Instance.UnregisterBadge(this);
         
         StopAllCoroutines();
     }

@@ -114,6 +114,22 @@ public class HostTests : IDisposable
     }
 
     [Fact]
+    public void AFooterDestroyedWhileShownIsNoLongerCalledByTheManagers()
+    {
+        StartAsAliceOnANewDevice();
+        UIFooter footer = UIManager.Instance.Get<UIFooter>();
+        Assert.True(footer.gameObject.activeInHierarchy);
+        UnityEngine.Object.Destroy(footer.gameObject);
+        Game.Run(0.1f);
+
+        Action<Club> clubUpdate = ClubsManager.Instance.OnClubDataUpdate;
+        Assert.True(clubUpdate == null || Array.TrueForAll(clubUpdate.GetInvocationList(), d => d.Target != (object)footer));
+        List<IPromoBadgeListener> badges = (List<IPromoBadgeListener>)typeof(GolfPromoBadgeManager)
+            .GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GolfPromoBadgeManager.Instance);
+        Assert.DoesNotContain(footer, badges);
+    }
+
+    [Fact]
     public void TheFriendsListKeepsItsRowsOpenedTwiceInARow()
     {
         StartAsAliceOnANewDevice();
