@@ -117,7 +117,7 @@ public class ProgressiveRewardAdContent : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the spawned effects are destroyed, not this component's GameObject.
+    /// Only the spawned effects and material copies are destroyed, not this component's GameObject.
     /// </summary>
     public void Destroy()
     {
@@ -129,6 +129,14 @@ public class ProgressiveRewardAdContent : MonoBehaviour
         if (resetFxParticleSystem != null)
         {
             Destroy(resetFxParticleSystem.gameObject);
+        }
+
+        if (grayScaleMats != null)
+        {
+            for (int idx = 0; idx < grayScaleMats.Length; ++idx)
+            {
+                Destroy(grayScaleMats[idx]);
+            }
         }
     }
 

@@ -285,7 +285,7 @@ public class UICustomizationTabsPage : UIPage
         switch (tab)
         {
             case CustomizationTabs.Clubs:
-                SetCounterForType(CustomizationTabs.Clubs, Manager<ClubsManager>.Instance.GetPossibleClubsUpgradeCount());
+                SetCounterForType(CustomizationTabs.Clubs, Manager<ClubsManager>.Instance.GetPossibleClubsUpgradeCount() + CountClubs());
                 break;
             // Skins are counted inside the Effects badge, so this tab gets no badge of its own.
             case CustomizationTabs.Skins:
@@ -518,7 +518,7 @@ public class UICustomizationTabsPage : UIPage
         // returns to the designed size.
         initialTabSectionSize = TabsSelectorTransform.sizeDelta;
 
-        // Subscribed on every show without a matching unsubscribe in InvokeHideEnd.
+        // Paired with the removal in InvokeHideEnd so handlers do not pile up across shows.
         Manager<ClubsManager>.Instance.OnClubDataUpdate += OnClubUpgradeSuccessfully;
 
         if (footer == null)
@@ -593,6 +593,7 @@ public class UICustomizationTabsPage : UIPage
         {
             EquippedClubs[i].OnUpgradeClick -= EquippedClubUpgraded;
         }
+        Manager<ClubsManager>.Instance.OnClubDataUpdate -= OnClubUpgradeSuccessfully;
 
         currentlyFirst = TerrainType.Grass.ToString().GetHashCode();
 

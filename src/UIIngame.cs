@@ -240,8 +240,9 @@ public class UIIngame : UIPage
 			Object.Destroy(rankItem.Value.gameObject);
 		}
 		IngameRank.RankItems.Clear();
-		// Unsubscribed here to balance the subscription made on show.
+		// Unsubscribed here to balance the subscriptions made on show.
 		GameManager.Instance.ThePlayer.BeginHoleReached -= OnPlayerHoleReached;
+		StageManager.Instance.OnFadeForLoadingNextHole -= OnPlayerNextHole;
 	}
 
 	private void OnPlayerHoleReached()
@@ -267,7 +268,7 @@ public class UIIngame : UIPage
 		base.InvokeShowStart();
 		// This handler is removed again on hide.
 		GameManager.Instance.ThePlayer.BeginHoleReached += OnPlayerHoleReached;
-		// This one is never removed on hide, so each show adds another subscription.
+		// So is this one.
 		StageManager.Instance.OnFadeForLoadingNextHole += OnPlayerNextHole;
 		if (uiManager == null)
 		{

@@ -30,7 +30,7 @@ public class UILeaderboardPositionText : MonoBehaviour
     /// </summary>
     public static string GetAppendixText(int pos)
     {
-        if(pos < 4)
+        if(pos > 0 && pos < 4)
             return LocalizationManager.Instance.GetLocaleString("rank_position_app_"+pos);
         return LocalizationManager.Instance.GetLocaleString("rank_position_app_4");
     }

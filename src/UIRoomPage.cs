@@ -464,13 +464,17 @@ public class UIRoomPage : UIPage, IChatPage
     }
 
     /// <summary>
-    /// A host change can flip this player's rights, so scroller access, buttons and Play visibility
-    /// are all recomputed.
+    /// A host change can flip this player's rights, so scroller access, empty seats, buttons and
+    /// Play visibility are all recomputed.
     /// </summary>
     void OnHostIdUpdated(string hostId)
     {
         UpdateUserIsHost();
         UpdateScrollerInteractable();
+        for (int i = usersInSlots.Count; i < usersList.Count; i++)
+        {
+            usersList[i].ToggleInteractable(isUserHost);
+        }
 
         SelectButton(GameManager.Instance.SelectedGameplayType);
 
