@@ -45,9 +45,7 @@ public class UIBoxItem : MonoBehaviour
             return;
         }
         localTimedBox = timedBox;
-        // This uses the state cached from the previous SetupStatus call, not the new box, so it
-        // lags behind on the first setup or after a state change.
-        LockedState.SetActive(currentState == TimedBox.TimedBoxState.collected);
+        LockedState.SetActive(localTimedBox.state == TimedBox.TimedBoxState.collected);
         string content = localTimedBox.state == TimedBox.TimedBoxState.collected ? "menu_locked" : "timed_bag_open";
         tfFooter.text = LocalizationManager.Instance.GetLocaleString(content).ToUpper();
         tfPayToOpenButtonCostValue.text = localTimedBox.timedBoxConfig.MaxPriceToOpen().ToString();
