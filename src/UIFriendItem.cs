@@ -88,10 +88,7 @@ public class UIFriendItem : MonoBehaviour
         {
             recentlyOnlineStatusObj.SetActive(false);
         }
-        if (!friendData.IsChallengableFriend)
-        {
-            bt.gameObject.SetActive(false);
-        }
+        bt.gameObject.SetActive(friendData.IsChallengableFriend);
 
         updateCanInteractWithFriendTimer = -1f;
         avatarFailReceivedAttempts = 0;
@@ -174,9 +171,7 @@ public class UIFriendItem : MonoBehaviour
         btInvite.gameObject.SetActive(false);
 
         bool canInteractWithFriend = isInSameDataCenter;
-        // userId still holds the value from the previous Setup here; RefreshUserId updates it
-        // below.
-        canInteractWithFriend = canInteractWithFriend && (!FriendsManager.Instance.Challenges.HasRoom || !FriendsManager.Instance.Challenges.IsUserAlreadyInRoom(userId));
+        canInteractWithFriend = canInteractWithFriend && (!FriendsManager.Instance.Challenges.HasRoom || !FriendsManager.Instance.Challenges.IsUserAlreadyInRoom(friendUserId));
 
         string avatarRootCategory = SpriteCacheManager.TEMPORARY_CATEGORY;
         string friendFacebookId = friendData.friendData.StatusDetails.FacebookId;
@@ -344,7 +339,7 @@ public class UIFriendItem : MonoBehaviour
     {
         // The flag tells analytics whether this challenge opens a new room.
         GolfAnalytics.Instance.OnInviteSentFromFriendsScroller(!FriendsManager.Instance.Challenges.HasRoom);       
-        FriendsManager.Instance.Challenges.Challenge(userId);
+        FriendsManager.Instance.Challenges.Challenge(friendData.friendData.CoreDetails.Id);
         uiManager.Show<UIRoomPage>();
     }
 
