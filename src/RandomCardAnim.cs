@@ -34,6 +34,13 @@ public class RandomCardAnim : MonoBehaviour
     this.animating = false;
   }
 
+  // Turning the object off stops the loop's coroutine, so the loop is marked stopped and
+  // Update starts it again once the object is back on.
+  private void OnDisable()
+  {
+    this.StopAnimating();
+  }
+
   private void Update()
   {
     // Update restarts the loop whenever it is not running, so after StopAnimating it starts again
