@@ -34,6 +34,8 @@ public class UIChallengeUser : MonoBehaviour
 
     private string userId = string.Empty;
     private string avatarUrl = string.Empty;
+    private int avatarFailReceivedAttempts;
+    private int avatarFailReceivedMaxAttempts = 7;
 
     private Sprite userAvatar;
     private CoreUserDetails userDetails;
@@ -172,14 +174,22 @@ public class UIChallengeUser : MonoBehaviour
     }
 
     /// <summary>
-    /// A failed load requests again at once, with no limit, as long as the seat keeps the same
-    /// details.
+    /// A failed load of the URL still pending here requests again at once, until
+    /// avatarFailReceivedMaxAttempts failures for the seat's user.
     /// </summary>
     private void OnAvatarFailedReceived(string requestedUrl)
     {
+        if (requestedUrl != avatarUrl)
+        {
+            return;
+        }
+
         avatarUrl = string.Empty;
         // Just retry for now
-        UpdateDetails(userDetails);
+        if (++avatarFailReceivedAttempts < avatarFailReceivedMaxAttempts)
+        {
+            UpdateDetails(userDetails);
+        }
     }
 
     private void UpdateUserInfos(string id)
@@ -187,6 +197,8 @@ public class UIChallengeUser : MonoBehaviour
         isTheHost = false;
 
         userId = id;
+        avatarUrl = string.Empty;
+        avatarFailReceivedAttempts = 0;
 
         // Inside a room the room's host id decides. Outside one, the local player is treated as
         // host of their own seat.
