@@ -445,10 +445,15 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
         int[] unlockDifficulties = InternalTierConfig.UnlockDifficulties;
         var nextDifficulty = 0;
         var ratings = unlockDifficulties.Length;
+        // The next difficulty is the first whose target is not reached yet, or the last one, as
+        // PlayerData.AddMatchWonForTier counts the wins.
+        while (nextDifficulty < ratings - 1 && currentMatchStatus[nextDifficulty] >= unlockDifficulties[nextDifficulty])
+        {
+            nextDifficulty++;
+        }
         for (int i = 0; i < nextDifficulty + 1; i++)
         {
-            // Stars before the next difficulty are filled; with nextDifficulty fixed at 0 only the
-            // first star is filled.
+            // Stars up to the next difficulty are filled, so a new player has the first star.
             if (starsImage[i].gameObject.activeSelf == false)
             {
                 starsImage[i].gameObject.SetActive(true);
@@ -481,12 +486,12 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
         float height = progressBG.sizeDelta.y;
 
         // Remaining count is the target minus matches won at that difficulty, e.g. target 5 with 2
-        // won shows "3".
-        tfRemainingStars.text = "" + (unlockDifficulties[nextDifficulty] - currentMatchStatus[nextDifficulty]).ToString();
+        // won shows "3"; wins past the last target leave 0.
+        tfRemainingStars.text = "" + Mathf.Max(0, unlockDifficulties[nextDifficulty] - currentMatchStatus[nextDifficulty]).ToString();
 
-        // Fill width scales with won / target, e.g. 2 of 5 gives 0.4 of the background width; a
-        // target of 0 would divide by zero.
-        float progress = (float)currentMatchStatus[nextDifficulty] / (float)unlockDifficulties[nextDifficulty];
+        // Fill width scales with won / target, e.g. 2 of 5 gives 0.4 of the background width, and
+        // stops at the full width; a target of 0 would divide by zero.
+        float progress = Mathf.Min(1f, (float)currentMatchStatus[nextDifficulty] / (float)unlockDifficulties[nextDifficulty]);
         progressFill.sizeDelta = new Vector2(maxWidth * progress, height);
     }
 
