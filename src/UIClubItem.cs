@@ -121,6 +121,8 @@ public class UIClubItem : MonoBehaviour
         // Stops any exp or upgrade animation first, because those coroutines write the same bar,
         // labels and sprites that this method sets.
         StopAllCoroutines();
+        upgradingClub = false;
+        addingExp = false;
 
         currentQ = ClubObj.getQuantity();
 
@@ -934,9 +936,8 @@ public class UIClubItem : MonoBehaviour
                     t = duration;
 
                     // Plays the full-bar light sweep once, when the count first reaches the level
-                    // threshold or, if it started above the threshold, when it reaches that
-                    // starting count.
-                    if (currentQ == totalQuantity || (quantity > totalQuantity && currentQ == quantity))
+                    // threshold or, if it started above the threshold, on its first point.
+                    if (currentQ == totalQuantity || (quantity > totalQuantity && currentQ == quantity + 1))
                     {
                         ExpBar.sprite = UpgradableBar;
                         if (ExpCircle != null)
