@@ -131,13 +131,17 @@ public class UICustomizationItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the IsLocked value set by SetupStatus, so it does nothing before SetupStatus has run.
+    /// Shows or hides the locked overlay from the IsLocked value set by SetupStatus.
     /// </summary>
     public void SetupAsLocked()
     {
         if (IsLocked)
         {
             DisplayLockItem();
+        }
+        else if (LockedObj != null && LockedObj.activeSelf)
+        {
+            LockedObj.SetActive(false);
         }
     }
 
