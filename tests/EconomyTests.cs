@@ -182,6 +182,21 @@ public class EconomyTests : IDisposable
     }
 
     [Fact]
+    public void ABoxSlotShowsItsLockOnlyOverALockedBox()
+    {
+        BoxesManager boxes = Manager<BoxesManager>.Get();
+        boxes.InitTimedBoxes(new List<user_timed_bag> { new user_timed_bag { id = 5001, slot = 0, timer_started = true, seconds_left = 3600 }, new user_timed_bag { id = 5001, slot = 1 } });
+        UIBoxItem slot = new GameObject("slot").AddComponent<UIBoxItem>();
+        GameObject locked = slot.transform.Find("LockedState").gameObject;
+
+        // First set up with the counting-down box, then reused for the locked one.
+        slot.Setup(boxes.GetTimedBoxes().Find(b => b.slot == 0));
+        Assert.False(locked.activeSelf);
+        slot.Setup(boxes.GetTimedBoxes().Find(b => b.slot == 1));
+        Assert.True(locked.activeSelf);
+    }
+
+    [Fact]
     public void SoftPurchaseNeedsThePriceAndDebitsIt()
     {
         account.SoftCurrency = 299;

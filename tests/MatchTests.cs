@@ -230,6 +230,21 @@ public class MatchHostTests : IDisposable
     }
 
     [Fact]
+    public void ATierCardCountsTheWinsLeftAtItsNextDifficulty()
+    {
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+
+        // Tier 1 asks for 1, 2 and 3 wins: two wins complete the first and start the second.
+        TierConfig tier = ConfigurationManager.Instance.TiersConfigs.TiersConfigByID[1];
+        PlayerData.Instance.AddMatchWonForTier(tier);
+        PlayerData.Instance.AddMatchWonForTier(tier);
+        GolfHost.Commands.Run("tap UIMain Signal_OnBtModeRelease standard");
+        Assert.Contains("(UITierItem/tier_1) tfRemainingStars: 1", GolfHost.Commands.Run("screen"));
+    }
+
+    [Fact]
     public void AfterAHoleEndedBySuddenDeathTheNextHoleTakesTheShot()
     {
         // The shipped three holes, so the match goes on after the first.

@@ -167,6 +167,94 @@ public class SocialTests : IDisposable
     }
 
     [Fact]
+    public void AFriendRowChallengesItsFriendAndAnotherRowShowsTheInviteSent()
+    {
+        // The room page prefab has one seat per room place (Reset puts the default back).
+        Placeholders.ArrayLength = (owner, field) => owner is UIRoomPage && field.Name == "usersList" ? FriendsChallenges.NUM_SEATS_PER_ROOM : 0;
+        StartFacebookClient("alice");
+        Peer bob = new Peer(server.TcpPort, "bob");
+        FriendsManager.Instance.OnFriendsListReceived(new List<golf.friend_info> { new golf.friend_info { user_id = bob.Id, display_name = "bob", is_online = true } });
+        UIFriendData friend = new UIFriendData { friendData = FriendsManager.Instance.UserFriends.GetFriendData(bob.Id) };
+        // The tier scroller's prefab carries its scroll view; the row's, its gift button.
+        UIManager.Instance.Get<UIRoomPage>().GetComponentInChildren<ScrollerController>(true).gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+        Func<UIFriendItem> newRow = () =>
+        {
+            UIFriendItem item = new GameObject("row").AddComponent<UIFriendItem>();
+            item.giftButtonGo.AddComponent<UnityEngine.UI.Button>();
+            return item;
+        };
+
+        // Nothing serves avatars here: the row's avatar fails and is asked for again.
+        UIFriendItem row = newRow();
+        row.Setup(friend);
+        Frames.RunUntil(() => false, 1f);
+        row.Signal_OnChallengeRelease();
+        Assert.Equal(bob.Id, bob.WaitFor(req.type_enum.ROOM_INVITE_REQUEST).room_invite_request_data.friend_id);
+
+        UIFriendItem other = newRow();
+        other.Setup(friend);
+        Assert.False(other.btChallenge.interactable);
+        bob.Close();
+    }
+
+    [Fact]
+    public void ARoomSeatAsksForAFailingAvatarAFewTimesAndDropsAFormerUsersFailure()
+    {
+        // An avatar server that fails every request, counting them.
+        TcpListener avatars = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        avatars.Start();
+        int requests = 0;
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = avatars.AcceptTcpClient())
+                    {
+                        Interlocked.Increment(ref requests);
+                        client.GetStream().Read(new byte[4096], 0, 4096);
+                        byte[] notFound = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        client.GetStream().Write(notFound, 0, notFound.Length);
+                    }
+                }
+            }
+            catch (SocketException) { }
+        }) { IsBackground = true }.Start();
+        string avatarBaseUrl = UserAvatar.AvatarBaseUrl;
+        UserAvatar.AvatarBaseUrl = "http://127.0.0.1:" + ((System.Net.IPEndPoint)avatars.LocalEndpoint).Port + "/avatars/";
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            new GameObject("SpriteCacheManager").AddComponent<SpriteCacheManager>();
+            FriendsManager.Instance.OnFriendsListReceived(new List<golf.friend_info> { new golf.friend_info { user_id = "2", display_name = "Ann", is_online = true } });
+            UIChallengeUser seat = new GameObject("seat").AddComponent<UIChallengeUser>();
+
+            // The seat goes to a user nobody knows while Ann's avatar is asked for.
+            seat.Setup(new Seat("2"), 1);
+            seat.Setup(new Seat("9"), 1);
+            Frames.RunUntil(() => false, 1f);
+            Assert.Equal(1, requests);
+            Assert.DoesNotContain("Exception:", log.ToString());
+
+            // Ann's avatar is asked for again a few times, then no more.
+            seat.Setup(new Seat("2"), 1);
+            Frames.RunUntil(() => false, 1f);
+            int asked = requests;
+            Frames.RunUntil(() => false, 1f);
+            Assert.Equal(asked, requests);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            UserAvatar.AvatarBaseUrl = avatarBaseUrl;
+            avatars.Stop();
+        }
+    }
+
+    [Fact]
     public void ADeclinedInviteLeavesNoRoom()
     {
         StartFacebookClient("alice");

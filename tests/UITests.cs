@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using golf;
 using GolfServer;
@@ -210,6 +211,21 @@ public class UITests : IDisposable
         Assert.False(ui.IsActiveInScene<UIPrivacyPolicyPopup>());
         Assert.False(VideoAdsManager.TargetedAdsConsentIsGiven);
         Assert.True(gdpr.PrivacyPolicyIsAccepted);
+    }
+
+    [Fact]
+    public void ACardGlowTurnedOffAndOnAgainFadesAgain()
+    {
+        RandomCardAnim card = new GameObject("card").AddComponent<RandomCardAnim>();
+        SpriteRenderer glow = new GameObject("glow").AddComponent<SpriteRenderer>();
+        ((List<SpriteRenderer>)typeof(RandomCardAnim).GetField("premiumObjects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(card)).Add(glow);
+        EngineLoop.RunFor(0.5f);
+
+        card.gameObject.SetActive(false);
+        card.gameObject.SetActive(true);
+        float alpha = glow.color.a;
+        EngineLoop.RunFor(0.1f);
+        Assert.NotEqual(alpha, glow.color.a);
     }
 
     static Dictionary<string, object> Language(string id, string name)
