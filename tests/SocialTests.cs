@@ -213,7 +213,8 @@ public class SocialTests : IDisposable
                     using (TcpClient client = avatars.AcceptTcpClient())
                     {
                         Interlocked.Increment(ref requests);
-                        client.GetStream().Read(new byte[4096], 0, 4096);
+                        StreamReader request = new StreamReader(client.GetStream());
+                        while (!string.IsNullOrEmpty(request.ReadLine())) { }
                         byte[] notFound = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
                         client.GetStream().Write(notFound, 0, notFound.Length);
                     }
