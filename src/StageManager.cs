@@ -329,9 +329,10 @@ public class StageManager : MonoBehaviour
         // load registrer holes and wait till they are done (hole configs are loaded from file)
         for (int i = 0; i < holes.Length; i++)
         {
-			Debug.Log("<color=red>load hole schen  " + ConfigurationManager.Instance.HolesConfigs.GetHoleConfig(holes[i]).HolePrefabName + " </color >");
+			Debug.Log("<color=red>load hole schen  " + ConfigurationManager.Instance.HolesConfigs.GetHoleConfig(holes[i])?.HolePrefabName + " </color >");
             int holeId = holes[i];
             HoleConfig config = ConfigurationManager.Instance.HolesConfigs.GetHoleConfig(holeId);
+            if (config != null)
             {
                 Scene s = SceneManager.GetSceneByName(config.HolePrefabName);
                 if (!s.isLoaded)

@@ -253,6 +253,20 @@ public class MatchHostTests : IDisposable
     }
 
     [Fact]
+    public void AHoleWithNoConfigurationIsSkippedAndTheOthersLoad()
+    {
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+        bool? loaded = null;
+        StageManager.Instance.AllHolesLoaded += success => loaded = success;
+        StageManager.Instance.Load(new[] { 1, 99 });
+        Assert.True(Frames.PlayUntil(() => loaded != null, 5f));
+        Assert.True(loaded);
+        Assert.Equal(1, StageManager.Instance.CurrentHoleId);
+    }
+
+    [Fact]
     public void AQueueShortOfTheFeeIsRefusedAndAPaidOneTakesItFromTheWallet()
     {
         Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
