@@ -111,11 +111,12 @@ public class InputProvider : MonoBehaviour
 
     void Awake()
     {
-        // A second instance destroys its object, but execution goes on and replaces Instance.
+        // A second instance destroys its object and leaves Instance as it is.
         // Destroy only takes effect at the end of the frame.
         if (Instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         Instance = this;

@@ -133,6 +133,15 @@ public class MatchTests : IDisposable
         Assert.True(input.IsShooting);
     }
 
+    [Fact]
+    public void ASecondInputProviderLeavesTheFirstAsTheInstance()
+    {
+        InputProvider first = new GameObject("input").AddComponent<InputProvider>();
+        new GameObject("input2").AddComponent<InputProvider>();
+        EngineLoop.Step();
+        Assert.Same(first, InputProvider.Instance);
+    }
+
     static void Drag(Vector2 from, Vector2 to)
     {
         EngineLoop.SetPointer(from, true);
