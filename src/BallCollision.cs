@@ -102,7 +102,7 @@ public class BallCollision : MonoBehaviour
         }
         else if (Physics.Raycast(playerRigidbody.transform.position, (lastCollisionPoint- playerRigidbody.transform.position).normalized, out var perpRaycastHit, 0.11f, player.GodRayMask, QueryTriggerInteraction.Ignore))
         {
-            float rayAngle = Vector3.Angle(Vector3.up, lastCollisionPoint - playerRigidbody.transform.position);
+            float rayAngle = Vector3.Angle(Vector3.up, playerRigidbody.transform.position - lastCollisionPoint);
 
             SlopeAngle = rayAngle;
             WasOnGround = IsOnGround;

@@ -49,13 +49,13 @@ public class BallPhysics : MonoBehaviour
     {
         var rotation = transform.rotation;
         var angularVelocity = AngularVelocity;
-        // Quaternion derivative from angular velocity; one Euler step, then renormalized so the
-        // rotation stays unit length.
+        // Quaternion derivative from angular velocity, half the product of the spin and the
+        // rotation; one Euler step, then renormalized so the rotation stays unit length.
         Vector4 q = new Vector4(
             angularVelocity.x * rotation.w + angularVelocity.y * rotation.z - angularVelocity.z * rotation.y,
             -angularVelocity.x * rotation.z + angularVelocity.y * rotation.w + angularVelocity.z * rotation.x,
             angularVelocity.x * rotation.y - angularVelocity.y * rotation.x + angularVelocity.z * rotation.w,
-            -angularVelocity.x * rotation.x - angularVelocity.y * rotation.y - angularVelocity.z * rotation.z);
+            -angularVelocity.x * rotation.x - angularVelocity.y * rotation.y - angularVelocity.z * rotation.z) * 0.5f;
 
         Vector4 r = new Vector4(rotation.x, rotation.y, rotation.z, rotation.w);
         r.x += q.x * timestep;

@@ -134,6 +134,34 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void ABallOnASteepSlopeReadsTheSlopeAndSpinsAtItsAngularVelocity()
+    {
+        new GameObject("constants").AddComponent<GameConstants>();
+        GolfPlayer player = gm.ThePlayer;
+        player.enabled = false;
+        player.GodRayMask = 1 << 8;
+        Rigidbody ball = player.BallRigidbody;
+        ball.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
+        BallPhysics physics = ball.gameObject.AddComponent<BallPhysics>();
+        BallCollision collision = ball.gameObject.AddComponent<BallCollision>();
+        // A 60 degree slope: the ray straight down misses it, the ray toward the contact hits it.
+        GameObject slope = new GameObject("slope");
+        slope.layer = 8;
+        slope.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
+        slope.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
+        ball.transform.position = slope.transform.rotation * Vector3.up * 0.6f;
+        EngineLoop.RunFor(0.2f);
+        Assert.InRange(collision.SlopeAngle, 55f, 65f);
+
+        // 5 rad/s for 0.2 s turns the ball by 1 rad.
+        ball.isKinematic = true;
+        Quaternion start = ball.transform.rotation;
+        physics.AngularVelocity = new Vector3(0f, 5f, 0f);
+        EngineLoop.RunFor(0.2f);
+        Assert.InRange(Vector3.Angle(start * Vector3.forward, ball.transform.rotation * Vector3.forward), 55f, 60f);
+    }
+
+    [Fact]
     public void ASecondInputProviderLeavesTheFirstAsTheInstance()
     {
         InputProvider first = new GameObject("input").AddComponent<InputProvider>();
