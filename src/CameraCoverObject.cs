@@ -17,7 +17,6 @@ public class CameraCoverObject : MonoBehaviour {
 	[HideInInspector]
 	public bool IsCovering;
 
-	Color originalFadeColor;
 	public float MaxAlpha = 1;
 	public float MinAlpha = 0;
 	public float FadeSpeed = 1;
@@ -65,7 +64,8 @@ public class CameraCoverObject : MonoBehaviour {
 		if (hasCoverredSet) {
 			if (changeMaterial && !LerpTransparentLikeDiablo) {
 				for (int i = 0; i < Renderers.Count; i++) {
-					Renderers[i].material = Instantiate( originalMaterials[i] );
+					Destroy( Renderers[i].material );
+					Renderers[i].material = originalMaterials[i];
 				}
 			}
 			if (LerpTransparentLikeDiablo) {
@@ -82,9 +82,8 @@ public class CameraCoverObject : MonoBehaviour {
 	}
 
 	IEnumerator LerpTransparencyZero(MeshRenderer Rend) {
-		// The colour is captured for the fade-in, which reuses its RGB; one shared field serves
-		// all renderers.
-		originalFadeColor = Rend.material.GetColor(LerpFieldName);
+		// Each renderer's colour is captured here; its RGB stays on the material for the fade-in.
+		Color originalFadeColor = Rend.material.GetColor(LerpFieldName);
 		float alpha = originalFadeColor.a;
 		while (alpha > MinAlpha) {
 			Rend.material.SetColor(LerpFieldName, new Color(originalFadeColor.r, originalFadeColor.g, originalFadeColor.b, alpha));
@@ -97,7 +96,8 @@ public class CameraCoverObject : MonoBehaviour {
 	}
 
 	IEnumerator LerpTransparencyOne(MeshRenderer Rend, int index = 0) {
-		float alpha = Rend.material.GetColor(LerpFieldName).a;
+		Color originalFadeColor = Rend.material.GetColor(LerpFieldName);
+		float alpha = originalFadeColor.a;
 		while (alpha < MaxAlpha) {
 			Rend.material.SetColor(LerpFieldName, new Color(originalFadeColor.r, originalFadeColor.g, originalFadeColor.b, alpha));
 			alpha += (.05f * FadeSpeed);
@@ -108,6 +108,7 @@ public class CameraCoverObject : MonoBehaviour {
 
 		// The original material goes back only after the fade-in ends.
 		if (changeMaterial) {
+			Destroy(Rend.material);
 			Rend.material = originalMaterials[index];
 		}
 	}

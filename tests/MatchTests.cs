@@ -162,6 +162,24 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void ACoverFadedOutAndBackKeepsEachRenderersColour()
+    {
+        CameraCoverObject cover = new GameObject("cover").AddComponent<CameraCoverObject>();
+        cover.LerpTransparentLikeDiablo = true;
+        cover.Renderers = new List<MeshRenderer> { new GameObject("red").AddComponent<MeshRenderer>(), new GameObject("blue").AddComponent<MeshRenderer>() };
+        cover.Renderers[0].material.SetColor("_color", Color.red);
+        cover.Renderers[1].material.SetColor("_color", Color.blue);
+        EngineLoop.Step();
+        cover.OnTargetBeeinCovered();
+        EngineLoop.RunFor(1f);
+        Assert.Equal(0f, cover.Renderers[1].material.GetColor("_color").a);
+        cover.OnTargetBeeinView();
+        EngineLoop.RunFor(1f);
+        Assert.Equal(Color.red, cover.Renderers[0].material.GetColor("_color"));
+        Assert.Equal(Color.blue, cover.Renderers[1].material.GetColor("_color"));
+    }
+
+    [Fact]
     public void ASecondInputProviderLeavesTheFirstAsTheInstance()
     {
         InputProvider first = new GameObject("input").AddComponent<InputProvider>();
