@@ -107,6 +107,6 @@ public class ClubStatHandler : MonoBehaviour
 
     internal ClubStatParabolicPowerConfig GetParabolicPowerConfig(int index)
     {
-        return parabolicPowerConfigList.GetConfigByIndex(0);
+        return parabolicPowerConfigList.GetConfigByIndex(index);
     }
 }

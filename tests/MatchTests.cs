@@ -162,6 +162,16 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
+    public void TheParabolicPowerConfigAskedForIsTheOneOfItsIndex()
+    {
+        ClubStatHandler stats = new GameObject("stats").AddComponent<ClubStatHandler>();
+        object list = typeof(ClubStatHandler).GetField("parabolicPowerConfigList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(stats);
+        ClubStatParabolicPowerConfig second = new ClubStatParabolicPowerConfig();
+        ((List<ClubStatParabolicPowerConfig>)typeof(ClubStatConfigList<ClubStatParabolicPowerConfig>).GetField("configs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)).Add(second);
+        Assert.Same(second, typeof(ClubStatHandler).GetMethod("GetParabolicPowerConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stats, new object[] { 1 }));
+    }
+
+    [Fact]
     public void ACoverFadedOutAndBackKeepsEachRenderersColour()
     {
         CameraCoverObject cover = new GameObject("cover").AddComponent<CameraCoverObject>();
