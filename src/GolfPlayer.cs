@@ -353,6 +353,7 @@ public class GolfPlayer : MonoBehaviour
         {
             if (StageManager.Instance != null)
             {
+                StageManager.Instance.CurrentHoleAssigned -= OnStageManager_CurrentHoleAssigned;
                 StageManager.Instance.CurrentHoleAssigned += OnStageManager_CurrentHoleAssigned;
             }
         }
@@ -891,6 +892,7 @@ public class GolfPlayer : MonoBehaviour
     {
         if (!IsPlayer() && StageManager.Instance!=null)
         {
+            StageManager.Instance.CurrentHoleAssigned -= OnStageManager_CurrentHoleAssigned;
             StageManager.Instance.CurrentHoleAssigned += OnStageManager_CurrentHoleAssigned;
         }
         
@@ -1276,14 +1278,12 @@ public class GolfPlayer : MonoBehaviour
 
     public void RespawnToLastShootPointDelayed(float delay = 0f)
     {
-        // IsRespawning is set before the coroutine guard, so remote balls also stay flagged as
-        // respawning and are never cleared here, because they start no coroutine.
+        // IsRespawning is set only where the coroutine that clears it starts, so remote balls,
+        // which start none, are never flagged as respawning.
         if (IsRespawning)
         {
             return;
         }
-
-        this.IsRespawning = true;
 
         if (respawnRoutine != null)
         {
@@ -1294,6 +1294,8 @@ public class GolfPlayer : MonoBehaviour
         {
             return;
         }
+
+        this.IsRespawning = true;
 
         respawnRoutine = StartCoroutine(RespawnCoroutine(delay));
     }

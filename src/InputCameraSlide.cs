@@ -68,7 +68,7 @@ public class InputCameraSlide : MonoBehaviour
 				}
 			}
 
-			if (touch.phase == TouchPhase.Ended)
+			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				if (IsDragging)
 				{

@@ -243,7 +243,7 @@ public class PlayerHoleMagnet : MonoBehaviour
             // Acts only when nearly stopped: squared speed 0.01 means speed 0.1 or less.
             if (playerRigidBody.velocity.sqrMagnitude <= 0.01f)
             {
-                if (player == null || player.CurrentHole == null)
+                if (player == null || player.IsOpponent() || player.CurrentHole == null)
                 {
                     return;
                 }
