@@ -137,16 +137,17 @@ public class MatchTests : IDisposable
     public void ABallOnASteepSlopeReadsTheSlopeAndSpinsAtItsAngularVelocity()
     {
         new GameObject("constants").AddComponent<GameConstants>();
+        gm.enabled = false;
         GolfPlayer player = gm.ThePlayer;
         player.enabled = false;
-        player.GodRayMask = 1 << 8;
+        player.GodRayMask = 1 << 30;
         Rigidbody ball = player.BallRigidbody;
         ball.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
         BallPhysics physics = ball.gameObject.AddComponent<BallPhysics>();
         BallCollision collision = ball.gameObject.AddComponent<BallCollision>();
         // A 60 degree slope: the ray straight down misses it, the ray toward the contact hits it.
         GameObject slope = new GameObject("slope");
-        slope.layer = 8;
+        slope.layer = 30;
         slope.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
         slope.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
         ball.transform.position = slope.transform.rotation * Vector3.up * 0.6f;
