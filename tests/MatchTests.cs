@@ -8,8 +8,8 @@ using golf;
 using UnityEngine;
 using Xunit;
 
-// Rules the match jobs rest on, through the first commit's GameManager and InputBall, and the
-// tutorial's start from the session state.
+// Rules the match jobs rest on, through the first commit's GameManager, InputBall, InputProvider,
+// ball, club stats and camera cover, and the tutorial's start from the session state.
 [Collection("Engine")]
 public class MatchTests : IDisposable
 {
