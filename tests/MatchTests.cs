@@ -8,8 +8,8 @@ using golf;
 using UnityEngine;
 using Xunit;
 
-// Rules the match jobs rest on, through the first commit's GameManager and InputBall, and the
-// tutorial's start from the session state.
+// Rules the match jobs rest on, through the first commit's GameManager, InputBall, InputProvider,
+// ball, club stats and camera cover, and the tutorial's start from the session state.
 [Collection("Engine")]
 public class MatchTests : IDisposable
 {
@@ -131,6 +131,72 @@ public class MatchTests : IDisposable
         Assert.False(input.IsShooting);
         Drag(ballOnScreen, ballOnScreen + new Vector2(0, -200));
         Assert.True(input.IsShooting);
+    }
+
+    [Fact]
+    public void ABallOnASteepSlopeReadsTheSlopeAndSpinsAtItsAngularVelocity()
+    {
+        new GameObject("constants").AddComponent<GameConstants>();
+        gm.enabled = false;
+        GolfPlayer player = gm.ThePlayer;
+        player.enabled = false;
+        player.GodRayMask = 1 << 30;
+        Rigidbody ball = player.BallRigidbody;
+        ball.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
+        BallPhysics physics = ball.gameObject.AddComponent<BallPhysics>();
+        BallCollision collision = ball.gameObject.AddComponent<BallCollision>();
+        // A 60 degree slope: the ray straight down misses it, the ray toward the contact hits it.
+        GameObject slope = new GameObject("slope");
+        slope.layer = 30;
+        slope.AddComponent<BoxCollider>().size = new Vector3(20f, 1f, 20f);
+        slope.transform.rotation = Quaternion.Euler(0f, 0f, 60f);
+        ball.transform.position = slope.transform.rotation * Vector3.up * 0.6f;
+        EngineLoop.RunFor(0.2f);
+        Assert.InRange(collision.SlopeAngle, 55f, 65f);
+
+        // 5 rad/s for 0.2 s turns the ball by 1 rad.
+        ball.isKinematic = true;
+        Quaternion start = ball.transform.rotation;
+        physics.AngularVelocity = new Vector3(0f, 5f, 0f);
+        EngineLoop.RunFor(0.2f);
+        Assert.InRange(Vector3.Angle(start * Vector3.forward, ball.transform.rotation * Vector3.forward), 55f, 60f);
+    }
+
+    [Fact]
+    public void TheParabolicPowerConfigAskedForIsTheOneOfItsIndex()
+    {
+        ClubStatHandler stats = new GameObject("stats").AddComponent<ClubStatHandler>();
+        object list = typeof(ClubStatHandler).GetField("parabolicPowerConfigList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(stats);
+        ClubStatParabolicPowerConfig second = new ClubStatParabolicPowerConfig();
+        ((List<ClubStatParabolicPowerConfig>)typeof(ClubStatConfigList<ClubStatParabolicPowerConfig>).GetField("configs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(list)).Add(second);
+        Assert.Same(second, typeof(ClubStatHandler).GetMethod("GetParabolicPowerConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stats, new object[] { 1 }));
+    }
+
+    [Fact]
+    public void ACoverFadedOutAndBackKeepsEachRenderersColour()
+    {
+        CameraCoverObject cover = new GameObject("cover").AddComponent<CameraCoverObject>();
+        cover.LerpTransparentLikeDiablo = true;
+        cover.Renderers = new List<MeshRenderer> { new GameObject("red").AddComponent<MeshRenderer>(), new GameObject("blue").AddComponent<MeshRenderer>() };
+        cover.Renderers[0].material.SetColor("_color", Color.red);
+        cover.Renderers[1].material.SetColor("_color", Color.blue);
+        EngineLoop.Step();
+        cover.OnTargetBeeinCovered();
+        EngineLoop.RunFor(1f);
+        Assert.Equal(0f, cover.Renderers[1].material.GetColor("_color").a);
+        cover.OnTargetBeeinView();
+        EngineLoop.RunFor(1f);
+        Assert.Equal(Color.red, cover.Renderers[0].material.GetColor("_color"));
+        Assert.Equal(Color.blue, cover.Renderers[1].material.GetColor("_color"));
+    }
+
+    [Fact]
+    public void ASecondInputProviderLeavesTheFirstAsTheInstance()
+    {
+        InputProvider first = new GameObject("input").AddComponent<InputProvider>();
+        new GameObject("input2").AddComponent<InputProvider>();
+        EngineLoop.Step();
+        Assert.Same(first, InputProvider.Instance);
     }
 
     static void Drag(Vector2 from, Vector2 to)
@@ -290,6 +356,20 @@ public class MatchHostTests : IDisposable
         ChatManager.Instance.OnChatReceived(new chat_message_notification { user_id_from = "7", message_type = (int)ChatManager.ChatIDs.chat_classic_1, message_category = (int)ChatManager.ChatCategories.chat_classic });
         List<ChatManager.ChatMessageInfo> buffered = (List<ChatManager.ChatMessageInfo>)typeof(GameManager).GetField("chatReceivedPlaying", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.Instance);
         Assert.Equal("7", Assert.Single(buffered).userId);
+    }
+
+    [Fact]
+    public void AHoleWithNoConfigurationIsSkippedAndTheOthersLoad()
+    {
+        Assert.True(Frames.PlayUntil(() => GameManager.Instance != null && GameManager.Instance.ThePlayer.CanShoot(), 10f));
+        Shoot();
+        Assert.True(Frames.PlayUntil(() => UIManager.Instance.IsActiveInScene<UIMain>(), 8f));
+        bool? loaded = null;
+        StageManager.Instance.AllHolesLoaded += success => loaded = success;
+        StageManager.Instance.Load(new[] { 1, 99 });
+        Assert.True(Frames.PlayUntil(() => loaded != null, 5f));
+        Assert.True(loaded);
+        Assert.Equal(1, StageManager.Instance.CurrentHoleId);
     }
 
     [Fact]
