@@ -159,10 +159,10 @@ public class UIFader : UISharedObject
 
 	private IEnumerator FadeInAndOutTask(float fWait, float fIn, float fOut, UIFader.RulesCheckFunction pFunction, bool bScoredParam)
 	{
-		yield return new WaitForSeconds(fWait);
+		yield return new WaitForSecondsRealtime(fWait);
 		this.FadeToBlack(fIn, 0f);
 		// 0.1 s of slack past the first fade before the callback runs.
-		yield return new WaitForSeconds(fIn + 0.1f);
+		yield return new WaitForSecondsRealtime(fIn + 0.1f);
 		if (pFunction != null)
 		{
 			pFunction(bScoredParam);

@@ -49,6 +49,15 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_WaitUntil;
+
+        public WaitForSecondsRealtime(float time) { m_WaitUntil = Time.realtimeSinceStartup + time; }
+
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_WaitUntil; } }
+    }
+
     public class AsyncOperation : YieldInstruction
     {
         bool m_Done;
